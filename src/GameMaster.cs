@@ -33,6 +33,8 @@ public class GameMaster : MonoBehaviour   {
 
     public bool gamemodeon;
     public int mode;
+    // mode 0 (no mode running, as after EndGame) is the free-for-all.
+    public enum gamemodes { FFA = 0 }
     public int map;
     private int roundnumber;
     public int playernumberarena;
@@ -98,6 +100,7 @@ public class GameMaster : MonoBehaviour   {
     public GameObject Deathcubedropper;
 
     public GameObject Fallensky;
+    public Vector3 debrispos;
     public MonolithTriggerZone antigrav;
     public WalbreakMaster wallbreak;
     public Lava magma;
@@ -637,7 +640,7 @@ public class GameMaster : MonoBehaviour   {
         ModeOff();
 
 
-        gmode.CallCmdEndLobbyGame();
+        gmode.CmdEndLobbyGame();
     }
 
     public void dronedestroy(NetworkInstanceId drone)

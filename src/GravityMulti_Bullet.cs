@@ -32,7 +32,7 @@ public class GravityMulti_Bullet : MonoBehaviour {
 		{
 			if (proximitycolliders.gameObject.tag == "Enemy" || proximitycolliders.gameObject.tag == "MyPlayer") {
 				
-				proximitycolliders.transform.root.GetComponent<Player_Controller> ().CallCmdgravitymultiplier ();
+				proximitycolliders.transform.root.GetComponent<Player_Controller> ().Cmdgravitymultiplier ();
 				// Records the trigger height, which is later passed as the fall height for the
 				// stun.
 				fallheight = transform.position.y;
@@ -53,7 +53,7 @@ public class GravityMulti_Bullet : MonoBehaviour {
 				if (proximitycolliders.gameObject.tag == "Enemy") {
 					var test = proximitycolliders.gameObject.GetComponent<NetworkIdentity> ().isLocalPlayer;
 					if (!test) {
-						proximitycolliders.transform.root.GetComponent<Player_Controller> ().CallCmdstun (fallheight);
+						proximitycolliders.transform.root.GetComponent<Player_Controller> ().Cmdstun (fallheight);
 					}
 				}
 			}

@@ -63,6 +63,10 @@ public partial class Gun_Aim : MonoBehaviour
     public Transform LFoot;
     public Transform RFoot;
 
+    private Vector3 gundefault, gunmirror, LHandMirror, RHandMirror, Charmirror, oldshoulderpos, gunlookdefault, gunbob;
+
+    public Vector3 LHandDefault, RHandDefault;
+
     // Use this for initialization
     void Start()
     {

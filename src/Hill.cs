@@ -76,9 +76,9 @@ public class Hill : MonoBehaviour
                         minus = 200;
                     }
 
-                    scoring.CallCmdRegisterScore(Name, minus);
+                    scoring.CmdRegisterScore(Name, minus);
                 }
-                gmode.CallCmdmovehilltoarea();
+                gmode.Cmdmovehilltoarea();
             }
         }
     }
@@ -202,7 +202,7 @@ public class Hill : MonoBehaviour
         }
 
 
-        scoring.CallCmdRegisterScore(Name, score);
+        scoring.CmdRegisterScore(Name, score);
     }
 
 }

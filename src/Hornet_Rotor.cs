@@ -1,7 +1,5 @@
-using Photon;
 using UnityEngine;
 using UnityEngine.Networking;
-using Steamworks;
 
 
 /// <summary>

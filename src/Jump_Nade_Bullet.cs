@@ -21,6 +21,7 @@ public partial class Jump_Nade_Bullet : MonoBehaviour
     public float speed = 50.0f;
     float startTime;
     float journeyLength;
+    Vector3 Soldier, baseScale, baseScale2, targetScale;
     public string pName;
     public bool localplayer;
     public GameObject telepad;

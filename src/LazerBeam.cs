@@ -17,6 +17,7 @@ public partial class LazerBeam : MonoBehaviour
     public float distance;
     private float dps = 1.0f;
     private int damage = 10;
+    private Vector3 end;
 
     void Start()
     {

@@ -27,6 +27,7 @@ public partial class Meleeactivate : MonoBehaviour
     bool jumpB;
     int mattack;
     bool slide;
+    Color defaultdetectcolor;
 
 
 

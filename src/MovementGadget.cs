@@ -18,6 +18,8 @@ public partial class MovementGadget : NetworkBehaviour
     public Camera mainCam;
     RaycastHit hit;
     Collider coll;
+    Vector3 lookPos;
+    Vector3 bulletdirection;
 
     public GameObject Aim;
     public bool wepswitch;

@@ -10,6 +10,7 @@ public partial class Movetopos : MonoBehaviour
     public Rigidbody rb;
     public Bobbing bob;
     public MeshCollider[] meshcol;
+    private Vector3 startpos, startrot, targetpos, targetrot, thepos;
 
     public float distance;
 

@@ -15,6 +15,7 @@ public partial class MyPlayer_Control : NetworkBehaviour
     public MonoBehaviour[] scripts;
 
     public List<NetworkStartPosition> spawnPoints = new List<NetworkStartPosition>();
+    private Vector3 spawnPoint;
 
     private GameObject standbyCamera;
     private GameObject chatCamera;
@@ -191,7 +192,7 @@ public partial class MyPlayer_Control : NetworkBehaviour
         }
         // With no start positions outside FFA, the GameMaster position is the fallback spawn
         // point.
-        if (spawnPoints.Count <= 0 && GameMaster.GM.mode != GameMaster.gamemodes.FFA)
+        if (spawnPoints.Count <= 0 && GameMaster.GM.mode != (int)GameMaster.gamemodes.FFA)
         {
             spawnPoint = GameMaster.GM.transform.position;
         }

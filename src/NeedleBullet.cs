@@ -24,6 +24,7 @@ public partial class NeedleBullet : MonoBehaviour {
     public bool clicked;
 
     int whichneedle;
+    Vector3 direction;
 
     void Start () {
 

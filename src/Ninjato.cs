@@ -8,6 +8,7 @@ public partial class Ninjato : MonoBehaviour {
 	public Transform currentattack;
 	bool hit;
 	float dmg = 30.0f, maxspeed = 15f, moveSpeed = 15f;
+	Vector3 Targetpoint, speed;
 	public float blockrecovery = 0.2f;
 	public bool equipped;
 

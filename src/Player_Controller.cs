@@ -33,6 +33,9 @@ public partial class Player_Controller : NetworkBehaviour {
     public bool toolow;
     float groundoffset = 1.6f, slopelimit = 55f, slidefriction = 5f;
     public float slopeangle;
+    Vector3 speed, currentposition, momentum, avgmomentum, groundnormal, slidedirection, boost, hitRelative, crouchstatevalue;
+    public Vector3 centervalue, myLastPosition, storedmomentum;
+    Quaternion walljumprot;
     public GameObject jumpring;
     public Slider StaminaSlider;
     public RectTransform StatsPanel;

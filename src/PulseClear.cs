@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Photon.Pun;
 
 /// <summary>
 /// Equips the pulse shield by loading its projectile and tuning onto the shared Shoot component. It

@@ -10,6 +10,7 @@ public partial class PulseSize : MonoBehaviour
   public float SizeRangelarge = 10f;
   public float MoveSpeedsmall = .05f;
   public float MoveSpeedlarge = 10f;
+  private Vector3 Scale, Scale2, Scale3;
 
   public GameObject player;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon.Pun;
 
 public class Punch : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Photon.Pun;
 
 /// <summary>
 /// Equips the push grenade onto the Gadget component. It swaps the crosshairs for the throw path

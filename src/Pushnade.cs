@@ -11,6 +11,7 @@ public partial class Pushnade : MonoBehaviour
 	public bool start;
 	public Collider[] colliders;
 	public float startdelay= .5f;
+	private Vector3 scalesize;
 	public Pushnade()
 	{
 		scalesize = new Vector3(30, 30, 30);

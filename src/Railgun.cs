@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Photon.Pun;
 
 public partial class Railgun : MonoBehaviour
 {
@@ -37,6 +36,7 @@ public partial class Railgun : MonoBehaviour
   public bool Open;
   private float MoveRange = .075f;
   private float MoveSpeed = .75f;
+  private Vector3 TopPosition, TopPosition2, BotPosition, BotPosition2;
   public float timer = 1;
   public float TopjourneyLength;
   public float BotjourneyLength;
@@ -44,6 +44,7 @@ public partial class Railgun : MonoBehaviour
   public GameObject lineRenderer;
   public Transform origin;
   public bool charging;
+  public Vector3 Aim;
   public Shoot shootscript;
   public Gun_Aim gunaim;
   public ParticleSystem equipflash;

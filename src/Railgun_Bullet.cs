@@ -11,6 +11,8 @@ public partial class Railgun_Bullet : MonoBehaviour
 
     private LineRenderer lineRenderer;
     private float fade = 1f;
+    private Vector3 destination, direction;
+    private Color finalValue;
 
     public Transform origin;
 

@@ -10,6 +10,7 @@ public partial class Round_Hunter : MonoBehaviour
     public Rigidbody rbody;
     public int randomrotate;
     private bool move = true;
+    private Vector3 posthing;
     public AudioMixer mixer;
     [Header("Audio")]
     public float maxDistance = 45.0f;

@@ -17,6 +17,7 @@ public partial class Shoot : NetworkBehaviour
     public Camera mainCam;
     public RaycastHit hit;
     Collider coll;
+    Vector3 lookPos, bulletdirection;
 
     public GameObject Aim;
     public float bspawnoffset = 1.5f;

@@ -15,6 +15,7 @@ public partial class ShotgunSlugs : MonoBehaviour
     public TrailRenderer trail;
     public Shoot shootscript;
     public BulletName bulletname;
+    private Vector3 direction, center;
 
     void Start()
     {

@@ -13,6 +13,7 @@ public partial class SmokeNade : MonoBehaviour
     bool isPlaying;
     bool isInSmoke;
     PlayerStats glitchy;
+    Vector3 myPos;
 
     void Start ()
 	{

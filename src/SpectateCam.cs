@@ -30,6 +30,8 @@ public partial class SpectateCam : NetworkBehaviour {
     private float mouseSensitivity = 5f;
     private bool invertY = true;
     private float currentdistance = 20f;
+    private Vector3 offset;
+    private Vector3 theforce;
 
 
     public bool camon;

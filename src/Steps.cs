@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class Steps : MonoBehaviour {
     public bool soundplaying;
     public AudioSource sound;
+    private Vector3 oldpos;
 
 	// Use this for initialization
 	void Start () {

@@ -85,7 +85,7 @@ public class Theway : MonoBehaviour {
 
 		int lscore = (int)endscore;
 
-		GameMaster.GM.pbase.CallCmdRegisterScore(pname, lscore); // this is the player that is touching the floor, register a score and what the score value is
+		GameMaster.GM.pbase.CmdRegisterScore(pname, lscore); // this is the player that is touching the floor, register a score and what the score value is
 		// Reset so the next leg is scored from scratch.
 		GameMaster.GM.gmode.floortouchtimer = 1f;
 	}

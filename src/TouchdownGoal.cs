@@ -114,19 +114,19 @@ public class TouchdownGoal : MonoBehaviour {
 			fastscoremulti = true;
 		}
 
-		scoring.CallCmdRegisterKill(Name, fastscoremulti, true, true); // chip name, fastscore multi, red team, chip carrier
+		scoring.CmdRegisterKill(Name, fastscoremulti, true, true); // chip name, fastscore multi, red team, chip carrier
 
 		// Assists are registered only for names that were recorded.
 		if (string.IsNullOrEmpty(Name2) == false)
 		{
 			print(Name2);
-			scoring.CallCmdRegisterKill(Name2, false, false, true); // chip name, fastscore multi, red team, chip assist
+			scoring.CmdRegisterKill(Name2, false, false, true); // chip name, fastscore multi, red team, chip assist
 		}
 
 		if (string.IsNullOrEmpty(Name3) == false)
 		{
 			print(Name3);
-			scoring.CallCmdRegisterKill(Name3, false, false, false); // chip name, fastscore multi, red team, non
+			scoring.CmdRegisterKill(Name3, false, false, false); // chip name, fastscore multi, red team, non
 		}
 	}
 

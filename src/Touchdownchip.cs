@@ -24,6 +24,7 @@ public partial class Touchdownchip : MonoBehaviour {
 	public SpriteRenderer neutral;
 
 	private float health = 50f;
+	private Vector3 positioning, rotationing;
    
 	public void Awake()
 	{

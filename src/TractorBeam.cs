@@ -14,6 +14,7 @@ public partial class TractorBeam : MonoBehaviour {
 	private GameObject hitplayer;
 	private CharacterController hitplayercc;
 	private Player_Controller hitplayerc;
+	private Vector3 Targetpoint2;
 
 	// Use this for initialization
 	void Start () {

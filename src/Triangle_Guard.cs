@@ -7,6 +7,7 @@ public partial class Triangle_Guard : MonoBehaviour {
  int index;
  public Transform Triangle;
  private bool shouldmove;
+ private Vector3 area;
  public Rigidbody rbody;
  public ParticleSystem Explosion;
  public bool guardcollision;

@@ -22,6 +22,7 @@ public partial class Weapon1Bullet : MonoBehaviour
 	public RaycastHit hit;
 
 	public LayerMask layerMask;
+	private Vector3 direction, reflectiondir;
 
     void Start()
     {

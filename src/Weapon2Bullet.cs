@@ -21,6 +21,7 @@ public partial class Weapon2Bullet : MonoBehaviour
 
 	public RaycastHit hit;
 	public LayerMask layerMask;
+	private Vector3 direction, reflectiondir;
 
     void Start()
     {

@@ -30,6 +30,7 @@ public partial class Weapon3Bullet : MonoBehaviour
 	private Player_Controller hitplayerc;
 
 	private bool enemyContact;
+	private Vector3 Targetpoint, Targetpoint2;
 
 	private BulletName bname;
 

@@ -16,6 +16,7 @@ public partial class Weapon5Bullet : MonoBehaviour
     public float Bullet_Lifetime = 1.5f;
     float damage = 20f;
     float speed = 900f;
+    Vector3 direction;
 
     void Start()
     {

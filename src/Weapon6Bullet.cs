@@ -13,6 +13,7 @@ public partial class Weapon6Bullet : MonoBehaviour {
 	public bool survival;
 	public GameObject bulletmesh;
 	public TrailRenderer trail;
+	private Vector3 direction;
 
 	// Use this for initialization
 	void Start () {

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Announcer of the lobby's duel arena: tells who stepped in and who was knocked out. reset() runs
+/// after every leave and clears the announcement once it has been shown for showtime seconds.
+/// </summary>
+public class Arena : MonoBehaviour
+{
+    public Text announcement;
+    public float showtime = 3f;
+
+    public void fightannounce(string challenger)
+    {
+        CancelInvoke("clear");
+        announcement.gameObject.SetActive(true);
+        announcement.text = challenger + " enters the arena";
+    }
+
+    public void KO(string loser)
+    {
+        CancelInvoke("clear");
+        announcement.gameObject.SetActive(true);
+        announcement.text = loser + " K.O.";
+    }
+
+    public void reset()
+    {
+        Invoke("clear", showtime);
+    }
+
+    void clear()
+    {
+        announcement.text = string.Empty;
+        announcement.gameObject.SetActive(false);
+    }
+}
