@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -56,5 +59,74 @@ namespace Host
 
         public static BoxCollider Box(GameObject g, Vector3 size, bool trigger = false) =>
             g.Add<BoxCollider>(c => { c.size = size; c.isTrigger = trigger; });
+    
+        static IEnumerable<FieldInfo> Inspector(Component c) =>
+            c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
+
+        /// <summary>Sets a serialized field by name, as the inspector does (private ones too).</summary>
+        public static void Set(Component c, string field, object value)
+        {
+            FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f.FieldType == typeof(GameObject) && value is Component v) value = v.gameObject;
+            else if (f.FieldType == typeof(Transform) && value is GameObject g) value = g.transform;
+            f.SetValue(c, value);
+        }
+
+        /// <summary>Sets the field if the component has one of that name that takes the value.</summary>
+        public static void Offer(Component c, string field, UnityEngine.Object value)
+        {
+            FieldInfo f = c.GetType().GetField(field);
+            if (f == null) return;
+            if (f.FieldType == typeof(GameObject) && value is Component v) value = v.gameObject;
+            else if (f.FieldType == typeof(Transform) && value is GameObject g) value = g.transform;
+            if (f.FieldType.IsInstanceOfType(value)) f.SetValue(c, value);
+        }
+
+        /// <summary>Points every empty reference of the components under root at the one component
+        /// of that type under root, where there is exactly one (a script's own player parts).</summary>
+        public static void Link(GameObject root)
+        {
+            Component[] all = root.GetComponentsInChildren<Component>(true);
+            foreach (Component c in all)
+            {
+                if (c is Transform) continue;
+                foreach (FieldInfo f in Inspector(c))
+                {
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(Transform) || (UnityEngine.Object)f.GetValue(c) != null) continue;
+                    Component[] match = all.Where(f.FieldType.IsInstanceOfType).ToArray();
+                    if (match.Length == 1) f.SetValue(c, match[0]);
+                }
+            }
+        }
+
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
+        {
+            { typeof(Renderer), typeof(MeshRenderer) }, { typeof(Collider), typeof(BoxCollider) }, { typeof(Graphic), typeof(Image) },
+            { typeof(MonoBehaviour), null }, { typeof(Behaviour), null }, { typeof(Component), null }
+        };
+
+        /// <summary>Gives each empty reference of the component, but those named in except, a blank
+        /// placeholder of its type: a child object named after the field (with the engine component
+        /// the field wants), or a blank asset. Game scripts, arrays and lists are left alone.</summary>
+        public static void Fill(Component c, params string[] except)
+        {
+            foreach (FieldInfo f in Inspector(c))
+            {
+                Type t = f.FieldType;
+                if (except.Contains(f.Name) || !typeof(UnityEngine.Object).IsAssignableFrom(t) || (UnityEngine.Object)f.GetValue(c) != null) continue;
+                if (concrete.TryGetValue(t, out Type ct)) t = ct;
+                if (t == null) continue;
+                if (t == typeof(GameObject)) f.SetValue(c, Obj(f.Name, c.transform));
+                else if (t == typeof(Transform)) f.SetValue(c, Obj(f.Name, c.transform).transform);
+                else if (t == typeof(RectTransform)) f.SetValue(c, Obj(f.Name, c.transform).AddComponent<RectTransform>());
+                else if (typeof(Component).IsAssignableFrom(t))
+                {
+                    if (t.Assembly != typeof(GameObject).Assembly) continue;
+                    f.SetValue(c, Obj(f.Name, c.transform).AddComponent(t));
+                }
+                else f.SetValue(c, StandIn.Engine.Asset(t, f.Name));
+            }
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Host
         {
             Engine.Scene(0, "Splash", SplashScene.Build);
             Engine.Scene(1, "Title_Screen", TitleScene.Build);
+            Engine.Scene(2, "Mainframe", MainframeScene.Build);
         }
     }
 }

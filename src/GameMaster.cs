@@ -150,6 +150,9 @@ public class GameMaster : MonoBehaviour   {
 
         load = GameObject.FindGameObjectWithTag("Loading").GetComponent<Loading>();
 
+        // The name the player entered at start-up is the one registered in the match.
+        pName = PlayerPrefs.GetString("PlayerName");
+
         if (load != null)
         {
             load.gamemasterexists = true;

@@ -48,9 +48,11 @@ public class PlayerBase : NetworkBehaviour
             GameMaster.GM.players.Add(transform);
         }
 
+        // The local player is ready for the spawns that the rounds hand out once it is registered.
         if (isLocalPlayer)
         {
             GameMaster.GM.myNymber = GameMaster.GM.players.IndexOf(transform);
+            GameMaster.GM.startreadyforspawn = true;
         }
 
         showscores();

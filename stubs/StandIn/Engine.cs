@@ -78,9 +78,11 @@ namespace StandIn
         }
 
         /// <summary>An asset such as a clip, sprite, material or profile.</summary>
-        public static T Asset<T>(string name) where T : UnityEngine.Object
+        public static T Asset<T>(string name) where T : UnityEngine.Object => (T)Asset(typeof(T), name);
+
+        public static UnityEngine.Object Asset(Type type, string name)
         {
-            T a = (T)Activator.CreateInstance(typeof(T), true);
+            UnityEngine.Object a = (UnityEngine.Object)Activator.CreateInstance(type, true);
             a.name = name;
             return a;
         }

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>The projectiles that the guns and gadgets fire: each a prefab tagged "Bullet" with its
+    /// script, a BulletName, a Rigidbody and a collider, named as the death effects look them up.</summary>
+    public class WeaponPrefabs
+    {
+        readonly Dictionary<Type, GameObject> byWeapon = new Dictionary<Type, GameObject>();
+
+        public WeaponPrefabs()
+        {
+            byWeapon[typeof(Rifle)] = Bullet("Bullet", typeof(Weapon1Bullet));
+            byWeapon[typeof(Smg)] = Bullet("Smallbullet", typeof(Weapon2Bullet));
+            byWeapon[typeof(Enforcer)] = Bullet("EnforcerBullet", typeof(Weapon5Bullet));
+            byWeapon[typeof(Needler)] = Bullet("Needle", typeof(NeedleBullet));
+            byWeapon[typeof(Railgun)] = Bullet("Railgun_Bullet", typeof(Railgun_Bullet));
+            GameObject slugs = Bullet("Slugs", typeof(ShotgunSlugs), "Slugs", "Trail/Explosion Hit", "Explosion Burst");
+            byWeapon[typeof(Shotgun)] = slugs;
+            byWeapon[typeof(Grenade)] = Bullet("Grenade", typeof(Grenade_Bullet), "PixelExplosion", "BOOM", "Splash");
+            byWeapon[typeof(Jump_Nade)] = Bullet("Telenade", typeof(Jump_Nade_Bullet), "Telepoint");
+            byWeapon[typeof(Smoke_Nade)] = Bullet("Smokenade", typeof(SmokeNade), "Smoke");
+            byWeapon[typeof(Push_Nade)] = Bullet("Pushnade", typeof(Pushnade));
+            byWeapon[typeof(GravityMultiplier)] = Bullet("GravityMulti", typeof(GravityMulti_Bullet));
+            byWeapon[typeof(PulseClear)] = Bullet("PulseClear", typeof(PulseSize));
+            byWeapon[typeof(Rotateshield)] = Bullet("Rotatingshield", typeof(Rotatingshiels_Bullet));
+            byWeapon[typeof(Grapplehook)] = Bullet("Grapple", typeof(Weapon3Bullet), "Explosion Hit", "Particles");
+        }
+
+        /// <summary>The drone (and lava fireball): a hunter that flies at its target.</summary>
+        public readonly GameObject Drone = Hunter();
+
+        /// <summary>The touchdown chip, with its attack virus.</summary>
+        public readonly GameObject Chip = MakeChip();
+
+        /// <summary>The death cube that the dropper lets fall.</summary>
+        public readonly GameObject Cube = MakeCube();
+
+        static GameObject Hunter()
+        {
+            GameObject d = StandIn.Engine.Prefab("Drone");
+            d.Add<NetworkIdentity>();
+            d.Add<Rigidbody>(r => r.useGravity = false);
+            d.Add<SphereCollider>(c => c.radius = 0.5f);
+            d.Add<AudioSource>(a => a.playOnAwake = false);
+            Round_Hunter h = d.Add<Round_Hunter>(r => r.rbody = d.GetComponent<Rigidbody>());
+            Fill(h);
+            return d;
+        }
+
+        static GameObject MakeChip()
+        {
+            GameObject c = StandIn.Engine.Prefab("Chip");
+            c.tag = "Chip";
+            c.Add<Rigidbody>();
+            Box(c, new Vector3(1f, 1f, 1f));
+            GameObject body = Obj("ChipBody", c.transform);
+            Box(body, new Vector3(1.5f, 1.5f, 1.5f), true);
+            Touchdownchip chip = body.Add<Touchdownchip>();
+            chip.virusprotocol = Obj("Virus", body.transform).Add<AttackVirus>(v => Set(v, "chip", chip));
+            Fill(chip);
+            Fill(chip.virusprotocol);
+            return c;
+        }
+
+        static GameObject MakeCube()
+        {
+            GameObject c = StandIn.Engine.Prefab("DeathCube");
+            c.Add<Rigidbody>();
+            Box(c, new Vector3(2f, 2f, 2f));
+            return c;
+        }
+
+        public GameObject For(Type weapon) => byWeapon.TryGetValue(weapon, out GameObject b) ? b : null;
+
+        static GameObject Bullet(string name, Type script, params string[] children)
+        {
+            GameObject b = StandIn.Engine.Prefab(name);
+            b.tag = "Bullet";
+            b.Add<Rigidbody>(r => r.useGravity = false);
+            b.Add<SphereCollider>(c => c.radius = 0.1f);
+            b.Add<BulletName>();
+            foreach (string path in children)
+            {
+                Transform parent = b.transform;
+                foreach (string part in path.Split('/'))
+                    parent = parent.Find(part) ?? Obj(part, parent, null, false).transform;
+            }
+            foreach (Transform child in b.transform) child.gameObject.Add<ParticleSystem>();
+            Fill(b.AddComponent(script));
+            return b;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using StandIn;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>The way into a hosted match: the title screen (whose GameControl the match reads),
+    /// then the Mainframe with this process as host and its local player.</summary>
+    public static class Match
+    {
+        public static GameObject Host(string name)
+        {
+            PlayerPrefs.SetString("PlayerName", name);
+            Engine.Load(1);
+            Engine.Step();
+            Engine.Load(2);
+            return global::Host.MainframeScene.Host();
+        }
+    }
+}
