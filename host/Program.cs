@@ -48,13 +48,90 @@ namespace Host
             panel.Find(button).GetComponent<Button>().onClick.Invoke();
         }
 
+        /// <summary>The title screen: prints the player, stats and loadout, then presses its buttons as
+        /// the console says: char 1|2, loadout 1|2|3, equip ITEM SLOT (the item's button, then the slot
+        /// button Weapon1-6: 1 primary, 2 sidearm, 3 gadget, 4 to 6 grenades and shields), play (saves
+        /// and leaves for the match).</summary>
+        const string Commands = "Commands: char 1|2, loadout 1|2|3, equip ITEM SLOT, play";
+
         static int Title()
         {
-            GameControl gc = GameControl.control;
             Console.WriteLine("Player " + PlayerPrefs.GetString("PlayerName") + " <" + PlayerPrefs.GetString("PlayerEmail") + ">");
-            Console.WriteLine("Stats: Speed " + gc.Speed + ", Stamina " + gc.Stamina + ", Shield " + gc.Shield + ", Health " + gc.Health);
-            Console.WriteLine("Loadout: " + string.Join(", ", new[] { gc.Weapon1, gc.Weapon2, gc.Weapon3, gc.Weapon4, gc.Weapon5 }) + "; gadget " + gc.Gadget);
+            Show();
+            Console.WriteLine(Commands);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (word.Length == 2 && word[0] == "char") Press("Characters/Char" + word[1]);
+                else if (word.Length == 2 && word[0] == "loadout") Press("Loadout/Loadout" + word[1]);
+                else if (word.Length == 3 && word[0] == "equip")
+                {
+                    if (!Press("Loadout/Item_" + word[1]) || !Press("Loadout/Weapon" + word[2]))
+                    {
+                        Console.WriteLine("Slot " + word[2] + " does not take " + word[1]);
+                        continue;
+                    }
+                }
+                else if (line.Trim() == "play")
+                {
+                    Press("PlayButton/Click");
+                    Engine.Step();
+                    return Match();
+                }
+                else
+                {
+                    Console.WriteLine(Commands);
+                    continue;
+                }
+                Engine.Step();
+                Show();
+            }
             return 0;
+        }
+
+        /// <summary>The match: hosts it with the local player and follows it until the player is
+        /// registered and has spawned.</summary>
+        static int Match()
+        {
+            GameObject player = MainframeScene.Host();
+            Console.WriteLine("Hosting a match in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            bool registered = false;
+            while (Engine.Time < 600f)
+            {
+                Engine.Step();
+                GameMaster gm = GameMaster.GM;
+                if (!registered && gm.Scores.ContainsKey(gm.pName))
+                {
+                    registered = true;
+                    Console.WriteLine("Registered " + player.name + "; scoreboard: " + gm.scoreboard.text.Trim());
+                }
+                if (player.transform.Find("Player").gameObject.activeSelf)
+                {
+                    Console.WriteLine("Spawned " + player.name + " at " + player.transform.position + " with " + player.GetComponent<Equipment>().equippedweapon
+                        + " equipped; spawn protection " + player.GetComponent<Status>().spawnprotection + " s; map " + gm.map + ", mode " + gm.mode);
+                    return 0;
+                }
+            }
+            return 1;
+        }
+
+        /// <summary>The stats as the title's labels show them, and the loadout being edited.</summary>
+        static void Show()
+        {
+            GameControl gc = GameControl.control;
+            Console.WriteLine("Stats: " + string.Join(", ", new[] { "Speed", "Stamina", "Shield", "Health" }.Select(s => s + " " + GameObject.Find("Characters/" + s).GetComponent<Text>().text)));
+            int loadout = gc.weaponloadout3 ? 3 : gc.weaponloadout2 ? 2 : 1;
+            Console.WriteLine("Loadout " + loadout + ": " + string.Join(", ", new[] { gc.Weapon1, gc.Weapon2, gc.Weapon3, gc.Weapon4, gc.Weapon5 }) + "; gadget " + gc.Gadget);
+        }
+
+        /// <summary>Presses a button as a player can: only one that is there and takes clicks.</summary>
+        static bool Press(string path)
+        {
+            Button button = GameObject.Find(path)?.GetComponent<Button>();
+            if (button == null || !button.interactable) return false;
+            button.onClick.Invoke();
+            return true;
         }
     }
 }

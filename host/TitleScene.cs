@@ -24,7 +24,7 @@ namespace Host
             camera.Add<UnityStandardAssets.ImageEffects.MotionBlur>();
             camera.Add<Motionbluroff>();
             GameObject clicker = Obj("MenuClicker");
-            clicker.Add<MenuClickerSound>(m => { m.audio = clicker.Add<AudioSource>(a => a.playOnAwake = false); m.click = Blank<AudioClip>("click"); });
+            clicker.Add<MenuClickerSound>(m => m.audio = clicker.Add<AudioSource>(a => { a.playOnAwake = false; a.clip = m.click = Blank<AudioClip>("click"); }));
 
             GameObject control = Obj("GameControl", null, "GameControl");
             control.Add<SettingsControl>();

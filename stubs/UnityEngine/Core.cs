@@ -109,7 +109,8 @@ namespace UnityEngine
         internal static string dataPath = Path.Combine(Path.GetTempPath(), "standin-data");
         internal static bool editor;
         internal static bool quitRequested;
-        public static string persistentDataPath => dataPath;
+        /// <summary>The folder exists, as the engine makes it at start-up.</summary>
+        public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } }
         public static bool isEditor => editor;
         public static RuntimePlatform platform => editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.LinuxPlayer;
         public static void Quit() { quitRequested = true; }
@@ -185,7 +186,14 @@ namespace UnityEngine
             .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)));
 
         public static string ToJson(object obj) => ToNode(obj).ToJsonString();
-        public static T FromJson<T>(string json) => (T)FromNode(JsonNode.Parse(json), typeof(T));
+        /// <summary>Malformed JSON throws ArgumentException, as the engine's parser does.</summary>
+        public static T FromJson<T>(string json)
+        {
+            JsonNode n;
+            try { n = JsonNode.Parse(json); }
+            catch (System.Text.Json.JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
+            return (T)FromNode(n, typeof(T));
+        }
 
         static JsonNode ToNode(object v)
         {

@@ -96,7 +96,7 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsAsset => transform.root.gameObject.isAsset;
+        internal bool IsAsset => isAsset;
 
         public void SetActive(bool value)
         {
@@ -124,7 +124,12 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components)
+                if (c is T t) return t;
+            return default(T);
+        }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);

@@ -270,8 +270,17 @@ namespace UnityEngine
         const int DefaultRaycastLayers = ~(1 << 2);
         static readonly Dictionary<Tuple<Collider, Collider>, bool> touching = new Dictionary<Tuple<Collider, Collider>, bool>();
 
-        internal static List<Collider> All() =>
-            World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
+        internal static List<Collider> All()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (GameObject g in World.SceneObjects())
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.components)
+                    if (c is Collider col && col.enabled) all.Add(col);
+            }
+            return all;
+        }
 
         internal static IEnumerable<Collider> Solids(Collider self) =>
             All().Where(c => !c.isTrigger && c != self && c.transform.root != self.transform.root);
@@ -340,14 +349,22 @@ namespace UnityEngine
                 Sweep(rb, rb.velocity * dt);
             }
             List<Collider> all = All();
-            Bounds[] boxes = all.Select(c => c.bounds).ToArray();
+            Bounds[] boxes = new Bounds[all.Count];
+            bool[] moving = new bool[all.Count];
+            Transform[] roots = new Transform[all.Count];
+            for (int i = 0; i < all.Count; i++)
+            {
+                boxes[i] = all[i].bounds;
+                moving[i] = Moving(all[i]);
+                roots[i] = all[i].transform.root;
+            }
             Dictionary<Tuple<Collider, Collider>, bool> now = new Dictionary<Tuple<Collider, Collider>, bool>();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
+                    if (!(moving[i] || moving[j]) || roots[i] == roots[j] || !Overlap(all[i], all[j], boxes[i], boxes[j])) continue;
                     Collider a = all[i], b = all[j];
-                    if (a.transform.root == b.transform.root || !(Moving(a) || Moving(b)) || !Overlap(a, b, boxes[i], boxes[j])) continue;
                     Tuple<Collider, Collider> key = Tuple.Create(a, b);
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[key] = trigger;

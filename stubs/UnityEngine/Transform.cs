@@ -74,6 +74,7 @@ namespace UnityEngine
             {
                 p.children.Add(this);
                 gameObject.dontDestroy = false;
+                foreach (GameObject g in World.Subtree(gameObject)) g.isAsset = p.gameObject.isAsset;
             }
             else
             {

@@ -26,11 +26,18 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int deferDepth;
+        static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly Assembly engineAssembly = typeof(World).Assembly;
 
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.IsAsset).ToList();
+        internal static List<GameObject> SceneObjects()
+        {
+            List<GameObject> live = new List<GameObject>(objects.Count);
+            foreach (GameObject g in objects)
+                if (!g.destroyed && !g.IsAsset) live.Add(g);
+            return live;
+        }
 
         internal static IEnumerable<GameObject> Subtree(GameObject g)
         {
@@ -41,7 +48,7 @@ namespace UnityEngine
 
         static MethodInfo Find(Type type, string name, int argc)
         {
-            string key = type.FullName + ":" + name + ":" + argc;
+            var key = (type, name, argc);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
             {
@@ -60,7 +67,7 @@ namespace UnityEngine
         {
             MethodInfo m = Find(c.GetType(), name, args.Length);
             if (m == null) return;
-            object[] a = args.Take(m.GetParameters().Length).ToArray();
+            object[] a = m.GetParameters().Length == args.Length ? args : new object[0];
             try
             {
                 object r = m.Invoke(c, a);
@@ -83,6 +90,7 @@ namespace UnityEngine
             if (b.enabled && !b.live && !b.destroyed && b.go.activeInHierarchy)
             {
                 b.live = true;
+                if (!b.started && b is MonoBehaviour mb) pendingStart.Add(mb);
                 Call(b, "OnEnable");
             }
         }
@@ -219,6 +227,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             GameObject copy = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            copy.isAsset = false;
             copy.activeSelfFlag = src.activeSelfFlag;
             if (src.transform is RectTransform) MakeRect(copy);
             copy.transform.CopyLocal(src.transform);
@@ -383,24 +392,36 @@ namespace UnityEngine
 
         // ---- the frame ----
 
-        static List<MonoBehaviour> Running() =>
-            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        static List<MonoBehaviour> Running()
+        {
+            List<MonoBehaviour> running = new List<MonoBehaviour>();
+            foreach (GameObject g in SceneObjects())
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.components)
+                    if (c is MonoBehaviour mb) running.Add(mb);
+            }
+            return running;
+        }
 
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in Running())
+            while (pendingStart.Count > 0)
             {
-                if (!mb.started && mb.live && !mb.destroyed)
+                List<MonoBehaviour> due = new List<MonoBehaviour>(pendingStart);
+                pendingStart.Clear();
+                foreach (MonoBehaviour mb in due)
                 {
+                    if (mb.started || !mb.live || mb.destroyed || !mb.go.activeInHierarchy) continue;
                     mb.started = true;
                     Call(mb, "Start");
                 }
             }
         }
 
-        static void Broadcast(string message)
+        static void Broadcast(string message, List<MonoBehaviour> running)
         {
-            foreach (MonoBehaviour mb in Running())
+            foreach (MonoBehaviour mb in running)
                 if (mb.started && mb.live && !mb.destroyed && mb.go.activeInHierarchy && Has(mb, message)) Call(mb, message);
         }
 
@@ -420,16 +441,17 @@ namespace UnityEngine
             Input.Roll();
             RunStarts();
             Time.inFixedStep = true;
-            Broadcast("FixedUpdate");
+            Broadcast("FixedUpdate", Running());
             Physics.Simulate(Time.fixedDeltaTime * Time.timeScale);
             Time.inFixedStep = false;
             RunStarts();
-            Broadcast("Update");
+            Broadcast("Update", Running());
             RunInvokes();
             RunCoroutines();
             RunStarts();
-            Broadcast("LateUpdate");
-            Broadcast("OnGUI");
+            List<MonoBehaviour> late = Running();
+            Broadcast("LateUpdate", late);
+            Broadcast("OnGUI", late);
             EndOfFrame();
         }
 
@@ -465,6 +487,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.Where(o => o.transform.parentTransform == null).ToList()) DestroyNow(g);
             objects.Clear();
+            pendingStart.Clear();
             destroyQueue.Clear();
             invokes.Clear();
             coroutines.Clear();
