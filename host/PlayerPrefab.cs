@@ -69,6 +69,7 @@ namespace Host
             ammopanel.Add<Text>();
             GameObject crosshairs = Obj("Crosshairs", hud.transform);
             GameObject quitmenu = Obj("QuitMenu", hud.transform);
+            quitmenu.Add<IngameMenu>(m => { m.Hints = Image(quitmenu.transform, "Hints"); m.Quickoptions = Obj("Quickoptions", quitmenu.transform); });
             GameObject tabmenu = Obj("TabMenu", hud.transform);
             GameObject chat = Obj("PlayerChat", hud.transform, null, false);
             Text(chat.transform, "ChatLine");

@@ -11,6 +11,7 @@ namespace Host
             Engine.Scene(0, "Splash", SplashScene.Build);
             Engine.Scene(1, "Title_Screen", TitleScene.Build);
             Engine.Scene(2, "Mainframe", MainframeScene.Build);
+            Engine.Scene(3, "LobbyScene", LobbyScene.Build);
         }
     }
 }

@@ -93,6 +93,8 @@ public class SteamUnetMiddleman : MonoBehaviour {
         {
             lobbymanager = GameObject.FindGameObjectWithTag("Lobbymanager").GetComponent<LobbyManager>();
         }
+        // The UNet match that the lobby manager hosts is the one the Steam lobby hands on.
+        unitymatchid = (ulong)lobbymanager.matchInfo.networkId;
         client.Lobby.Create(Lobby.Type.Public, 10);
         // The callback is assigned after Create is called, so a result reported before the next
         // Update still reaches it.

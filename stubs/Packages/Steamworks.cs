@@ -17,6 +17,7 @@ namespace Facepunch.Steamworks
         /// <summary>The user of the running Steam client, when a test has started one.</summary>
         internal static string runningUser;
         internal static ulong runningId;
+        internal static Client current;
 
         public Client(uint appId)
         {
@@ -25,6 +26,7 @@ namespace Facepunch.Steamworks
             Username = runningUser;
             SteamId = runningId;
             Lobby = new Lobby();
+            current = this;
         }
 
         public bool IsValid { get; private set; }

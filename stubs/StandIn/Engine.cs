@@ -110,6 +110,7 @@ namespace StandIn
             Debug.exceptions.Clear();
             Application.quitRequested = false;
             UnityEngine.Networking.NetworkHost.Clear();
+            Steam.Stop();
         }
     }
 }

@@ -18,6 +18,12 @@ namespace StandIn
             foreach (NetworkIdentity id in Object.FindObjectsOfType<NetworkIdentity>()) NetworkHost.Spawn(id.gameObject, null);
         }
 
+        /// <summary>The host's own client loses its connection, as when the network drops.</summary>
+        public static void Drop()
+        {
+            NetworkHost.connections.First(c => c.local).Disconnect();
+        }
+
         /// <summary>Makes a player from the prefab for a connection and spawns it: the host's own
         /// local player, or another player as the host sees it.</summary>
         public static GameObject AddPlayer(GameObject prefab, bool local, Vector3 position)

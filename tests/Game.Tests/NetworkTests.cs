@@ -1,0 +1,150 @@
+using System.Linq;
+using Assets.Scripts.Networking.Hub;
+using Prototype.NetworkLobby;
+using StandIn;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class NetworkTests : GameTest
+    {
+        [Fact]
+        public void J5_Hosting_SteamLobbyCarriesTheMatch_JoinLoadsTheLobby_HubCheckStaysClosed()
+        {
+            // A running Steam client (this test's own): the splash goes straight to the title.
+            Steam.Run("Ada", 76561190000000001);
+            Engine.Load(0);
+            Engine.Run(5.1f);
+            Assert.Equal("Title_Screen", Scene);
+            Click("LobbyButton/Click");
+            Engine.Step();
+            Assert.Equal("LobbyScene", Scene);
+
+            // The lobby manager hosts a UNet match; hosting the Steam lobby names it after the match.
+            LobbyManager lobby = Object.FindObjectOfType<LobbyManager>();
+            lobby.StartMatchMaker();
+            lobby.matchMaker.CreateMatch("Lobby", 10, true, "", "", "", 0, 0, (ok, info, match) => lobby.StartHost(match));
+            Engine.Step(2);
+            string id = ((ulong)lobby.matchInfo.networkId).ToString();
+            SteamUnetMiddleman.steam.hostlobby();
+            Engine.Step();
+            Assert.Contains(id, Steam.Lobbies);
+            Assert.Equal("Ada", lobby.playername);
+
+            // Joining that lobby from another scene loads the lobby scene and joins the match.
+            lobby.StopHost();
+            Engine.Load(1);
+            Steam.Join(id);
+            Engine.Step(3);
+            Assert.Equal("LobbyScene", Scene);
+            Assert.True(NetworkClient.active);
+            Assert.Equal(id, ((ulong)NetworkManager.singleton.matchInfo.networkId).ToString());
+
+            // Leaving the lobby's hub ends that connection. The hub of the Mainframe asks for its code
+            // page first; the page never comes, so it lists, creates and joins no match.
+            Engine.Load(2);
+            Engine.Run(4f);
+            HubManager hub = Object.FindObjectOfType<HubManager>();
+            Assert.False(hub.codetrue);
+            Assert.False(hub.Finding);
+            Assert.Null(NetworkManager.singleton.matchInfo);
+            Assert.DoesNotContain(log, l => l.StartsWith("Finding Matches") || l.StartsWith("Found no Match"));
+        }
+    
+
+        [Fact]
+        public void ClientDisconnect_RetriesBehindTheLoadingScreen_OrReloadsTheSceneWithoutIt()
+        {
+            Match.Host("Ada");
+            Engine.Step();
+            Loading load = GameMaster.GM.load;
+            Network.Drop();
+            Assert.Equal(1, load.restartCount);
+            Assert.Null(NetworkManager.singleton.matchMaker);
+            Engine.Run(5.1f);
+            Assert.NotNull(NetworkManager.singleton.matchMaker);
+
+            GameMaster first = GameMaster.GM;
+            Network.Host();
+            Network.AddPlayer(Host.MainframeScene.Player, true, Vector3.up);
+            Assert.True(Engine.RunUntil(() => GameMaster.GM.load == null, 10f));
+            Network.Drop();
+            Engine.Step();
+            Assert.Equal("Mainframe", Scene);
+            Assert.True(first == null);
+            Assert.True(GameControl.control == null);
+        }
+
+        [Fact]
+        public void Leavegame_FromTheQuitMenu_StopsTheHostAndLoadsTheScene()
+        {
+            GameObject player = Match.Host("Ada");
+            Engine.Step();
+            Assert.True(Engine.RunUntil(() => player.transform.Find("Player").gameObject.activeSelf, 70f));
+            Engine.Key(KeyCode.Escape, true);
+            Engine.Step();
+            IngameMenu menu = player.GetComponentInChildren<IngameMenu>();
+            menu.Leavegame(1);
+            Assert.False(NetworkServer.active);
+            Engine.Step();
+            Assert.Equal("Title_Screen", Scene);
+            Assert.True(player == null);
+            Assert.True(Object.FindObjectOfType<NetworkManager>() == null);
+        }
+
+        /// <summary>The host's player in the lobby, shown by leaving the free camera (O, O).</summary>
+        static GameObject LobbyPlayer()
+        {
+            PlayerPrefs.SetString("PlayerName", "Ada");
+            Engine.Load(1);
+            Engine.Load(3);
+            GameObject player = Host.MainframeScene.Host();
+            Assert.True(Engine.RunUntil(() => GameMaster.GM.startreadyforspawn, 10f));
+            foreach (int i in new[] { 0, 1 })
+            {
+                Engine.Key(KeyCode.O, true);
+                Engine.Step();
+                Engine.Key(KeyCode.O, false);
+                Engine.Run(2.1f);
+            }
+            Assert.True(Engine.RunUntil(() => player.transform.Find("Player").gameObject.activeSelf, 5f));
+            return player;
+        }
+
+        [Fact]
+        public void EnterMainframe_MeleeInsideTheZone_LeavesForTheMainframeAfter2s()
+        {
+            GameObject player = LobbyPlayer();
+            Press("Melee");
+            Engine.Run(2.1f);
+            Assert.Equal("LobbyScene", Scene);
+            player.transform.position = GameObject.Find("EnterMainframe").transform.position;
+            Engine.Step();
+            Press("Melee");
+            Engine.Run(2.1f);
+            Assert.Equal("Mainframe", Scene);
+            Assert.True(GameControl.control == null);
+        }
+
+        [Fact]
+        public void Thefall_OpensAfter120s_ThenEndsTheSessionOfWhoFallsIn()
+        {
+            GameObject player = LobbyPlayer();
+            GameObject fall = GameObject.FindGameObjectWithTag("TheFall");
+            Assert.False(fall.GetComponent<BoxCollider>().isTrigger);
+            Engine.Run(121f - Engine.Time);
+            Assert.True(fall.GetComponent<BoxCollider>().isTrigger);
+            player.transform.position = fall.transform.position;
+            Engine.Step();
+            Assert.True(player.transform.Find("Player/StatsUI/Noodle_DC").gameObject.activeSelf);
+            Engine.Run(1f);
+            Assert.True(player.transform.Find("Player/StatsUI/Noodle").gameObject.activeSelf);
+            Engine.Run(5f);
+            Assert.Equal("Mainframe", Scene);
+            Assert.False(NetworkServer.active);
+        }
+    }
+}
