@@ -17,6 +17,9 @@ namespace StandIn
         /// <summary>Exceptions thrown by the game's code, which the frame loop logs and survives.</summary>
         public static List<Exception> Exceptions => Debug.exceptions;
 
+        /// <summary>What the game drew with GUI in the last frame: each rect with its text or texture name.</summary>
+        public static IReadOnlyList<KeyValuePair<Rect, string>> Drawn => GUI.drawn;
+
         public static string DataPath { get { return Application.dataPath; } set { Application.dataPath = value; } }
 
         /// <summary>Runs the game as the editor would (Application.isEditor).</summary>

@@ -106,6 +106,7 @@ namespace UnityEngine
         public float maxDistance = 500f;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
+        bool paused;
         /// <summary>Every clip this source has been asked to play, in order.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
 
@@ -117,12 +118,14 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
+            paused = false;
             played.Add(clip);
         }
         public void PlayOneShot(AudioClip oneShot) { played.Add(oneShot); }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
+        public void Stop() { isPlaying = paused = false; }
+        public void Pause() { paused = isPlaying; isPlaying = false; }
+        /// <summary>Resumes a paused playback only; a stopped source stays stopped.</summary>
+        public void UnPause() { isPlaying |= paused; paused = false; }
     }
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
@@ -217,12 +220,13 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
     }
 
-    /// <summary>Immediate-mode drawing: what was drawn in the last OnGUI pass is kept as text.</summary>
+    /// <summary>Immediate-mode drawing: what was drawn in the last OnGUI pass is kept, each rect
+    /// with its text or texture name.</summary>
     public static class GUI
     {
-        internal static readonly List<string> drawn = new List<string>();
-        public static void Label(Rect position, string text, GUIStyle style) { drawn.Add(text); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { drawn.Add(image == null ? "" : image.name); }
+        internal static readonly List<KeyValuePair<Rect, string>> drawn = new List<KeyValuePair<Rect, string>>();
+        public static void Label(Rect position, string text, GUIStyle style) { drawn.Add(new KeyValuePair<Rect, string>(position, text)); }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { drawn.Add(new KeyValuePair<Rect, string>(position, image == null ? "" : image.name)); }
     }
 
     /// <summary>A web request: there is no web access here, so every request ends with an error.</summary>

@@ -451,6 +451,7 @@ namespace UnityEngine
             RunStarts();
             List<MonoBehaviour> late = Running();
             Broadcast("LateUpdate", late);
+            GUI.drawn.Clear();
             Broadcast("OnGUI", late);
             EndOfFrame();
         }
