@@ -134,9 +134,9 @@ namespace Host
                 m.TargetIcon = Obj("TargetIcon", root.transform).transform;
             });
 
-            GameObject drone = Obj("CameraDrone", mainCam.transform);
+            GameObject drone = Obj("CameraDrone", cam.transform);
             drone.Add<SphereCollider>(c => c.isTrigger = true);
-            Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => d.camgraphic = drone.Add<MeshRenderer>());
+            Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => { d.camgraphic = drone.Add<MeshRenderer>(); d.hitbox = drone.GetComponent<Collider>(); });
             GameObject spectate = Obj("SpectateCam", root.transform);
             spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             spectate.Add<SphereCollider>();
@@ -144,6 +144,7 @@ namespace Host
 
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
+            HudObjects.Player(root, hud);
             control.scripts = new MonoBehaviour[] { pc, shoot, root.GetComponent<CameraSwitch>(), root.GetComponent<Equipment>(), moveGadget, gadget, root.GetComponent<Melee>() };
             return root;
         }
