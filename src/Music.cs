@@ -55,7 +55,7 @@ public class Music : MonoBehaviour
             audio.Play();
 
         }
-        if (Input.GetKeyDown(KeyCode.N))
+        if (Input.GetKeyDown(KeyCode.N) && !Input.GetKey(KeyCode.LeftAlt))
         {
             // Pressing N alone restarts map ambience only if music was playing, then stops music;
             // the next-song step starts another clip on a later frame.
