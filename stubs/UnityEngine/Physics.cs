@@ -225,6 +225,24 @@ namespace UnityEngine
             CollisionFlags flags = CollisionFlags.None;
             if (!Live) return flags;
             Vector3 start = transform.position;
+            // Overlap recovery: a controller that its new shape (height, center) pushed into a
+            // static solid first leaves it along the axis of least overlap.
+            foreach (Collider c in Physics.Solids(this))
+            {
+                if (c.attachedRigidbody != null) continue;
+                Bounds b = bounds, o = c.bounds;
+                if (!b.Intersects(o)) continue;
+                Vector3 push = Vector3.zero;
+                for (int i = 0; i < 3; i++)
+                {
+                    float up = o.max[i] - b.min[i], down = o.min[i] - b.max[i];
+                    push[i] = up < -down ? up : down;
+                }
+                int axis = Math.Abs(push.x) < Math.Abs(push.y) ? (Math.Abs(push.x) < Math.Abs(push.z) ? 0 : 2) : (Math.Abs(push.y) < Math.Abs(push.z) ? 1 : 2);
+                Vector3 step = Vector3.zero;
+                step[axis] = push[axis];
+                transform.position += step;
+            }
             List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
             foreach (int axis in new[] { 1, 0, 2 })
             {

@@ -450,6 +450,9 @@ namespace UnityEngine
             RunCoroutines();
             RunStarts();
             List<MonoBehaviour> late = Running();
+            // The animators' IK pass: OnAnimatorIK(layer) on the scripts beside an enabled Animator.
+            foreach (MonoBehaviour mb in late)
+                if (mb.started && mb.live && !mb.destroyed && Has(mb, "OnAnimatorIK", 1) && mb.GetComponent<Animator>() is Animator a && a.enabled) Call(mb, "OnAnimatorIK", 0);
             Broadcast("LateUpdate", late);
             GUI.drawn.Clear();
             Broadcast("OnGUI", late);
