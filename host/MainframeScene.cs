@@ -80,6 +80,7 @@ namespace Host
 
             Modes(master, weapons);
             HudObjects.Scene(master);
+            PracticeRange.Build();
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>

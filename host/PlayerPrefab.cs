@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -15,7 +17,9 @@ namespace Host
             GameObject root = StandIn.Engine.Prefab("Player");
             root.tag = "MyPlayer";
             root.Add<NetworkIdentity>();
-            root.Add<CharacterController>(c => { c.center = new Vector3(0f, 0f, 0f); c.height = 2.3f; c.radius = 0.5f; });
+            // The standing shape that Player_Controller restores on landing (and, as centervalue, on standing up).
+            Vector3 standing = new Vector3(0.13f, -0.3f, 0.13f);
+            root.Add<CharacterController>(c => { c.center = standing; c.height = 2.3f; c.radius = 0.5f; });
             root.Add<CapsuleCollider>(c => { c.height = 2.3f; c.radius = 0.5f; c.isTrigger = true; });
             root.Add<SphereCollider>(c => c.radius = 1f);
             root.Add<AudioListener>();
@@ -26,15 +30,16 @@ namespace Host
             GameObject player = Obj("Player", root.transform);
             GameObject soldier = Obj("Soldier", player.transform, new Vector3(0f, -1.15f, 0f));
             Animator animator = soldier.Add<Animator>();
-            soldier.Add<Gun_Aim>();
-            Obj("Digital_Soldier", soldier.transform, "Enemybody").Add<MeshRenderer>(r => r.materials = new[] { StandIn.Engine.Asset<Material>("Soldier"), StandIn.Engine.Asset<Material>("ForceField") });
+            GameObject model = Obj("Digital_Soldier", soldier.transform, "Enemybody");
+            model.Add<MeshRenderer>(r => r.materials = new[] { StandIn.Engine.Asset<Material>("Soldier"), StandIn.Engine.Asset<Material>("ForceField") });
+            soldier.Add<Gun_Aim>(g => g.Soldier = model.transform);
             Transform chest = Obj("Chest", Obj("Spine", Obj("Abdomen", Obj("Hips", soldier.transform).transform).transform).transform).transform;
             Transform head = Obj("Head", chest, new Vector3(0f, 0.6f, 0f)).transform;
             Transform lhand = Obj("LHand", chest, new Vector3(-0.4f, 0f, 0.3f)).transform;
             Transform rhand = Obj("RHand", chest, new Vector3(0.4f, 0f, 0.3f)).transform;
             Obj("Electricity", player.transform).Add<ParticleSystem>();
             GameObject particles = Obj("Particles", root.transform);
-            Obj("Walljump", particles.transform);
+            Obj("Walljump", particles.transform).Add<ParticleSystem>();
             Obj("Teleport", particles.transform).Add<ParticleSystem>();
             GameObject statsUI = Obj("StatsUI", player.transform);
             Obj("Noodle", statsUI.transform);
@@ -106,7 +111,7 @@ namespace Host
                 Gun(movement.transform, t, bullets, weapon);
 
             root.Add<Status>();
-            Player_Controller pc = root.Add<Player_Controller>(p => { p.UICam = uiCam; p.Player = player; p.maincam = mainCam; p.quitmenu = quitmenu.transform; p.playerchat = chat; p.StatsPanel = statsPanel; });
+            Player_Controller pc = root.Add<Player_Controller>(p => { p.UICam = uiCam; p.Player = player; p.centervalue = standing; p.maincam = mainCam; p.quitmenu = quitmenu.transform; p.playerchat = chat; p.StatsPanel = statsPanel; });
             root.Add<PlayerStats>(s => { s.UIcam = uiCam; s.Cam = cam.transform; s.StatsPanel = statsPanel; s.scoreUI = scoreUI.transform; s.scorescript = scoreUI.Add<ScoreUI>(); });
             root.Add<CameraSwitch>(c => { c.Campapa = mainCam; c.Cam = cam; c.Camchild = camchild; c.Pivot = pivot; c.Player = root; c.Head = head; c.crosshairs = crosshairs.transform; });
             root.Add<Soldier_Animator>(s => { s.anim = animator; s.player = root; });
@@ -146,6 +151,11 @@ namespace Host
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
             HudObjects.Player(root, hud);
+            // Each gun and gadget starts full, as Equipment.bulletreset fills them: a magazine on a
+            // gun's ammo slider (which gunon loads), 100 on a movement gadget's charge.
+            foreach (MonoBehaviour w in new[] { guns, akimbo, movement }.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true)))
+                foreach (FieldInfo f in w.GetType().GetFields().Where(f => f.FieldType == typeof(Slider) && f.Name.StartsWith("ammo")))
+                    ((Slider)f.GetValue(w)).value = w.transform.parent == movement.transform ? 100f : Convert.ToSingle(w.GetType().GetField("clipcap").GetValue(w));
             control.scripts = new MonoBehaviour[] { pc, shoot, root.GetComponent<CameraSwitch>(), root.GetComponent<Equipment>(), moveGadget, gadget, root.GetComponent<Melee>() };
             return root;
         }
