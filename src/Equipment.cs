@@ -636,7 +636,7 @@ public class Equipment : NetworkBehaviour {
             weaponlist.Add(Weapon5);
         }
 
-        foreach (string weapo in weaponlist)
+        foreach (string weapo in weaponlist.ToArray())
         {
             equippedweapon = weapo;
             Initializeweapons();

@@ -1023,7 +1023,7 @@ public partial class Player_Controller : NetworkBehaviour {
     [ClientRpc]
     public void Rpcstun(float fallheight)
     {
-        stat.stunon(fallheight);
+        stat.stunon(fallheight / 100);
         stunned = true;
         // The stun length grows with fall height; for example, a fallheight of 150 gives 1.5 s.
         stunduration = fallheight / 100;
