@@ -461,7 +461,7 @@ namespace UnityEngine
                 }
                 rb.transform.position = start + motion * lo;
                 Bounds me = new Bounds(box.center + motion * lo, box.size);
-                Bounds hit = near.First(b => b.Intersects(new Bounds(me.center + motion * (hi - lo), me.size)));
+                Bounds hit = near.First(b => b.Intersects(new Bounds(box.center + motion * hi, box.size)));
                 Vector3 n = me.center - hit.ClosestPoint(me.center);
                 n = n.sqrMagnitude > 1e-8f ? n.normalized : -motion.normalized;
                 float into = Vector3.Dot(rb.velocity, n);
