@@ -80,6 +80,7 @@ public partial class LazerBeam : MonoBehaviour
                     Lazer.gameObject.SetActive(true);
                 }
 
+                end = hit.point - (ray.direction * beamEndOffset);
                 distance = Vector3.Distance(beamStart.transform.position, end);
 
                 // sharedMaterial changes every renderer using this material. A 15-unit hit with a
