@@ -82,13 +82,17 @@ public class MonolithTriggerZone : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the same flag as startmove, so any return behaviour rests with Movetopos.
+    /// Sends back only the rocks that have floated (floaty), so a map change leaves resting rocks
+    /// where they are.
     /// </summary>
     public void startmoveback()
     {
         foreach (Movetopos aa in floatyobj)
         {
-            aa.startmove = true;
+            if (aa.floaty)
+            {
+                aa.startmove = true;
+            }
         }
     }
     /// <summary>
