@@ -30,6 +30,8 @@ public class WalbreakMaster : MonoBehaviour
             }
 
             Bounds wall = walls[i].GetComponent<Collider>().bounds;
+            // A bullet stops at the wall's surface, so one that touches it counts as a hit.
+            wall.extents += Vector3.one * 0.05f;
             foreach (GameObject bullet in bullets)
             {
                 Collider col = bullet.GetComponent<Collider>();
