@@ -118,6 +118,7 @@ namespace Host
             root.Add<GameStateSync>();
             root.Add<Customization>();
             root.Add<Wallet>();
+            MapFeatures.Player(root, hud.transform);
             root.Add<Thefall>();
             root.Add<Spawn_Player>();
             root.Add<Relay>();
@@ -143,7 +144,7 @@ namespace Host
             spectate.Add<SpectateCam>(s => { s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
             Link(root);
-            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
+            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass");
             control.scripts = new MonoBehaviour[] { pc, shoot, root.GetComponent<CameraSwitch>(), root.GetComponent<Equipment>(), moveGadget, gadget, root.GetComponent<Melee>() };
             return root;
         }

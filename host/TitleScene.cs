@@ -47,6 +47,7 @@ namespace Host
                 string field = item == "grapple" ? "grapplehookUI" : item == "ninjato" ? "NinjatoUI" : item == "rifle" ? "RifleUI" : item == "railgun" ? "RailgunUI" : item + "UI";
                 typeof(GameControl).GetField(field).SetValue(gc, Blank<Sprite>(item));
             }
+            MapFeatures.GearUnlocks(loadout);
             gc.black = Blank<Sprite>("black");
             Button(loadout, "Loadout1", () => GameControl.control.loadout1());
             Button(loadout, "Loadout2", () => GameControl.control.loadout2());
