@@ -46,7 +46,7 @@ namespace Host
             // Turrets stand at the scene's root, where the weapons that hit them look for their core.
             Object.Instantiate(turret, new Vector3(60f, 1f, 40f), Quaternion.Euler(0f, 90f, 0f));
             GameObject hornet = Turret("Turret_Hornet", "Hornet");
-            Obj("Rotor", hornet.transform, new Vector3(0f, 3f, 0f)).Add<Hornet_Rotor>(r => r.rotate = 720f);
+            Obj("Rotor", hornet.transform, new Vector3(0f, 3f, 0f)).Add<Hornet_Rotor>(r => r.rotate = 360f);
             Object.Instantiate(hornet, new Vector3(90f, 8f, -80f), Quaternion.identity);
 
             Text sign = Text(Obj("Sign", map, new Vector3(-60f, 3f, 40f)).transform, "InfoPanel", "Monolith");

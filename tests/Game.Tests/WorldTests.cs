@@ -118,6 +118,7 @@ namespace Game.Tests
             Assert.False(turret.detected || turret.shoot);
 
             GameObject light = GameObject.Find("Light");
+            Assert.Equal(turret.transform.position, light.transform.position);
             turret.transform.Find("Turret_core").GetComponent<Turret_Weak>().Die();
             Engine.Step(2);
             Assert.True(turret == null && light == null);
@@ -140,10 +141,11 @@ namespace Game.Tests
             Put(player, -40f, 40f);
             Assert.False(GameObject.Find("TheCoin").GetComponent<TheCoin>().Coin.activeSelf);
             Assert.Equal(GameMaster.GM.Monolith.transform, GameObject.Find("TheCoin").transform.parent);
-            Transform fan = GameObject.Find("Fan").transform;
-            float turn = fan.eulerAngles.y;
+            Transform fan = GameObject.Find("Fan").transform, rotor = GameObject.Find("Rotor").transform;
+            float turn = fan.eulerAngles.y, spin = rotor.localEulerAngles.y;
             Engine.Run(0.5f);
             Assert.Equal(50f, (fan.eulerAngles.y - turn + 360f) % 360f, 0);
+            Assert.Equal(180f, (rotor.localEulerAngles.y - spin + 360f) % 360f, 0);
 
             // Leaving the battle area warns in mode 1 only.
             Put(player, 0f, 95f);
