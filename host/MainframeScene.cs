@@ -81,6 +81,7 @@ namespace Host
             Modes(master, weapons);
             HudObjects.Scene(master);
             PracticeRange.Build();
+            MapFeatures.Build(master);
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>
