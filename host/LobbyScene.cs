@@ -11,7 +11,9 @@ namespace Host
         {
             MainframeScene.Build();
             Object.DestroyImmediate(GameObject.Find("NetworkManager"));
-            GameObject.Find("GameMaster").GetComponent<GameMaster>().Lobby = true;
+            GameMaster master = GameObject.Find("GameMaster").GetComponent<GameMaster>();
+            master.Lobby = true;
+            ModeObjects.Lobby(master);
             GameObject lobby = Obj("LobbyManager", null, "Lobbymanager");
             lobby.Add<Prototype.NetworkLobby.LobbyManager>();
 

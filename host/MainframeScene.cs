@@ -79,6 +79,7 @@ namespace Host
             master.probe = GameObject.FindGameObjectWithTag("reflection").GetComponent<Reflectionprobebake>();
 
             Modes(master, weapons);
+            ModeObjects.Build(master);
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>

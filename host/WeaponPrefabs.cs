@@ -62,8 +62,9 @@ namespace Host
             Box(body, new Vector3(1.5f, 1.5f, 1.5f), true);
             Touchdownchip chip = body.Add<Touchdownchip>();
             chip.virusprotocol = Obj("Virus", body.transform).Add<AttackVirus>(v => Set(v, "chip", chip));
+            chip.attackprogram = Obj("Attackprogram", body.transform).Add<MeshRenderer>().transform;
             Fill(chip);
-            Fill(chip.virusprotocol);
+            Fill(chip.virusprotocol, "target");
             return c;
         }
 
