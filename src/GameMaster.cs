@@ -260,7 +260,7 @@ public class GameMaster : MonoBehaviour   {
                 if (!Lobby)
                 {
                     endScreen -= 1f * Time.deltaTime;
-                    Text roundoverpanelutxt = roundoverpanel.GetComponentInChildren<Text>();
+                    Text roundoverpanelutxt = roundoverpanel.GetComponentInChildren<Text>(true);
                     string data = endScreen.ToString("F2");
                     roundoverpanelutxt.text = "Round is almost over " + data;
                 }
@@ -514,8 +514,7 @@ public class GameMaster : MonoBehaviour   {
             {
                 username = username.Substring(9); //remove "/kick on" this is because the user doesnt require to type in Kick onto the chat as it will be added automatically     
                                     
-                // Only the first entry in Scores is checked. On a mismatch the loop breaks, and on
-                // a match it calls voter.kick once more for each further entry that also matches.
+                // Every entry in Scores is checked; each one that the name contains is a match.
                 foreach (string name in Scores.Keys)
                 {
                     int score = Scores[name];
@@ -530,17 +529,17 @@ public class GameMaster : MonoBehaviour   {
                         playerToKick = username; //this is to make sure that the vote redudancy is working
                         voter.kick(username);
                     }
-                    else
-                    {
-                        break; //breaks as username does not exist as a player in the scene
-                    }
                 }
 
             }      
         }
 
-        // The vote is counted even when the name was empty or didn't match, and gmode.kickplayer
-        // then gets the name exactly as it stands.
+        // A name that matches no player in Scores is no vote.
+        if (playerToKick != username)
+        {
+            return;
+        }
+
         Votecount += 1;
 
         int PlayerCount = Scores.Count; //counts the total players found in the lobby
