@@ -40,10 +40,7 @@ public class Gamemodes : NetworkBehaviour {
 		if(GameMaster._GM == null){
 			return;
 		}
-		if(!GameMaster.GM.TestScene){
-			return;
-		}
-		if(GameMaster.GM.roundTimer <= 0 && GameMaster.GM.gamemodeon && isLocalPlayer){
+		if(GameMaster.GM.TestScene && GameMaster.GM.roundTimer <= 0 && GameMaster.GM.gamemodeon && isLocalPlayer){
 			Cmdmodemarkeroff();
 			GameMaster.GM.mode = 0;
 			GameMaster.GM.lava.GetComponent<Lava>().onoff = false;
@@ -591,9 +588,9 @@ public class Gamemodes : NetworkBehaviour {
 			GameMaster.GM.player1 = challenger;
 			arena.GetComponent<Arena>().fightannounce(GameMaster.GM.player1);
 		}
-		if(GameMaster.GM.player2 == string.Empty) {
+		else if(GameMaster.GM.player2 == string.Empty) {
 			GameMaster.GM.player2 = challenger;
-			arena.GetComponent<Arena>().fightannounce(GameMaster.GM.player1);
+			arena.GetComponent<Arena>().fightannounce(GameMaster.GM.player2);
 		}
 		if(GameMaster.GM.playernumberarena > 2) {
 			GameMaster.GM.arenabattle = true;
@@ -614,6 +611,9 @@ public class Gamemodes : NetworkBehaviour {
 	[ClientRpc] public void RpcArenaleave(string challenger){
 		GameMaster.GM.playernumberarena --;
 		GameMaster.GM.arenabattle = false;
+		if(isLocalPlayer && challenger == GameMaster.GM.player1 || isLocalPlayer && challenger == GameMaster.GM.player2){
+			GameMaster.GM.mode = 0;
+		}
 		if(challenger == GameMaster.GM.player1){
 			arena.GetComponent<Arena>().KO(GameMaster.GM.player1);	
 			GameMaster.GM.player1 = string.Empty;
@@ -629,9 +629,6 @@ public class Gamemodes : NetworkBehaviour {
 			}
 			GameMaster.GM.Arenawall.SetActive(false);
 			GameMaster.GM.Arenawall.GetComponent<SphereCollider>().enabled = false;
-		}
-		if(isLocalPlayer && challenger == GameMaster.GM.player1 || isLocalPlayer && challenger == GameMaster.GM.player2){
-			GameMaster.GM.mode = 0;
 		}
 		arena.GetComponent<Arena>().reset();
 	}
