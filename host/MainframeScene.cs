@@ -82,6 +82,7 @@ namespace Host
             HudObjects.Scene(master);
             PracticeRange.Build();
             MapFeatures.Build(master);
+            ModeObjects.Build(master);
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>
