@@ -145,9 +145,9 @@ namespace Host
             drone.Add<SphereCollider>(c => c.isTrigger = true);
             Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => { d.camgraphic = drone.Add<MeshRenderer>(); d.hitbox = drone.GetComponent<Collider>(); });
             GameObject spectate = Obj("SpectateCam", root.transform);
-            spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+            Rigidbody freecam = spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             spectate.Add<SphereCollider>();
-            spectate.Add<SpectateCam>(s => { s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
+            spectate.Add<SpectateCam>(s => { s.rbody = freecam; s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
