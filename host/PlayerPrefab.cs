@@ -144,6 +144,7 @@ namespace Host
 
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
+            WeaponPrefabs.GadgetGear(root);
             control.scripts = new MonoBehaviour[] { pc, shoot, root.GetComponent<CameraSwitch>(), root.GetComponent<Equipment>(), moveGadget, gadget, root.GetComponent<Melee>() };
             return root;
         }

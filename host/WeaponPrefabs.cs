@@ -8,7 +8,7 @@ namespace Host
 {
     /// <summary>The projectiles that the guns and gadgets fire: each a prefab tagged "Bullet" with its
     /// script, a BulletName, a Rigidbody and a collider, named as the death effects look them up.</summary>
-    public class WeaponPrefabs
+    public partial class WeaponPrefabs
     {
         readonly Dictionary<Type, GameObject> byWeapon = new Dictionary<Type, GameObject>();
 
@@ -29,6 +29,7 @@ namespace Host
             byWeapon[typeof(PulseClear)] = Bullet("PulseClear", typeof(PulseSize));
             byWeapon[typeof(Rotateshield)] = Bullet("Rotatingshield", typeof(Rotatingshiels_Bullet));
             byWeapon[typeof(Grapplehook)] = Bullet("Grapple", typeof(Weapon3Bullet), "Explosion Hit", "Particles");
+            Gadgets();
         }
 
         /// <summary>The drone (and lava fireball): a hunter that flies at its target.</summary>

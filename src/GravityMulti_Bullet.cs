@@ -51,7 +51,7 @@ public class GravityMulti_Bullet : MonoBehaviour {
 			// enemies.
 			if (proximitycolliders.gameObject.name != pName) {
 				if (proximitycolliders.gameObject.tag == "Enemy") {
-					var test = proximitycolliders.gameObject.GetComponent<NetworkIdentity> ().isLocalPlayer;
+					var test = proximitycolliders.transform.root.GetComponent<NetworkIdentity> ().isLocalPlayer;
 					if (!test) {
 						proximitycolliders.transform.root.GetComponent<Player_Controller> ().Cmdstun (fallheight);
 					}
