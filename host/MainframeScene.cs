@@ -79,6 +79,8 @@ namespace Host
             master.probe = GameObject.FindGameObjectWithTag("reflection").GetComponent<Reflectionprobebake>();
 
             Modes(master, weapons);
+            HudObjects.Scene(master);
+            PracticeRange.Build();
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>

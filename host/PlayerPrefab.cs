@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -15,7 +17,9 @@ namespace Host
             GameObject root = StandIn.Engine.Prefab("Player");
             root.tag = "MyPlayer";
             root.Add<NetworkIdentity>();
-            root.Add<CharacterController>(c => { c.center = new Vector3(0f, 0f, 0f); c.height = 2.3f; c.radius = 0.5f; });
+            // The standing shape that Player_Controller restores on landing (and, as centervalue, on standing up).
+            Vector3 standing = new Vector3(0.13f, -0.3f, 0.13f);
+            root.Add<CharacterController>(c => { c.center = standing; c.height = 2.3f; c.radius = 0.5f; });
             root.Add<CapsuleCollider>(c => { c.height = 2.3f; c.radius = 0.5f; c.isTrigger = true; });
             root.Add<SphereCollider>(c => c.radius = 1f);
             root.Add<AudioListener>();
@@ -26,15 +30,16 @@ namespace Host
             GameObject player = Obj("Player", root.transform);
             GameObject soldier = Obj("Soldier", player.transform, new Vector3(0f, -1.15f, 0f));
             Animator animator = soldier.Add<Animator>();
-            soldier.Add<Gun_Aim>();
-            Obj("Digital_Soldier", soldier.transform, "Enemybody").Add<MeshRenderer>(r => r.materials = new[] { StandIn.Engine.Asset<Material>("Soldier"), StandIn.Engine.Asset<Material>("ForceField") });
+            GameObject model = Obj("Digital_Soldier", soldier.transform, "Enemybody");
+            model.Add<MeshRenderer>(r => r.materials = new[] { StandIn.Engine.Asset<Material>("Soldier"), StandIn.Engine.Asset<Material>("ForceField") });
+            soldier.Add<Gun_Aim>(g => g.Soldier = model.transform);
             Transform chest = Obj("Chest", Obj("Spine", Obj("Abdomen", Obj("Hips", soldier.transform).transform).transform).transform).transform;
             Transform head = Obj("Head", chest, new Vector3(0f, 0.6f, 0f)).transform;
             Transform lhand = Obj("LHand", chest, new Vector3(-0.4f, 0f, 0.3f)).transform;
             Transform rhand = Obj("RHand", chest, new Vector3(0.4f, 0f, 0.3f)).transform;
             Obj("Electricity", player.transform).Add<ParticleSystem>();
             GameObject particles = Obj("Particles", root.transform);
-            Obj("Walljump", particles.transform);
+            Obj("Walljump", particles.transform).Add<ParticleSystem>();
             Obj("Teleport", particles.transform).Add<ParticleSystem>();
             GameObject statsUI = Obj("StatsUI", player.transform);
             Obj("Noodle", statsUI.transform);
@@ -69,6 +74,7 @@ namespace Host
             ammopanel.Add<Text>();
             GameObject crosshairs = Obj("Crosshairs", hud.transform);
             GameObject quitmenu = Obj("QuitMenu", hud.transform);
+            quitmenu.Add<IngameMenu>(m => { m.Hints = Image(quitmenu.transform, "Hints"); m.Quickoptions = Obj("Quickoptions", quitmenu.transform); });
             GameObject tabmenu = Obj("TabMenu", hud.transform);
             GameObject chat = Obj("PlayerChat", hud.transform, null, false);
             Text(chat.transform, "ChatLine");
@@ -105,7 +111,7 @@ namespace Host
                 Gun(movement.transform, t, bullets, weapon);
 
             root.Add<Status>();
-            Player_Controller pc = root.Add<Player_Controller>(p => { p.UICam = uiCam; p.Player = player; p.maincam = mainCam; p.quitmenu = quitmenu.transform; p.playerchat = chat; p.StatsPanel = statsPanel; });
+            Player_Controller pc = root.Add<Player_Controller>(p => { p.UICam = uiCam; p.Player = player; p.centervalue = standing; p.maincam = mainCam; p.quitmenu = quitmenu.transform; p.playerchat = chat; p.StatsPanel = statsPanel; });
             root.Add<PlayerStats>(s => { s.UIcam = uiCam; s.Cam = cam.transform; s.StatsPanel = statsPanel; s.scoreUI = scoreUI.transform; s.scorescript = scoreUI.Add<ScoreUI>(); });
             root.Add<CameraSwitch>(c => { c.Campapa = mainCam; c.Cam = cam; c.Camchild = camchild; c.Pivot = pivot; c.Player = root; c.Head = head; c.crosshairs = crosshairs.transform; });
             root.Add<Soldier_Animator>(s => { s.anim = animator; s.player = root; });
@@ -134,9 +140,9 @@ namespace Host
                 m.TargetIcon = Obj("TargetIcon", root.transform).transform;
             });
 
-            GameObject drone = Obj("CameraDrone", mainCam.transform);
+            GameObject drone = Obj("CameraDrone", cam.transform);
             drone.Add<SphereCollider>(c => c.isTrigger = true);
-            Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => d.camgraphic = drone.Add<MeshRenderer>());
+            Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => { d.camgraphic = drone.Add<MeshRenderer>(); d.hitbox = drone.GetComponent<Collider>(); });
             GameObject spectate = Obj("SpectateCam", root.transform);
             spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             spectate.Add<SphereCollider>();
@@ -145,6 +151,12 @@ namespace Host
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
             WeaponPrefabs.GadgetGear(root);
+            HudObjects.Player(root, hud);
+            // Each gun and gadget starts full, as Equipment.bulletreset fills them: a magazine on a
+            // gun's ammo slider (which gunon loads), 100 on a movement gadget's charge.
+            foreach (MonoBehaviour w in new[] { guns, akimbo, movement }.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true)))
+                foreach (FieldInfo f in w.GetType().GetFields().Where(f => f.FieldType == typeof(Slider) && f.Name.StartsWith("ammo")))
+                    ((Slider)f.GetValue(w)).value = w.transform.parent == movement.transform ? 100f : Convert.ToSingle(w.GetType().GetField("clipcap").GetValue(w));
             control.scripts = new MonoBehaviour[] { pc, shoot, root.GetComponent<CameraSwitch>(), root.GetComponent<Equipment>(), moveGadget, gadget, root.GetComponent<Melee>() };
             return root;
         }
