@@ -13,10 +13,11 @@ namespace Host
             foreach (System.Type nade in new[] { typeof(Grenade), typeof(Jump_Nade), typeof(Smoke_Nade), typeof(Push_Nade) })
                 byWeapon[nade].GetComponent<Rigidbody>().useGravity = true;
 
-            // The grenade: BOOM (direct blast) and Splash wake in the last 0.1 s of the fuse.
+            // The grenade: BOOM (direct blast) and Splash wake in the last 0.1 s of the fuse, each
+            // as wide as the radius it damages.
             GameObject grenade = byWeapon[typeof(Grenade)];
-            Blast<Grenade_Explosion>(grenade, "BOOM", 5f);
-            Blast<Grenade_SplashExplosion>(grenade, "Splash", 10f);
+            Blast<Grenade_Explosion>(grenade, "BOOM", 10f);
+            Blast<Grenade_SplashExplosion>(grenade, "Splash", 25f);
 
             // The telenade's sparkles, which it finds on itself, and the blast it sets off where its
             // thrower is about to appear.

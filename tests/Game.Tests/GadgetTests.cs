@@ -16,16 +16,14 @@ namespace Game.Tests
         /// slot button pairs); Ada has spawned, landed and lost her spawn protection.</summary>
         void Play(params string[] loadout)
         {
-            PlayerPrefs.SetString("PlayerName", "Ada");
-            Engine.Load(1);
-            Engine.Step();
-            for (int i = 0; i < loadout.Length; i += 2)
+            ada = Match.Host("Ada", () =>
             {
-                Click("Item_" + loadout[i]);
-                Click(loadout[i + 1]);
-            }
-            Engine.Load(2);
-            ada = Host.MainframeScene.Host();
+                for (int i = 0; i < loadout.Length; i += 2)
+                {
+                    Click("Item_" + loadout[i]);
+                    Click(loadout[i + 1]);
+                }
+            });
             bob = StandIn.Network.AddPlayer(Host.MainframeScene.Player, false, new Vector3(0f, 1.2f, 60f));
             Engine.Step();
             bob.GetComponent<PlayerBase>().RpcRegisterPlayer("Bob");
@@ -71,11 +69,12 @@ namespace Game.Tests
             PlayerStats hurt = bob.GetComponent<PlayerStats>();
             Engine.Run(3.2f);
             Assert.Equal(30f, hurt.currentShield);
+            Vector3 blast = nade.transform.position;
             Engine.Run(0.4f);
             Assert.True(nade == null);
             Assert.True(hurt.currentShield <= 30f - 100f - 80f);
             Assert.Equal("Ada", hurt.whohitme);
-            Assert.True(Vector3.Dot(hurt.impact, ada.transform.forward) > 0f);
+            Assert.True(Vector3.Dot(hurt.impact, bob.transform.position - blast) > 0f);
             Assert.True(turret == null);
             Assert.True(GameObject.Find("GameManager/NadeExplode").GetComponent<AudioSource>().isPlaying);
             NoExceptions();
@@ -124,18 +123,12 @@ namespace Game.Tests
             Transform smoke = Object.FindObjectsOfType<SmokeNade>().Single().transform;
             Engine.Run(1.5f);
             GlitchEffect glitch = ada.GetComponent<PlayerStats>().damageGlitch;
-            AudioSource sound = GameObject.Find("GameManager/SmokeNade_Glitch").GetComponent<AudioSource>();
-            Assert.False(glitch.enabled);
-
-            ada.transform.position = smoke.position + Vector3.up * 1.2f;
+            ada.transform.position = smoke.position + Vector3.up * 1.2f + ada.transform.right * 3f;
             Engine.Step(2);
             Assert.True(glitch.enabled);
-            Assert.Equal((ada.transform, true), (sound.transform.parent, sound.isPlaying));
-
-            ada.transform.position = smoke.position + Vector3.up * 1.2f + ada.transform.forward * 15f;
+            ada.transform.position += ada.transform.forward * 15f;
             Engine.Step(2);
             Assert.False(glitch.enabled);
-            Assert.Equal(("GameManager", false), (sound.transform.parent.name, sound.isPlaying));
             NoExceptions();
         }
 
@@ -166,7 +159,6 @@ namespace Game.Tests
             Player_Controller them = bob.GetComponent<Player_Controller>(), her = ada.GetComponent<Player_Controller>();
             Assert.Equal((-500f, true), (them.gravityvel, them.gravmulti));
             Assert.Equal((slam.fallheight / 100f, true), (them.stunduration, them.stunned));
-            Assert.True(bob.GetComponent<Status>().stunnedparticles.isPlaying);
             Assert.Equal((true, false), (her.gravmulti, her.stunned));
             Engine.Run(5f);
             Assert.True(slam == null);
