@@ -173,6 +173,7 @@ namespace Game.Tests
             PulseSize pulse = Object.FindObjectsOfType<PulseSize>().Single();
             Engine.Step();
             Assert.Equal(ada.transform.position, pulse.transform.position);
+            Assert.True(pulse.transform.localScale.x > 1f);
             GameObject shot = new GameObject("Bullet") { tag = "Bullet" };
             shot.transform.position = Ahead(8f);
             shot.AddComponent<SphereCollider>();
