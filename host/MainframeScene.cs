@@ -81,6 +81,8 @@ namespace Host
             Modes(master, weapons);
             HudObjects.Scene(master);
             PracticeRange.Build();
+            MapFeatures.Build(master);
+            ModeObjects.Build(master);
         }
 
         /// <summary>A map root, off until MapChange turns it on, with its drone master.</summary>

@@ -124,6 +124,7 @@ namespace Host
             root.Add<GameStateSync>();
             root.Add<Customization>();
             root.Add<Wallet>();
+            MapFeatures.Player(root, hud.transform);
             root.Add<Thefall>();
             root.Add<Spawn_Player>();
             root.Add<Relay>();
@@ -149,7 +150,7 @@ namespace Host
             spectate.Add<SpectateCam>(s => { s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
             Link(root);
-            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash");
+            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
             WeaponPrefabs.GadgetGear(root);
             HudObjects.Player(root, hud);
             // Each gun and gadget starts full, as Equipment.bulletreset fills them: a magazine on a
