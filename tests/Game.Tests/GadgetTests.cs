@@ -53,15 +53,6 @@ namespace Game.Tests
         {
             Play();
             bob.transform.position = Ahead(24f);
-            GameObject turret = new GameObject("Turret_Turtle");
-            turret.transform.position = Ahead(28f);
-            Turret_Core core = turret.AddComponent<Turret_Core>();
-            core.Explosion = new GameObject("Explosion").AddComponent<ParticleSystem>();
-            GameObject weak = new GameObject("Turret_core");
-            weak.transform.SetParent(turret.transform, false);
-            Host.Build.Box(weak, Vector3.one);
-            weak.AddComponent<Turret_Weak>();
-
             Fire("5");
             BulletName nade = Object.FindObjectsOfType<Grenade_Bullet>().Single().GetComponent<BulletName>();
             Assert.Equal(("Grenade(Clone)", "Ada"), (nade.name, nade.Name));
@@ -70,6 +61,8 @@ namespace Game.Tests
             Engine.Run(3.2f);
             Assert.Equal(30f, hurt.currentShield);
             Vector3 blast = nade.transform.position;
+            GameObject turret = GameObject.Find("Turret_Turtle(Clone)");
+            turret.transform.position = blast + Vector3.right * 8f;
             Engine.Run(0.4f);
             Assert.True(nade == null);
             Assert.True(hurt.currentShield <= 30f - 100f - 80f);
