@@ -151,6 +151,7 @@ namespace Host
 
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
+            WeaponPrefabs.GadgetGear(root);
             HudObjects.Player(root, hud);
             // Each gun and gadget starts full, as Equipment.bulletreset fills them: a magazine on a
             // gun's ammo slider (which gunon loads), 100 on a movement gadget's charge.
