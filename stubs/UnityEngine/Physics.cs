@@ -300,8 +300,8 @@ namespace UnityEngine
             return all;
         }
 
-        internal static IEnumerable<Collider> Solids(Collider self) =>
-            All().Where(c => !c.isTrigger && c != self && c.transform.root != self.transform.root);
+        internal static IEnumerable<Collider> Solids(Collider self, List<Collider> all = null) =>
+            (all ?? All()).Where(c => !c.isTrigger && c != self && c.transform.root != self.transform.root);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) =>
             Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
@@ -348,7 +348,8 @@ namespace UnityEngine
 
         static bool Overlap(Collider a, Collider b, Bounds x, Bounds y)
         {
-            if (a is SphereCollider sa && b is SphereCollider sb)
+            // Solid pairs touch by their bounds, as the sweep that stops them tests them.
+            if (a is SphereCollider sa && b is SphereCollider sb && (a.isTrigger || b.isTrigger))
                 return Vector3.Distance(sa.WorldCenter, sb.WorldCenter) <= sa.WorldRadius + sb.WorldRadius;
             x.extents += Vector3.one * 0.01f;
             return x.Intersects(y);
@@ -359,14 +360,14 @@ namespace UnityEngine
         /// <summary>One physics step: bodies move, then touching pairs get their messages.</summary>
         internal static void Simulate(float dt)
         {
+            List<Collider> all = All();
             foreach (Rigidbody rb in World.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
             {
                 if (rb.isKinematic || rb.destroyed) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 if (rb.drag > 0f) rb.velocity *= 1f / (1f + rb.drag * dt);
-                Sweep(rb, rb.velocity * dt);
+                Sweep(rb, rb.velocity * dt, all);
             }
-            List<Collider> all = All();
             Bounds[] boxes = new Bounds[all.Count];
             bool[] moving = new bool[all.Count];
             Transform[] roots = new Transform[all.Count];
@@ -443,7 +444,7 @@ namespace UnityEngine
 
         /// <summary>Moves a body along its path in short steps and stops it where it first meets a
         /// solid collider, taking away its speed into that collider.</summary>
-        static void Sweep(Rigidbody rb, Vector3 motion)
+        static void Sweep(Rigidbody rb, Vector3 motion, List<Collider> all)
         {
             Collider own = rb.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.Live && !c.isTrigger);
             Vector3 start = rb.transform.position;
@@ -454,7 +455,9 @@ namespace UnityEngine
             }
             Bounds box = own.bounds;
             Bounds path = Bounds.FromMinMax(Vector3.Min(box.min, box.min + motion), Vector3.Max(box.max, box.max + motion));
-            List<Bounds> near = Solids(own).Select(c => c.bounds).Where(b => b.Intersects(path)).ToList();
+            // Another body it already sinks into (bodies spawned at one point) does not hold it.
+            List<Bounds> near = Solids(own, all).Select(c => (c, b: c.bounds))
+                .Where(x => x.b.Intersects(path) && (x.c.attachedRigidbody == null || !Sunk(box, x.b))).Select(x => x.b).ToList();
             Func<float, bool> blocked = t =>
             {
                 Bounds moved = new Bounds(box.center + motion * t, box.size);
@@ -487,6 +490,13 @@ namespace UnityEngine
                 return;
             }
             rb.transform.position = start + motion;
+        }
+
+        static bool Sunk(Bounds a, Bounds b)
+        {
+            for (int i = 0; i < 3; i++)
+                if (a.min[i] >= b.max[i] - 0.01f || a.max[i] <= b.min[i] + 0.01f) return false;
+            return true;
         }
 
         internal static void Clear() { touching.Clear(); }

@@ -427,9 +427,9 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (Invocation i in invokes.OrderBy(k => k.time).ToList())
+            foreach (Invocation i in invokes.Where(k => k.time <= Time.time).OrderBy(k => k.time).ToList())
             {
-                if (!invokes.Contains(i) || i.time > Time.time) continue;
+                if (!invokes.Contains(i)) continue;
                 if (i.repeat > 0f) i.time += i.repeat; else invokes.Remove(i);
                 if (!i.target.destroyed) Call(i.target, i.method);
             }
