@@ -484,9 +484,14 @@ public class GameMaster : MonoBehaviour   {
 
         if (Votecount >= (ModePlayerCount / 2))
         {
-            // Setting endScreen to 0 skips the rest of the result screen countdown.
+            // Setting endScreen to 0 skips the rest of the result screen countdown, so the next
+            // round starts now (Update only counts a result screen down while endScreen > 0).
             endScreen = 0f;
             Votecount = 0;
+            if (!roundStart)
+            {
+                NextGame();
+            }
         }
     }
 

@@ -94,8 +94,12 @@ public partial class MyPlayer_Control : NetworkBehaviour
 
     void StartforReal()
     {
-        // Runs for every copy, local or remote, so each spawned player counts as alive once.
-        GameMaster.GM.alivenumber++;
+        // Runs for every copy, local or remote, so each player shown (a remote copy; the local
+        // player is still hidden until its first spawn) counts as alive once.
+        if (_player.activeSelf)
+        {
+            GameMaster.GM.alivenumber++;
+        }
 
         if (isLocalPlayer == true)
         {
@@ -296,8 +300,9 @@ public partial class MyPlayer_Control : NetworkBehaviour
 
     public void makeinvis()
     {
-        // alivenumber drops only once the round is spawn-ready, while makevis always raises it.
-        if (GameMaster.GM.startreadyforspawn == true)
+        // alivenumber drops only once the round is spawn-ready, and only for a player shown, as
+        // makevis raises it only for a player hidden: hiding a hidden player counts no death.
+        if (GameMaster.GM.startreadyforspawn == true && _player.activeSelf)
         {
             GameMaster.GM.alivenumber--;
         }
@@ -329,7 +334,10 @@ public partial class MyPlayer_Control : NetworkBehaviour
     }
     public void makevis()
     {
-        GameMaster.GM.alivenumber++;
+        if (!_player.activeSelf)
+        {
+            GameMaster.GM.alivenumber++;
+        }
         _player.SetActive(true);
         GetComponent<CharacterController>().enabled = true;
         if (isLocalPlayer == true)

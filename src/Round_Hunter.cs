@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Networking;
 
 public partial class Round_Hunter : MonoBehaviour
 {
@@ -192,6 +193,17 @@ public partial class Round_Hunter : MonoBehaviour
 
         if (col.gameObject.tag == "Bullet")
         {
+            // A networked drone (a map or invasion drone, not a fireball) is removed on every
+            // client, and the client whose own shot brought it down scores it.
+            NetworkIdentity id = GetComponent<NetworkIdentity>();
+            if (id != null && id.netId.Value != 0)
+            {
+                GameMaster.GM.dronedestroy(id.netId);
+                if (col.gameObject.GetComponent<BulletName>().playerobject == GameMaster.GM.player)
+                {
+                    GameMaster.GM.dronescoring(1);
+                }
+            }
             Explosion.gameObject.SetActive(true);
             Explosion.transform.parent = null;
             Destroy(gameObject);
