@@ -102,12 +102,12 @@ namespace Host
         static void Modes(GameMaster master, WeaponPrefabs weapons)
         {
             master.invasionportal = Obj("InvasionPortal", null, new Vector3(0f, 20f, 40f), null, false);
-            GameObject lava = Obj("Lava", null, new Vector3(0f, -5f, 0f));
+            GameObject lava = Obj("Lava", null, new Vector3(0f, -5f, 0f), "Lava");
             master.lava = lava;
             master.magma = lava.Add<Lava>(l =>
             {
-                l.magma = Obj("Magma", lava.transform, "Lava");
-                l.boxcol = Box(l.magma, new Vector3(400f, 1f, 400f));
+                l.magma = lava;
+                l.boxcol = Box(lava, new Vector3(400f, 1f, 400f));
                 l.fireball = weapons.Drone;
             });
             Fill(master.magma);

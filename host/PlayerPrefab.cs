@@ -120,7 +120,7 @@ namespace Host
             root.Add<PlayerBase>(b => b.roundtima = Text(hud.transform, "RoundTime").gameObject.Add<RoundTime>());
             GameObject arrow = Obj("Pointyarrow", hud.transform, null, false);
             root.Add<Gamemodes>(g => { g.pointypoint = arrow.Add<Pointyarrow>(); g.Pointyarrow = arrow.transform; });
-            root.Add<DroneMiddleman>();
+            root.Add<DroneMiddleman>(d => d.attackdrone = bullets.AttackDrone);
             root.Add<GameStateSync>();
             root.Add<Customization>();
             root.Add<Wallet>();

@@ -33,7 +33,10 @@ namespace Host
         }
 
         /// <summary>The drone (and lava fireball): a hunter that flies at its target.</summary>
-        public readonly GameObject Drone = Hunter();
+        public readonly GameObject Drone = Hunter(false);
+
+        /// <summary>The invasion drone: an electric hunter that chases the player.</summary>
+        public readonly GameObject AttackDrone = Hunter(true);
 
         /// <summary>The touchdown chip, with its attack virus.</summary>
         public readonly GameObject Chip = MakeChip();
@@ -41,15 +44,20 @@ namespace Host
         /// <summary>The death cube that the dropper lets fall.</summary>
         public readonly GameObject Cube = MakeCube();
 
-        static GameObject Hunter()
+        static GameObject Hunter(bool electric)
         {
-            GameObject d = StandIn.Engine.Prefab("Drone");
+            GameObject d = StandIn.Engine.Prefab(electric ? "AttackDrone" : "Drone");
             d.Add<NetworkIdentity>();
             d.Add<Rigidbody>(r => r.useGravity = false);
             d.Add<SphereCollider>(c => c.radius = 0.5f);
             d.Add<AudioSource>(a => a.playOnAwake = false);
-            Round_Hunter h = d.Add<Round_Hunter>(r => r.rbody = d.GetComponent<Rigidbody>());
-            Fill(h);
+            Round_Hunter h = d.Add<Round_Hunter>(r => { r.rbody = d.GetComponent<Rigidbody>(); r.fireelectric = electric; });
+            // Its marker: a sprite with an info panel, shown as the hunter nears its target.
+            GameObject marker = Obj("Indicator", d.transform);
+            marker.Add<SpriteRenderer>();
+            Obj("Info", marker.transform);
+            h.Indicator = marker.Add<IndicatorUI>(i => { i.detectionrangefar = 40f; i.detectionrangeclose = 15f; i.offtimer = 3; });
+            Fill(h, "target");
             return d;
         }
 
