@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine.Networking.Match;
 
 namespace UnityEngine.Networking
@@ -71,8 +72,36 @@ namespace UnityEngine.Networking
             h.Value(behaviour, reader);
         }
 
+        static readonly Dictionary<Type, KeyValuePair<FieldInfo, string>[]> hooks = new Dictionary<Type, KeyValuePair<FieldInfo, string>[]>();
+        static readonly Dictionary<KeyValuePair<NetworkBehaviour, FieldInfo>, object> synced = new Dictionary<KeyValuePair<NetworkBehaviour, FieldInfo>, object>();
+
+        /// <summary>The SyncVar hooks, which UNET calls with the new value when a SyncVar changes:
+        /// here a change is seen at the end of the frame, on the spawned objects.</summary>
+        internal static void SyncHooks()
+        {
+            foreach (NetworkIdentity id in spawned.Values.ToList())
+            {
+                if (id == null) continue;
+                foreach (NetworkBehaviour b in id.GetComponents<NetworkBehaviour>())
+                {
+                    if (!hooks.TryGetValue(b.GetType(), out KeyValuePair<FieldInfo, string>[] list))
+                        hooks[b.GetType()] = list = b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                            .Where(f => !string.IsNullOrEmpty(f.GetCustomAttribute<SyncVarAttribute>()?.hook))
+                            .Select(f => new KeyValuePair<FieldInfo, string>(f, f.GetCustomAttribute<SyncVarAttribute>().hook)).ToArray();
+                    foreach (KeyValuePair<FieldInfo, string> h in list)
+                    {
+                        var key = new KeyValuePair<NetworkBehaviour, FieldInfo>(b, h.Key);
+                        object now = h.Key.GetValue(b);
+                        if (synced.TryGetValue(key, out object was) && !Equals(was, now)) World.Call(b, h.Value, now);
+                        synced[key] = h.Key.GetValue(b);
+                    }
+                }
+            }
+        }
+
         internal static void Clear()
         {
+            synced.Clear();
             spawned.Clear();
             connections.Clear();
             server = client = false;

@@ -21,8 +21,36 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
 
-        /// <summary>Fades the alpha toward the target; here it takes the target at once.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
+        static readonly List<Graphic> fading = new List<Graphic>();
+        float fadeFrom, fadeTo, fadeTime, fadeElapsed;
+
+        /// <summary>Fades the alpha toward the target over the duration: a step at once and one each
+        /// frame after the coroutines, as the engine's tween does; a new fade replaces the running
+        /// one, and an inactive object takes the target at once.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            fading.Remove(this);
+            fadeFrom = color.a;
+            fadeTo = alpha;
+            fadeTime = duration;
+            fadeElapsed = 0f;
+            if (gameObject.activeInHierarchy && duration > 0f) fading.Add(this);
+            FadeStep();
+        }
+
+        void FadeStep()
+        {
+            fadeElapsed += Time.deltaTime;
+            float t = fadeTime > 0f ? Mathf.Clamp01(fadeElapsed / fadeTime) : 1f;
+            color.a = fadeFrom + (fadeTo - fadeFrom) * t;
+            if (t >= 1f) fading.Remove(this);
+        }
+
+        internal static void Fades()
+        {
+            foreach (Graphic g in fading.ToArray())
+                if (g.destroyed || !g.gameObject.activeInHierarchy) fading.Remove(g); else g.FadeStep();
+        }
     }
 
     public class Text : Graphic

@@ -448,6 +448,7 @@ namespace UnityEngine
             Broadcast("Update", Running());
             RunInvokes();
             RunCoroutines();
+            UI.Graphic.Fades();
             RunStarts();
             List<MonoBehaviour> late = Running();
             // The animators' IK pass: OnAnimatorIK(layer) on the scripts beside an enabled Animator.
@@ -461,6 +462,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
+            Networking.NetworkHost.SyncHooks();
             foreach (KeyValuePair<Object, float> d in destroyQueue.Where(k => k.Value <= Time.time).ToList())
             {
                 destroyQueue.Remove(d);
