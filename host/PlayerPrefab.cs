@@ -45,13 +45,13 @@ namespace Host
             Obj("Noodle", statsUI.transform);
             Obj("Noodle_DC", statsUI.transform);
 
-            // Hit zones: 1 head, 2 body, 3 legs.
-            float[] heights = { 0.8f, 0.1f, -0.7f };
+            // Hit zones: 1 head, 2 body, 3 legs, standing out of the controller so shots meet them first.
+            float[] heights = { 1.2f, 0.1f, -1f };
             for (int i = 0; i < 3; i++)
             {
                 GameObject zone = Obj((i + 1).ToString(), root.transform, new Vector3(0f, heights[i], 0f), "Enemy");
                 zone.layer = 22;
-                zone.Add<CapsuleCollider>(c => { c.radius = 0.45f; c.height = 0.7f; });
+                zone.Add<CapsuleCollider>(c => { c.radius = 0.55f; c.height = 1.1f; });
             }
 
             // The camera rig: MainCam (yaw/pitch) > Pivot (sway) > Cam > Camchild (the camera).
@@ -89,7 +89,7 @@ namespace Host
             GameObject melee = Obj("Melee", root.transform);
             GameObject movement = Obj("MovementGear", root.transform);
 
-            Shoot shoot = root.Add<Shoot>(s => { s.mainCam = camera; s.Aim = aim; s.Gear = gear; s.AkimboGear = akimbo; s.StatsPanel = statsPanel; s.Crosshairs = crosshairs.transform; });
+            Shoot shoot = root.Add<Shoot>(s => { s.mainCam = camera; s.Aim = aim; s.Gear = gear; s.AkimboGear = akimbo; s.StatsPanel = statsPanel; s.Crosshairs = crosshairs.transform; s.bulletspawn = guns.transform; s.Akimbobulletspawn = akimbo.transform; });
             Gadget gadget = root.Add<Gadget>();
             MovementGadget moveGadget = root.Add<MovementGadget>(m => { m.mainCam = camera; m.Aim = aim; m.Gear = gear; m.StatsPanel = statsPanel; });
             Action<MonoBehaviour> weapon = w =>
@@ -149,6 +149,7 @@ namespace Host
             spectate.Add<SphereCollider>();
             spectate.Add<SpectateCam>(s => { s.rbody = freecam; s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
+            CombatGear.Add(root, melee, animator, aim);
             Link(root);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
             WeaponPrefabs.GadgetGear(root);

@@ -14,13 +14,14 @@ namespace Host
 
         public WeaponPrefabs()
         {
-            byWeapon[typeof(Rifle)] = Bullet("Bullet", typeof(Weapon1Bullet));
-            byWeapon[typeof(Smg)] = Bullet("Smallbullet", typeof(Weapon2Bullet));
-            byWeapon[typeof(Enforcer)] = Bullet("EnforcerBullet", typeof(Weapon5Bullet));
-            byWeapon[typeof(Needler)] = Bullet("Needle", typeof(NeedleBullet));
-            byWeapon[typeof(Railgun)] = Bullet("Railgun_Bullet", typeof(Railgun_Bullet));
-            GameObject slugs = Bullet("Slugs", typeof(ShotgunSlugs), "Slugs", "Trail/Explosion Hit", "Explosion Burst");
-            byWeapon[typeof(Shotgun)] = slugs;
+            byWeapon[typeof(Rifle)] = Round("Bullet", typeof(Weapon1Bullet));
+            byWeapon[typeof(Smg)] = Round("Smallbullet", typeof(Weapon2Bullet));
+            byWeapon[typeof(Enforcer)] = Round("EnforcerBullet", typeof(Weapon5Bullet));
+            byWeapon[typeof(Needler)] = Round("Needle", typeof(NeedleBullet));
+            GameObject beam = Round("Railgun_Bullet", typeof(Railgun_Bullet));
+            beam.Add<LineRenderer>();
+            byWeapon[typeof(Railgun)] = beam;
+            byWeapon[typeof(Shotgun)] = Slugs();
             byWeapon[typeof(Grenade)] = Bullet("Grenade", typeof(Grenade_Bullet), "PixelExplosion", "BOOM", "Splash");
             byWeapon[typeof(Jump_Nade)] = Bullet("Telenade", typeof(Jump_Nade_Bullet), "Telepoint");
             byWeapon[typeof(Smoke_Nade)] = Bullet("Smokenade", typeof(SmokeNade), "Smoke");
@@ -87,7 +88,38 @@ namespace Host
 
         public GameObject For(Type weapon) => byWeapon.TryGetValue(weapon, out GameObject b) ? b : null;
 
-        static GameObject Bullet(string name, Type script, params string[] children)
+        /// <summary>A gun's round: its script, the hit effect that it plays and the trail that it
+        /// leaves behind when it goes.</summary>
+        static GameObject Round(string name, Type script, params string[] children)
+        {
+            return Bullet(name, script, children, round =>
+            {
+                Offer(round, "rb", round.GetComponent<Rigidbody>());
+                Offer(round, "hitPrefab", Obj("Hit", round.transform, null, false).Add<ParticleSystem>());
+                Offer(round, "trail", Obj("Trail", round.transform).Add<TrailRenderer>());
+            });
+        }
+
+        /// <summary>The shotgun's shell: the centre slug (Weapon6Bullet, named as the death effect
+        /// reads it) with four pellets (ShotgunSlugs) that take their shooter from it and fly off on
+        /// their own, each turned a little from the centre.</summary>
+        static GameObject Slugs()
+        {
+            string[] parts = { "Slugs", "Trail/Explosion Hit", "Explosion Burst" };
+            GameObject shell = Bullet("Slugs", typeof(Weapon6Bullet), parts, null);
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject pellet = Bullet("Slugs_mini", typeof(ShotgunSlugs), parts, null);
+                pellet.transform.SetParent(shell.transform, false);
+                pellet.transform.localPosition = new Vector3(i % 2 == 0 ? -0.3f : 0.3f, i < 2 ? -0.3f : 0.3f, 0f);
+                pellet.transform.localRotation = Quaternion.Euler(i < 2 ? 3f : -3f, i % 2 == 0 ? -3f : 3f, 0f);
+            }
+            return shell;
+        }
+
+        static GameObject Bullet(string name, Type script, params string[] children) => Bullet(name, script, children, null);
+
+        static GameObject Bullet(string name, Type script, string[] children, Action<Component> setup)
         {
             GameObject b = StandIn.Engine.Prefab(name);
             b.tag = "Bullet";
@@ -101,7 +133,9 @@ namespace Host
                     parent = parent.Find(part) ?? Obj(part, parent, null, false).transform;
             }
             foreach (Transform child in b.transform) child.gameObject.Add<ParticleSystem>();
-            Fill(b.AddComponent(script));
+            Component c = b.AddComponent(script);
+            setup?.Invoke(c);
+            Fill(c);
             return b;
         }
     }

@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>The player's parts for fighting: the death effects, the sword's strike colliders and
+    /// its attack parts, and the punch; and the turret that swords and railguns can destroy.</summary>
+    public static class CombatGear
+    {
+        public static void Add(GameObject root, GameObject melee, Animator animator, GameObject aim)
+        {
+            // One effect for each way to die, played by PlayerStats.Die.
+            PlayerStats stats = root.GetComponent<PlayerStats>();
+            foreach (string f in new[] { "railgundeath", "Rifledeath", "shotgundeath", "deathflash", "smgdeath", "silencedpistoldeath", "lavadeath" })
+                Set(stats, f, Obj(f, root.transform.Find("Particles"), null, false).Add<ParticleSystem>());
+
+            // The sword strikes at chest height in front of its owner while a slash is on.
+            Ninjato sword = melee.GetComponentInChildren<Ninjato>(true);
+            sword.gameObject.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+            sword.hittrigger = Strike(sword.gameObject, new Vector3(0f, 0.1f, 1.2f), new Vector3(1.2f, 0.6f, 1.6f), true);
+            sword.hitbox = Strike(sword.gameObject, new Vector3(0f, 0.1f, 1.2f), new Vector3(1.2f, 0.6f, 1.6f), false);
+            sword.Player = root.transform;
+
+            // The eight attack parts: grounded combo 1-3, wrist blade 1-3, jump and slide.
+            Melee fighter = root.GetComponent<Melee>();
+            fighter.meleecolobj = Obj("MeleeColliders", melee.transform).transform;
+            fighter.Aim = aim.transform;
+            sword.Attacklist = Enumerable.Range(1, 8).Select(i =>
+            {
+                GameObject part = Obj("Attack" + i, fighter.meleecolobj);
+                part.Add<AudioSource>();
+                part.Add<ParticleSystem>();
+                part.Add<Meleeactivate>(m =>
+                {
+                    m.attacktype = i;
+                    m.playeranim = animator;
+                    m.dmg = Obj("Slash", part.transform, null, false);
+                    m.detection = Obj("Detection", part.transform).Add<SpriteRenderer>();
+                });
+                return part.transform;
+            }).ToArray();
+
+            GameObject punch = Obj("Punch", root.transform, new Vector3(0f, 0.1f, 0.9f), null, false);
+            punch.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+            Box(punch, new Vector3(0.6f, 0.4f, 0.8f), true);
+            punch.Add<Punch>();
+            fighter.punchiepunch = punch.transform;
+        }
+
+        static BoxCollider Strike(GameObject g, Vector3 center, Vector3 size, bool trigger)
+        {
+            BoxCollider c = Box(g, size, trigger);
+            c.center = center;
+            c.enabled = false;
+            return c;
+        }
+
+        /// <summary>A turret ("Turret_Hornet" or "Turret_Turtle"): its core script on the root with
+        /// the hull's collider and the explosion, and the weak point "Turret_core" on top.</summary>
+        public static GameObject Turret(string name)
+        {
+            GameObject t = StandIn.Engine.Prefab(name);
+            Box(t, new Vector3(1.5f, 1f, 1.5f));
+            t.Add<Turret_Core>(c => c.Explosion = Obj("Explosion", t.transform, null, false).Add<ParticleSystem>());
+            GameObject core = Obj("Turret_core", t.transform, new Vector3(0f, 1.6f, 0f));
+            Box(core, new Vector3(0.4f, 0.4f, 0.4f));
+            core.Add<Turret_Weak>();
+            return t;
+        }
+    }
+}
