@@ -218,7 +218,7 @@ public partial class Ninjato : MonoBehaviour {
 					// Set before TakeDamage so later contacts in the same swing return early until
 					// punchoff clears it.
 					hit = true;
-					damagescript.TakeDamage ((int)dmg, mystring, "EnforcerBullet(Clone)");
+					damagescript.TakeDamage ((int)dmg, mystring2, "EnforcerBullet(Clone)");
 				} else {
 					guardcheck.Guardhit ();
 				}
@@ -253,7 +253,7 @@ public partial class Ninjato : MonoBehaviour {
 					if (zone > 2)			//boots & arms
 						dmg = dmg / 1.5f;
 					hit = true;
-					damagescript.TakeDamage((int)dmg, mystring, "EnforcerBullet(Clone)");
+					damagescript.TakeDamage((int)dmg, mystring2, "EnforcerBullet(Clone)");
 				}
 				else {
 					PlayerStats collisionScript = collision.collider.transform.root.gameObject.GetComponent<PlayerStats>();

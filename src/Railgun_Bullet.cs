@@ -87,9 +87,8 @@ public partial class Railgun_Bullet : MonoBehaviour
             // 22), each only while no damage has been dealt.
             if (hit.collider.tag == "Enemy" && damagedone == false && hit.collider.gameObject.layer == 22 || hit.collider.tag=="MyPlayer" && damagedone == false && hit.collider.gameObject.layer == 22)
             {
-                // The root object's name must parse as an integer, otherwise Convert.ToInt32
-                // throws and the rest of the hits are skipped.
-                int EnemyNumber = System.Convert.ToInt32(hit.collider.transform.root.gameObject.name);
+                // The hit zone's collider is named by its number, as the other rounds read it.
+                int EnemyNumber = System.Convert.ToInt32(hit.collider.name);
                 if(EnemyNumber == 1)
                 {
                     damage *= 2;
