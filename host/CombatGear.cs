@@ -5,7 +5,8 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>The player's parts for fighting: the death effects, the sword's strike colliders and
-    /// its attack parts, and the punch; and the turret that swords and railguns can destroy.</summary>
+    /// its attack parts, the railgun's laser and the punch; a map wall to ricochet from; and the
+    /// turret that swords and railguns can destroy.</summary>
     public static class CombatGear
     {
         public static void Add(GameObject root, GameObject melee, Animator animator, GameObject aim)
@@ -41,6 +42,11 @@ namespace Host
                 return part.transform;
             }).ToArray();
 
+            // The railgun's charging laser, shown while it charges.
+            Railgun rail = root.GetComponentInChildren<Railgun>(true);
+            rail.lineRenderer = Obj("Laser", rail.transform, null, false);
+            Obj("Beam", rail.lineRenderer.transform).Add<MeshRenderer>();
+
             GameObject punch = Obj("Punch", root.transform, new Vector3(0f, 0.1f, 0.9f), null, false);
             punch.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             Box(punch, new Vector3(0.6f, 0.4f, 0.8f), true);
@@ -54,6 +60,15 @@ namespace Host
             c.center = center;
             c.enabled = false;
             return c;
+        }
+
+        /// <summary>A wall of the map (layer 15, where rounds look for surfaces to ricochet from),
+        /// away from the spawn points.</summary>
+        public static void Wall()
+        {
+            GameObject wall = Obj("RicochetWall", null, new Vector3(-50f, 3f, 0f), "Map");
+            wall.layer = 15;
+            Box(wall, new Vector3(1f, 6f, 80f));
         }
 
         /// <summary>A turret ("Turret_Hornet" or "Turret_Turtle"): its core script on the root with

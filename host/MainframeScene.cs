@@ -43,6 +43,7 @@ namespace Host
             });
             GameObject floor = Obj("Floor", null, new Vector3(0f, -0.5f, 0f), "Map");
             Box(floor, new Vector3(400f, 1f, 400f));
+            CombatGear.Wall();
 
             GameObject ui = Obj("MatchUI");
             master.GameOver_Canvas = Obj("GameOver_Canvas", ui.transform, null, false);

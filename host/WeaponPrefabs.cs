@@ -106,10 +106,11 @@ namespace Host
         static GameObject Slugs()
         {
             string[] parts = { "Slugs", "Trail/Explosion Hit", "Explosion Burst" };
-            GameObject shell = Bullet("Slugs", typeof(Weapon6Bullet), parts, null);
+            Action<Component> hit = c => c.transform.Find("Trail/Explosion Hit").gameObject.Add<ParticleSystem>();
+            GameObject shell = Bullet("Slugs", typeof(Weapon6Bullet), parts, hit);
             for (int i = 0; i < 4; i++)
             {
-                GameObject pellet = Bullet("Slugs_mini", typeof(ShotgunSlugs), parts, null);
+                GameObject pellet = Bullet("Slugs_mini", typeof(ShotgunSlugs), parts, hit);
                 pellet.transform.SetParent(shell.transform, false);
                 pellet.transform.localPosition = new Vector3(i % 2 == 0 ? -0.3f : 0.3f, i < 2 ? -0.3f : 0.3f, 0f);
                 pellet.transform.localRotation = Quaternion.Euler(i < 2 ? 3f : -3f, i % 2 == 0 ? -3f : 3f, 0f);

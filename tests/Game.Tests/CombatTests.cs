@@ -58,7 +58,8 @@ namespace Game.Tests
             Engine.Step(3);
         }
 
-        void Hold(string button, float seconds)
+        /// <summary>Holds the button for the time given, then lets it go.</summary>
+        static void Hold(string button, float seconds)
         {
             Engine.Button(button, true);
             Engine.Run(seconds);
@@ -136,6 +137,211 @@ namespace Game.Tests
             Assert.Equal(10, GameMaster.GM.Scores["Bob"]);
             Assert.Equal(0, GameMaster.GM.Scores["Ada"]);
             Assert.True(stats.silencedpistoldeath.GetComponent<ParticleSystem>().isPlaying);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Shoot_RoundsComeAtTheFireRateWithTheirSpreadUntilTheClipEmptiesAndReloads()
+        {
+            Fight();
+            Shoot shoot = ada.GetComponent<Shoot>();
+            Engine.Button("Fire2", true);
+            Engine.Button("Fire1", true);
+            Engine.Step();
+            Assert.Equal(14, shoot.bullets);
+            Assert.Equal(2f * 3f / 5f, shoot.accuracyvalue, 3);
+            Engine.Button("Fire2", false);
+            Engine.Run(0.7f);
+            Assert.Equal(14, shoot.bullets);
+            Engine.Run(0.1f);
+            Assert.Equal(13, shoot.bullets);
+            Assert.Equal(2f * 8f / 5f, shoot.accuracyvalue, 3);
+
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 0, 10f));
+            Engine.Button("Fire1", false);
+            Engine.Run(1.9f);
+            Assert.Equal(0, shoot.bullets);
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 15, 0.3f));
+
+            Press("Fire1");
+            Assert.Equal(14, shoot.bullets);
+            Press("Reload");
+            Engine.Run(1.9f);
+            Assert.Equal(14, shoot.bullets);
+            Engine.Run(0.2f);
+            Assert.Equal(15, shoot.bullets);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Shoot_AkimboFire2FiresTheRightHandGunAndFire1TheLeft()
+        {
+            Fight("smg", "smg");
+            Shoot shoot = ada.GetComponent<Shoot>();
+            Assert.True(ada.GetComponent<Status>().akimbo);
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 16 && shoot.Akimbobullets == 16, 2f));
+
+            Press("Fire2");
+            Assert.Equal(15, shoot.bullets);
+            Assert.Equal(16, shoot.Akimbobullets);
+            Assert.False(Object.FindObjectOfType<BulletName>().Akimbo);
+            Engine.Run(0.5f);
+            Press("Fire1");
+            Assert.Equal(15, shoot.Akimbobullets);
+            Assert.True(Object.FindObjectOfType<BulletName>().Akimbo);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Railgun_AChargeOverHalfASecondFiresABeamWhoseDamageGrowsWithTheCharge()
+        {
+            Fight("railgun");
+            Shoot shoot = ada.GetComponent<Shoot>();
+            PlayerStats target = bob.GetComponent<PlayerStats>();
+            BobInSight(15f);
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 2, 6f));
+
+            Hold("Fire1", 0.4f);
+            Assert.Equal(2, shoot.bullets);
+            Hold("Fire1", 2f);
+            Engine.Step();
+            Assert.Equal(1, shoot.bullets);
+            Assert.Equal(30f - 30f * 2f, target.currentShield);
+            Assert.Equal("Ada", target.whohitme);
+            Assert.True(shoot.Hitmark.color.a > 1f);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void NeedleBullet_Fire1RecallsTheStuckNeedleWhichReloadsTheNeedlerOnReturn()
+        {
+            Fight("rifle", "needler");
+            Shoot shoot = ada.GetComponent<Shoot>();
+            PlayerStats target = bob.GetComponent<PlayerStats>();
+            Engine.Key("2", true);
+            Engine.Step();
+            Engine.Key("2", false);
+            Press("Reload");
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 1, 6f));
+            BobInSight(15f);
+
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(0, shoot.bullets);
+            Assert.Equal(30f - 35f, target.currentShield);
+            Assert.Equal(bob.transform, shoot.needle1.root);
+
+            Press("Fire1");
+            Assert.True(Engine.RunUntil(() => shoot.needle1 == null, 0.5f));
+            Engine.Step();
+            Assert.Equal(1, shoot.bullets);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void PlayerStats_TheShieldTakesHitsFirstAndRechargesFourSecondsAfterTheLast()
+        {
+            Fight();
+            bob.GetComponent<Equipment>().Rpcweaponeq(1, 2);
+            BobAhead(15f);
+
+            BobFires(Zone(ada, "3"));
+            Assert.Equal(30f - 23f, stats.currentShield);
+            Engine.Run(3.9f);
+            Assert.Equal(7f, stats.currentShield);
+            Assert.True(Engine.RunUntil(() => stats.currentShield == 30f, 6.5f));
+            Assert.Equal(30f, stats.ShieldSlider.value);
+
+            BobFires(Zone(ada, "2"));
+            Assert.Equal(30f - 35f, stats.currentShield);
+            Assert.Equal(50f, stats.currentHealth);
+            BobFires(Zone(ada, "2"));
+            Assert.Equal(50f - 35f, stats.currentHealth);
+            Assert.Equal(15f, stats.HealthSlider.value);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Weapon1Bullet_AGlancingMapHitRicochetsAndAKillByItPaysTheBonuses()
+        {
+            Fight();
+            bob.GetComponent<Equipment>().Rpcweaponeq(1, 2);
+            Vector3 by = new Vector3(-45f, ada.transform.position.y, 10f);
+            ada.transform.position = by;
+            bob.transform.position = by + new Vector3(0f, 0f, -30f);
+            bob.transform.rotation = Quaternion.identity;
+            Engine.Step();
+
+            // Straight at the wall (its face at x = -49.5): no ricochet, the round dies there.
+            BobFires(bob.transform.position + new Vector3(-5f, 1f, 0f));
+            Engine.Run(0.3f);
+            Assert.Null(Object.FindObjectOfType<Weapon1Bullet>());
+            Assert.Equal(30f, stats.currentShield);
+
+            // At the mirror image of Ada's head: the round glances off the wall into her head, and
+            // knocks her on along its way.
+            System.Func<Vector3> mirror = () => Vector3.Scale(Zone(ada, "1"), new Vector3(-1f, 1f, 1f)) - new Vector3(99f, 0f, 0f);
+            BobFires(mirror());
+            Assert.Equal(30f - 70f, stats.currentShield);
+            Assert.True(stats.ricochet);
+            Engine.Run(1f);
+            Assert.True(ada.transform.position.z > by.z + 2f);
+            ada.transform.position = by;
+            Engine.Step();
+            BobFires(mirror(), combo: true, survival: true);
+            Assert.True(stats.dead);
+            Assert.Equal(10 * (1 + 3 + 2 + 5), GameMaster.GM.Scores["Bob"]);
+            Engine.Step();
+            Assert.Equal("+110", stats.scorescript.points.text);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Ninjato_AGuardBlocksTheMatchingStrikeAndATurretTakes150ASlash()
+        {
+            Fight("ninjato");
+            PlayerStats target = bob.GetComponent<PlayerStats>();
+            Melee guard = bob.GetComponent<Melee>();
+            BobAhead(1.8f);
+
+            guard.RpcGuardH();
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(30f, target.currentShield);
+            guard.RpcGuardL();
+            Engine.Run(0.6f);
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(0f, target.currentShield);
+
+            bob.transform.position += new Vector3(30f, 0f, 0f);
+            Engine.Run(1.1f);
+            GameObject turret = Object.Instantiate(Host.CombatGear.Turret("Turret_Hornet"), ada.transform.position + ada.transform.forward * 1.8f, ada.transform.rotation);
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(150f, turret.GetComponent<Turret_Core>().Health);
+            Engine.Run(0.6f);
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.True(turret == null);
+            Assert.Equal(0, GameMaster.GM.Scores["Ada"]);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Shotgun_TheShellAndEachPelletHitOnceAndPelletsHighOnTheBodyDouble()
+        {
+            Fight("shotgun");
+            Shoot shoot = ada.GetComponent<Shoot>();
+            PlayerStats target = bob.GetComponent<PlayerStats>();
+            BobInSight(10f);
+            Assert.True(Engine.RunUntil(() => shoot.bullets > 0, 6f));
+
+            Press("Fire1");
+            Engine.Step(3);
+            Assert.Empty(Object.FindObjectsOfType<BulletName>());
+            // The shell's slug 10, the two low pellets 25 each, the two high ones 2 x 25.
+            Assert.Equal(30f - (10f + 2 * 25f + 2 * 50f), target.currentShield);
             NoExceptions();
         }
     }
