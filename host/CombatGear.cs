@@ -9,6 +9,8 @@ namespace Host
     /// turret that swords and railguns can destroy.</summary>
     public static class CombatGear
     {
+        /// <summary>Called once the player's parts are linked, so that its one audio source and the
+        /// spectate camera's rigidbody still link to the scripts that want them.</summary>
         public static void Add(GameObject root, GameObject melee, Animator animator, GameObject aim)
         {
             // One effect for each way to die, played by PlayerStats.Die.

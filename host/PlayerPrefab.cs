@@ -45,13 +45,14 @@ namespace Host
             Obj("Noodle", statsUI.transform);
             Obj("Noodle_DC", statsUI.transform);
 
-            // Hit zones: 1 head, 2 body, 3 legs, standing out of the controller so shots meet them first.
-            float[] heights = { 1.2f, 0.1f, -1f };
+            // Hit zones: 1 head, 2 body, 3 legs, standing out of the controller and the other colliders
+            // of the root, so that shots meet them first.
+            float[] heights = { 1.4f, 0.1f, -1.2f };
             for (int i = 0; i < 3; i++)
             {
                 GameObject zone = Obj((i + 1).ToString(), root.transform, new Vector3(0f, heights[i], 0f), "Enemy");
                 zone.layer = 22;
-                zone.Add<CapsuleCollider>(c => { c.radius = 0.55f; c.height = 1.1f; });
+                zone.Add<CapsuleCollider>(c => { c.radius = 0.65f; c.height = 1.3f; });
             }
 
             // The camera rig: MainCam (yaw/pitch) > Pivot (sway) > Cam > Camchild (the camera).
@@ -149,8 +150,8 @@ namespace Host
             spectate.Add<SphereCollider>();
             spectate.Add<SpectateCam>(s => { s.rbody = freecam; s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
-            CombatGear.Add(root, melee, animator, aim);
             Link(root);
+            CombatGear.Add(root, melee, animator, aim);
             foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
             WeaponPrefabs.GadgetGear(root);
             HudObjects.Player(root, hud);

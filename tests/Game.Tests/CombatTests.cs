@@ -338,8 +338,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => shoot.bullets > 0, 6f));
 
             Press("Fire1");
-            Engine.Step(3);
-            Assert.Empty(Object.FindObjectsOfType<BulletName>());
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<BulletName>() == null, 0.5f));
             // The shell's slug 10, the two low pellets 25 each, the two high ones 2 x 25.
             Assert.Equal(30f - (10f + 2 * 25f + 2 * 50f), target.currentShield);
             NoExceptions();

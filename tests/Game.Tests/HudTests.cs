@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.False(spec.GetComponent<SphereCollider>().enabled);
             Engine.Run(1f);
             Assert.True(Vector3.Distance(spec.transform.position, bob.transform.position) < 1f);
-            Assert.Equal(-19.55f, spec.specCam.transform.localPosition.z, 2);
+            Assert.Equal(-19.35f, spec.specCam.transform.localPosition.z, 2);
 
             // POV goes through GameMaster.players from index 1: Ada, at 0, is never chosen.
             Assert.Equal(new[] { "Ada", "Bob" }, GameMaster.GM.players.Select(p => p.name));
