@@ -5,8 +5,7 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>The player's parts for fighting: the death effects, the sword's strike colliders and
-    /// its attack parts, the railgun's laser and the punch; a map wall to ricochet from; and the
-    /// turret that swords and railguns can destroy.</summary>
+    /// its attack parts, the railgun's laser and the punch; and a map wall to ricochet from.</summary>
     public static class CombatGear
     {
         /// <summary>Called once the player's parts are linked, so that its one audio source and the
@@ -71,19 +70,6 @@ namespace Host
             GameObject wall = Obj("RicochetWall", null, new Vector3(-50f, 3f, 0f), "Map");
             wall.layer = 15;
             Box(wall, new Vector3(1f, 6f, 80f));
-        }
-
-        /// <summary>A turret ("Turret_Hornet" or "Turret_Turtle"): its core script on the root with
-        /// the hull's collider and the explosion, and the weak point "Turret_core" on top.</summary>
-        public static GameObject Turret(string name)
-        {
-            GameObject t = StandIn.Engine.Prefab(name);
-            Box(t, new Vector3(1.5f, 1f, 1.5f));
-            t.Add<Turret_Core>(c => c.Explosion = Obj("Explosion", t.transform, null, false).Add<ParticleSystem>());
-            GameObject core = Obj("Turret_core", t.transform, new Vector3(0f, 1.6f, 0f));
-            Box(core, new Vector3(0.4f, 0.4f, 0.4f));
-            core.Add<Turret_Weak>();
-            return t;
         }
     }
 }

@@ -297,7 +297,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Ninjato_AGuardBlocksTheMatchingStrikeAndATurretTakes150ASlash()
+        public void Ninjato_AGuardBlocksTheMatchingStrikeAndASlashDestroysATurret()
         {
             Fight("ninjato");
             PlayerStats target = bob.GetComponent<PlayerStats>();
@@ -314,16 +314,17 @@ namespace Game.Tests
             Engine.Step(2);
             Assert.Equal(0f, target.currentShield);
 
-            bob.transform.position += new Vector3(30f, 0f, 0f);
+            // The map's turtle turret: Ada stands beside its path, inside the trigger of its sight,
+            // which the sword's two colliders both meet: 150 each, and its 300 are gone.
+            GameObject turret = GameObject.Find("Turret_Turtle(Clone)");
+            ParticleSystem blast = turret.GetComponent<Turret_Core>().Explosion;
             Engine.Run(1.1f);
-            GameObject turret = Object.Instantiate(Host.CombatGear.Turret("Turret_Hornet"), ada.transform.position + ada.transform.forward * 1.8f, ada.transform.rotation);
-            Press("Fire1");
-            Engine.Step(2);
-            Assert.Equal(150f, turret.GetComponent<Turret_Core>().Health);
-            Engine.Run(0.6f);
+            ada.transform.position = turret.transform.position + turret.transform.right * 6f;
+            Engine.Step();
             Press("Fire1");
             Engine.Step(2);
             Assert.True(turret == null);
+            Assert.True(blast.gameObject.activeSelf);
             Assert.Equal(0, GameMaster.GM.Scores["Ada"]);
             NoExceptions();
         }

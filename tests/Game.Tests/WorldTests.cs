@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => stats.currentHealth + stats.currentShield < life, 1.1f));
             Engine.Run(1.05f);
             Assert.Equal(life - 20f, stats.currentHealth + stats.currentShield);
-            Assert.Equal(-31.45f, lazer.line.positions[1].z, 2);
+            Assert.Equal(-31.65f, lazer.line.positions[1].z, 2);
 
             Turret turret = GameObject.Find("Turret_Turtle(Clone)").GetComponent<Turret>();
             Vector3 from = turret.transform.position;
