@@ -221,9 +221,10 @@ namespace Game.Tests
             Engine.Run(2.1f);
             Assert.True(Vector3.Distance(marker.position, guard.transform.position) > 3f);
 
-            float shield = ada.GetComponent<PlayerStats>().currentShield;
+            // 50 a physics step: the first takes the shield, the next (the shield hook having seen
+            // it gone) the rest of her life.
             Put(ada, guard.transform.position);
-            Assert.True(ada.GetComponent<PlayerStats>().currentShield <= shield - 50f);
+            Assert.True(ada.GetComponent<PlayerStats>().dead);
             Put(ada, marker.position + new Vector3(-3f, 0.3f, 0f));
             Transform explosion = guard.Explosion.transform;
             Object.Instantiate(ada.GetComponent<Shoot>().Projectile, guard.transform.position, Quaternion.identity);
