@@ -90,9 +90,9 @@ namespace Host
             GameObject melee = Obj("Melee", root.transform);
             GameObject movement = Obj("MovementGear", root.transform);
 
-            Shoot shoot = root.Add<Shoot>(s => { s.mainCam = camera; s.Aim = aim; s.Gear = gear; s.AkimboGear = akimbo; s.StatsPanel = statsPanel; s.Crosshairs = crosshairs.transform; s.bulletspawn = guns.transform; s.Akimbobulletspawn = akimbo.transform; });
+            Shoot shoot = root.Add<Shoot>(s => { s.mainCam = camera; s.Aim = aim; s.Gear = gear; s.AkimboGear = akimbo; s.StatsPanel = statsPanel; s.Crosshairs = crosshairs.transform; s.bulletspawn = guns.transform; s.Akimbobulletspawn = akimbo.transform; s.Hitmark = Image(crosshairs.transform, "Hitmark"); });
             Gadget gadget = root.Add<Gadget>();
-            MovementGadget moveGadget = root.Add<MovementGadget>(m => { m.mainCam = camera; m.Aim = aim; m.Gear = gear; m.StatsPanel = statsPanel; });
+            MovementGadget moveGadget = root.Add<MovementGadget>(m => { m.mainCam = camera; m.Aim = aim; m.Gear = gear; m.StatsPanel = statsPanel; m.Hitmark = shoot.Hitmark; });
             Action<MonoBehaviour> weapon = w =>
             {
                 Offer(w, "Lhand", lhand);

@@ -90,9 +90,9 @@ namespace Host
 
         /// <summary>A gun's round: its script, the hit effect that it plays and the trail that it
         /// leaves behind when it goes.</summary>
-        static GameObject Round(string name, Type script, params string[] children)
+        static GameObject Round(string name, Type script)
         {
-            return Bullet(name, script, children, round =>
+            return Bullet(name, script, new string[0], round =>
             {
                 Offer(round, "rb", round.GetComponent<Rigidbody>());
                 Offer(round, "hitPrefab", Obj("Hit", round.transform, null, false).Add<ParticleSystem>());

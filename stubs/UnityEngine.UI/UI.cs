@@ -30,18 +30,23 @@ namespace UnityEngine.UI
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             fading.Remove(this);
+            if (!gameObject.activeInHierarchy || duration <= 0f)
+            {
+                color.a = alpha;
+                return;
+            }
             fadeFrom = color.a;
             fadeTo = alpha;
             fadeTime = duration;
             fadeElapsed = 0f;
-            if (gameObject.activeInHierarchy && duration > 0f) fading.Add(this);
+            fading.Add(this);
             FadeStep();
         }
 
         void FadeStep()
         {
             fadeElapsed += Time.deltaTime;
-            float t = fadeTime > 0f ? Mathf.Clamp01(fadeElapsed / fadeTime) : 1f;
+            float t = Mathf.Clamp01(fadeElapsed / fadeTime);
             color.a = fadeFrom + (fadeTo - fadeFrom) * t;
             if (t >= 1f) fading.Remove(this);
         }

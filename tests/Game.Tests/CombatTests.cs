@@ -188,7 +188,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Press("Fire1");
             Assert.Equal(15, shoot.Akimbobullets);
-            Assert.True(Object.FindObjectOfType<BulletName>().Akimbo);
+            Assert.Contains(Object.FindObjectsOfType<BulletName>(), b => b.Akimbo);
             NoExceptions();
         }
 
