@@ -46,6 +46,12 @@ namespace Game.Tests
             Engine.Run(10f);
             // Joining changed the map; resting rocks stay put.
             Assert.All(Heights(), y => Assert.Equal(2f, y));
+            // The ring is charged in the second round (touchdown): in the first, the lava round, the
+            // lava tops the floor 30 s in and bounces whoever stands on it out of the ring.
+            GameMaster.GM.timeLimit = 1f;
+            Assert.True(Engine.RunUntil(() => GameMaster.GM.mode == 2, 60f));
+            GameMaster.GM.timeLimit = 600f;
+            Assert.True(Engine.RunUntil(() => GameMaster.GM.mode == 3, 62f));
             Landed(player);
 
             GameObject other = StandIn.Network.AddPlayer(Host.MainframeScene.Player, false, new Vector3(2f, 1.2f, 60f));
@@ -74,7 +80,9 @@ namespace Game.Tests
             GameObject player = Spawned();
             GameObject[] walls = GameMaster.GM.wallbreak.walls;
             Practice_Target target = Object.FindObjectOfType<Practice_Target>();
-            Put(player, -60f, 5f);
+            // Off the middle of the lane, where the practice range's railgun pickup (at z 10) would
+            // catch the aim ray short of the wall.
+            Put(player, -62f, 5f);
             Press("Fire1");
             Engine.Step();
             Assert.Equal(new[] { true, false }, walls.Select(w => w.activeSelf));
