@@ -20,8 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() => id;
-
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
         /// <summary>A destroyed object compares equal to null, as in the engine.</summary>
@@ -229,11 +227,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.invokes.Add(new World.Invocation(this, methodName, Time.time + time, repeatRate)); }
         public void CancelInvoke() { World.invokes.RemoveAll(i => i.target == this); }
         public void CancelInvoke(string methodName) { World.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) => World.invokes.Any(i => i.target == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { World.StopCoroutines(this); }
     }
 
     public class YieldInstruction { }
@@ -260,8 +255,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

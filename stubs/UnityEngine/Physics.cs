@@ -34,8 +34,6 @@ namespace UnityEngine
             Array.IndexOf(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "Enemy" }, layerName);
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct RaycastHit
@@ -190,10 +188,7 @@ namespace UnityEngine
         internal override Bounds LocalBox => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
+    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {

@@ -106,7 +106,6 @@ namespace UnityEngine
         public float maxDistance = 500f;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
-        bool paused;
         /// <summary>Every clip this source has been asked to play, in order.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
 
@@ -118,14 +117,13 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
-            paused = false;
             played.Add(clip);
         }
         public void PlayOneShot(AudioClip oneShot) { played.Add(oneShot); }
-        public void Stop() { isPlaying = paused = false; }
-        public void Pause() { paused = isPlaying; isPlaying = false; }
-        /// <summary>Resumes a paused playback only; a stopped source stays stopped.</summary>
-        public void UnPause() { isPlaying |= paused; paused = false; }
+        public void Stop() { isPlaying = false; }
+        /// <summary>Resumes a paused playback only; nothing pauses a source here (the game never
+        /// calls Pause), so a stopped source stays stopped.</summary>
+        public void UnPause() { }
     }
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
@@ -187,14 +185,6 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-    }
-
-    public static class QualitySettings
-    {
-        public static int vSyncCount = 1;
-        static int level = 3;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) { level = index; }
     }
 
     public enum NetworkDisconnection { LostConnection, Disconnected }
