@@ -30,6 +30,8 @@ namespace Host
             byWeapon[typeof(PulseClear)] = Bullet("PulseClear", typeof(PulseSize));
             byWeapon[typeof(Rotateshield)] = Bullet("Rotatingshield", typeof(Rotatingshiels_Bullet));
             byWeapon[typeof(Grapplehook)] = Bullet("Grapple", typeof(Weapon3Bullet), "Explosion Hit", "Particles");
+            // The shield generator throws a shield that sways forward and drops.
+            byWeapon[typeof(Shield)] = Bullet("ShieldGen", typeof(Sway));
             Gadgets();
         }
 

@@ -176,5 +176,21 @@ namespace Game.Tests
             Assert.Same(eq.Guns.GetComponentInChildren<Shotgun>().Bullet, shoot.Projectile);
             NoExceptions();
         }
+
+        [Fact]
+        public void Shield_ThrowsAShieldThatFallsThenSwaysForwardEachCycle()
+        {
+            GameObject player = Landed();
+            Key("3");
+            Press("Fire1");
+            Sway sway = Object.FindObjectOfType<Sway>();
+            Rigidbody body = sway.GetComponent<Rigidbody>();
+            Engine.Run(0.5f);
+            Assert.True(body.useGravity);
+            Assert.True(body.velocity.y < 0f);
+            Assert.True(Engine.RunUntil(() => !body.useGravity, 1f));
+            Assert.Equal(sway.transform.TransformDirection(new Vector3(1f, 0f, sway.speed)), body.velocity);
+            NoExceptions();
+        }
     }
 }
