@@ -68,9 +68,7 @@ namespace Host
         public static void Set(Component c, string field, object value)
         {
             FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f.FieldType == typeof(GameObject) && value is Component v) value = v.gameObject;
-            else if (f.FieldType == typeof(Transform) && value is GameObject g) value = g.transform;
-            f.SetValue(c, value);
+            f.SetValue(c, Fit(f.FieldType, value));
         }
 
         /// <summary>Sets the field if the component has one of that name that takes the value.</summary>
@@ -78,9 +76,17 @@ namespace Host
         {
             FieldInfo f = c.GetType().GetField(field);
             if (f == null) return;
-            if (f.FieldType == typeof(GameObject) && value is Component v) value = v.gameObject;
-            else if (f.FieldType == typeof(Transform) && value is GameObject g) value = g.transform;
-            if (f.FieldType.IsInstanceOfType(value)) f.SetValue(c, value);
+            object fit = Fit(f.FieldType, value);
+            if (f.FieldType.IsInstanceOfType(fit)) f.SetValue(c, fit);
+        }
+
+        /// <summary>A component given for a GameObject field is its object, an object given for a
+        /// Transform field its transform, as the inspector takes them.</summary>
+        static object Fit(Type type, object value)
+        {
+            if (type == typeof(GameObject) && value is Component v) return v.gameObject;
+            if (type == typeof(Transform) && value is GameObject g) return g.transform;
+            return value;
         }
 
         /// <summary>Points every empty reference of the components under root at the one component

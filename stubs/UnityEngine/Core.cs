@@ -145,7 +145,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-            Directory.CreateDirectory(Application.persistentDataPath);
             JsonObject o = new JsonObject();
             foreach (KeyValuePair<string, string> p in values) o[p.Key] = p.Value;
             File.WriteAllText(FilePath, o.ToJsonString());

@@ -185,7 +185,11 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
-        internal override Bounds LocalBox => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+        internal override Bounds LocalBox => Box(center, radius, height);
+
+        /// <summary>The box around a capsule upright on y.</summary>
+        internal static Bounds Box(Vector3 center, float radius, float height) =>
+            new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
     }
 
     public class MeshCollider : Collider { }
@@ -211,7 +215,7 @@ namespace UnityEngine
         public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
         public Vector3 velocity { get; private set; }
 
-        internal override Bounds LocalBox => new Bounds(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+        internal override Bounds LocalBox => CapsuleCollider.Box(center, radius, height);
 
         /// <summary>Moves axis by axis (up/down first), stopping against solid colliders; each one
         /// stopped against is reported by OnControllerColliderHit.</summary>
@@ -220,9 +224,10 @@ namespace UnityEngine
             CollisionFlags flags = CollisionFlags.None;
             if (!Live) return flags;
             Vector3 start = transform.position;
+            List<Collider> solids = Physics.Solids(this).ToList();
             // Overlap recovery: a controller that its new shape (height, center) pushed into a
             // static solid first leaves it along the axis of least overlap.
-            foreach (Collider c in Physics.Solids(this))
+            foreach (Collider c in solids)
             {
                 if (c.attachedRigidbody != null) continue;
                 Bounds b = bounds, o = c.bounds;
@@ -245,7 +250,7 @@ namespace UnityEngine
                 if (delta == 0f) continue;
                 Bounds box = bounds;
                 Collider blocker = null;
-                foreach (Collider c in Physics.Solids(this))
+                foreach (Collider c in solids)
                 {
                     Bounds o = c.bounds;
                     bool across = true;
