@@ -24,11 +24,8 @@ namespace Game.Tests
                     Click(loadout[i + 1]);
                 }
             });
-            bob = StandIn.Network.AddPlayer(Host.MainframeScene.Player, false, new Vector3(0f, 1.2f, 60f));
-            Engine.Step();
-            bob.GetComponent<PlayerBase>().RpcRegisterPlayer("Bob");
-            GameObject body = ada.transform.Find("Player").gameObject;
-            Assert.True(Engine.RunUntil(() => body.activeSelf, 70f));
+            bob = Join("Bob", new Vector3(0f, 1.2f, 60f));
+            Spawned(ada);
             Engine.Run(4f);
             GameMaster.GM.mode = 3;
         }

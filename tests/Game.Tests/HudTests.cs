@@ -12,37 +12,12 @@ namespace Game.Tests
     /// <summary>J21 spectating, J22 the HUD and J23 sound, in a hosted match.</summary>
     public class HudTests : GameTest
     {
-        /// <summary>A hosted match with the local player spawned (the round after the first one).</summary>
-        static GameObject Spawned()
-        {
-            GameObject player = Match.Host("Ada");
-            Engine.Step();
-            Assert.True(Engine.RunUntil(() => player.transform.Find("Player").gameObject.activeSelf, 70f));
-            return player;
-        }
-
         /// <summary>Spawned, fallen from the raised lava-mode spawn to the floor, spawn protection over.</summary>
         static GameObject Landed()
         {
-            GameObject player = Spawned();
+            GameObject player = Spawned(Match.Host("Ada"));
             Assert.True(Engine.RunUntil(() => player.GetComponent<CharacterController>().isGrounded, 10f));
             return player;
-        }
-
-        /// <summary>Another player as the host sees it, registered by its own client.</summary>
-        static GameObject Other(string name, Vector3 position)
-        {
-            GameObject other = StandIn.Network.AddPlayer(Host.MainframeScene.Player, false, position);
-            other.GetComponent<PlayerBase>().RpcRegisterPlayer(name);
-            Engine.Step();
-            return other;
-        }
-
-        static void Tap(KeyCode key)
-        {
-            Engine.Key(key, true);
-            Engine.Step();
-            Engine.Key(key, false);
         }
 
         static AudioSource Sound(string name) => GameObject.Find("GameManager").transform.Find(name).GetComponent<AudioSource>();
@@ -52,10 +27,10 @@ namespace Game.Tests
         [Fact]
         public void J21_Spectate_OHidesThePlayerAfter2s_FreeCameraMoves_OAgainRespawns()
         {
-            GameObject player = Spawned();
+            GameObject player = Spawned(Match.Host("Ada"));
             GameObject body = player.transform.Find("Player").gameObject;
             SpectateCam spec = player.GetComponentInChildren<SpectateCam>();
-            Tap(KeyCode.O);
+            Press(KeyCode.O);
             Engine.Run(1.9f);
             Assert.True(body.activeSelf);
             Engine.Run(0.2f);
@@ -71,7 +46,7 @@ namespace Game.Tests
             Assert.True(spec.transform.position.z > start.z + 5f);
             Assert.Equal(start.y, spec.transform.position.y, 3);
 
-            Tap(KeyCode.O);
+            Press(KeyCode.O);
             Engine.Run(2.1f);
             Assert.False(spec.camon || spec.specCam.activeSelf || GameMaster.GM.theWatchers.gameObject.activeSelf);
             Assert.False(body.activeSelf);
@@ -85,11 +60,11 @@ namespace Game.Tests
         {
             GameObject ada = Landed();
             SpectateCam spec = ada.GetComponentInChildren<SpectateCam>();
-            Tap(KeyCode.O);
+            Press(KeyCode.O);
             Engine.Run(2.1f);
             Engine.Step();
             // Bob stands 20 ahead, his body zone "2" (layer 22) in the middle of the view.
-            GameObject bob = Other("Bob", spec.transform.position + new Vector3(0f, -0.1f, 20f));
+            GameObject bob = Join("Bob", spec.transform.position + new Vector3(0f, -0.1f, 20f));
             Press("Fire1");
             Assert.Same(bob.transform, spec.target.root);
             Assert.False(spec.GetComponent<SphereCollider>().enabled);
@@ -112,9 +87,9 @@ namespace Game.Tests
         {
             GameObject ada = Match.Host("Ada");
             Assert.True(Engine.RunUntil(() => GameMaster.GM.Scores.ContainsKey("Ada"), 10f));
-            GameObject bob = Other("Bob", new Vector3(5f, 1.2f, 5f));
+            GameObject bob = Join("Bob", new Vector3(5f, 1.2f, 5f));
             Spectate_Player watch = ada.GetComponent<Spectate_Player>();
-            Tap(KeyCode.PageUp);
+            Press(KeyCode.PageUp);
             Engine.Step();
             Assert.Equal(new[] { ada, bob }, watch.player);
             Assert.True(watch.spectating);
@@ -127,7 +102,7 @@ namespace Game.Tests
         public void Relay_AnothersBulletDownsTheOwnersCameraDrone_OwnBulletsPass_RespawnTurnsItOn()
         {
             GameObject ada = Landed();
-            GameObject bob = Other("Bob", ada.transform.position + new Vector3(0f, 0f, 30f));
+            GameObject bob = Join("Bob", ada.transform.position + new Vector3(0f, 0f, 30f));
             Cameradronehitdetect drone = ada.GetComponentInChildren<Cameradronehitdetect>();
             Cameradronehitdetect bobs = bob.GetComponentInChildren<Cameradronehitdetect>();
             Assert.Null(drone.camgraphic);
@@ -149,10 +124,10 @@ namespace Game.Tests
             Assert.False(drone.hitbox.enabled);
 
             // Respawning (here on leaving the spectator camera) resets the stats and turns it on.
-            Tap(KeyCode.O);
+            Press(KeyCode.O);
             Engine.Run(2.1f);
-            Tap(KeyCode.O);
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 4.2f));
+            Press(KeyCode.O);
+            Assert.True(Engine.RunUntil(() => Shown(ada), 4.2f));
             Assert.True(drone.hitbox.enabled);
             NoExceptions();
         }
@@ -167,7 +142,7 @@ namespace Game.Tests
             Engine.Step();
             Scopescan scope = ada.GetComponentInChildren<Scopescan>();
             Transform cam = ada.GetComponent<CameraSwitch>().Camchild.transform;
-            GameObject bob = Other("Bob", cam.position + cam.forward * 20f);
+            GameObject bob = Join("Bob", cam.position + cam.forward * 20f);
             Engine.Step(2);
             Assert.Equal("- - -", scope.nameinfo.text);
             Assert.Equal("19.5", scope.distanceinfo.text);
@@ -202,27 +177,27 @@ namespace Game.Tests
         [Fact]
         public void Music_TurnsOnWithTheFirstSpawn_AltNTogglesSongs_NSkips()
         {
-            GameObject ada = Spawned();
+            GameObject ada = Spawned(Match.Host("Ada"));
             AudioSource music = ada.transform.Find("Music").GetComponent<AudioSource>();
             AudioSource ambience = GameMaster.GM.mapAudio.Single(a => a.gameObject.activeInHierarchy);
             Assert.True(music.gameObject.activeSelf && ambience.isPlaying);
             Assert.False(music.isPlaying);
 
             Engine.Key(KeyCode.LeftAlt, true);
-            Tap(KeyCode.N);
+            Press(KeyCode.N);
             Engine.Key(KeyCode.LeftAlt, false);
             Engine.Step();
             Assert.True(music.isPlaying);
             Assert.StartsWith("Song", music.clip.name);
 
             int songs = music.played.Count;
-            Tap(KeyCode.N);
+            Press(KeyCode.N);
             Engine.Step();
             Assert.True(music.isPlaying && ambience.isPlaying);
             Assert.Equal(songs + 1, music.played.Count);
 
             Engine.Key(KeyCode.LeftAlt, true);
-            Tap(KeyCode.N);
+            Press(KeyCode.N);
             Engine.Key(KeyCode.LeftAlt, false);
             Engine.Step();
             Assert.False(music.isPlaying || ambience.isPlaying);
@@ -244,13 +219,13 @@ namespace Game.Tests
 
             PlayableDirector director = GameObject.Find("Cutscene").GetComponent<PlayableDirector>();
             Assert.False(director.enabled);
-            Tap(KeyCode.End);
+            Press(KeyCode.End);
             Assert.True(director.enabled);
-            Tap(KeyCode.PageDown);
+            Press(KeyCode.PageDown);
             Assert.Equal(0.0, director.speed);
-            Tap(KeyCode.Home);
+            Press(KeyCode.Home);
             Assert.Equal(-1.0, director.speed);
-            Tap(KeyCode.PageUp);
+            Press(KeyCode.PageUp);
             Assert.Equal(1.0, director.speed);
             NoExceptions();
         }

@@ -8,13 +8,9 @@ namespace Game.Tests
     /// <summary>J16 touchdown, J17 the lobby's modes and arena, J18 chat and votes.</summary>
     public class ModeTests : GameTest
     {
-        static GameMaster GM => GameMaster.GM;
-
         static void Key(KeyCode key)
         {
-            Engine.Key(key, true);
-            Engine.Step();
-            Engine.Key(key, false);
+            Press(key);
             Engine.Step();
         }
 
@@ -27,38 +23,13 @@ namespace Game.Tests
             Key(KeyCode.Return);
         }
 
-        /// <summary>Another player as the host sees it, registered under its name.</summary>
-        static GameObject Join(string name, Vector3 at)
-        {
-            GameObject player = StandIn.Network.AddPlayer(Host.MainframeScene.Player, false, at);
-            Engine.Step();
-            player.GetComponent<PlayerBase>().RpcRegisterPlayer(name);
-            return player;
-        }
-
         /// <summary>Ada hosting the Mainframe with the others, once the first round has spawned her.</summary>
         static GameObject Mainframe(params string[] others)
         {
             GameObject ada = Match.Host("Ada");
             Engine.Step();
             for (int i = 0; i < others.Length; i++) Join(others[i], new Vector3(15f + 5f * i, 1.2f, 15f));
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 70f));
-            return ada;
-        }
-
-        /// <summary>Ada in the lobby, shown by leaving the free camera (O, O).</summary>
-        static GameObject Lobby()
-        {
-            PlayerPrefs.SetString("PlayerName", "Ada");
-            Engine.Load(1);
-            Engine.Step();
-            Engine.Load(3);
-            GameObject ada = Host.MainframeScene.Host();
-            Assert.True(Engine.RunUntil(() => GM.startreadyforspawn, 10f));
-            Key(KeyCode.O);
-            Engine.Run(2.1f);
-            Key(KeyCode.O);
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 5f));
+            Assert.True(Engine.RunUntil(() => Shown(ada), 70f));
             return ada;
         }
 
@@ -170,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void J17_LobbyCourse_APadStartsIt_EachMarkerScoresItsLeg_TheLastEndsTheLobbyGame()
         {
-            GameObject ada = Lobby();
+            GameObject ada = Lobby("Ada");
             Put(ada, GameObject.Find("Startmode3").transform.position);
             Assert.Equal(3, GM.mode);
             Assert.Equal(ada.transform, GM.course.Single());
@@ -178,7 +149,7 @@ namespace Game.Tests
             Transform marker = GM.Waypoint.transform;
             Transform[] points = marker.GetComponent<Theway>().waypoints.waypoints;
             Assert.Equal(points[0].position, marker.position);
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 5f));
+            Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
 
             // Each leg: onto the marker's platform, then into the marker once its guard has gone.
             int[] legs = new int[2];
@@ -209,7 +180,7 @@ namespace Game.Tests
         [Fact]
         public void TriangleGuard_AppearsAtTheMarker_RoamsAfter2s_HurtsWhoTouchesIt_AShotDestroysIt()
         {
-            GameObject ada = Lobby();
+            GameObject ada = Lobby("Ada");
             Put(ada, GameObject.Find("Startmode3").transform.position);
             Triangle_Guard guard = Object.FindObjectOfType<Triangle_Guard>();
             Transform marker = GM.Waypoint.transform;
@@ -217,7 +188,7 @@ namespace Game.Tests
             Assert.Equal(0f, Vector3.Angle(guard.transform.root.forward, next - marker.position), 1);
             Engine.Run(1.5f);
             Assert.Equal(marker.position, guard.transform.position);
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 5f));
+            Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
             Engine.Run(2.1f);
             Assert.True(Vector3.Distance(marker.position, guard.transform.position) > 3f);
 
@@ -238,13 +209,13 @@ namespace Game.Tests
         [Fact]
         public void LobbyPads_InvadersStartTheInvasion_NoOtherPadWhileItRuns()
         {
-            GameObject ada = Lobby();
+            GameObject ada = Lobby("Ada");
             Put(ada, GameObject.Find("Startmode1").transform.position);
             Assert.Equal(1, GM.mode);
             Assert.Equal(ada.transform, GM.invaderlist.Single());
             Assert.True(GM.dman.invasionmode);
             Assert.True(GM.invasionportal.activeSelf);
-            Assert.True(Engine.RunUntil(() => ada.transform.Find("Player").gameObject.activeSelf, 5f));
+            Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
             Put(ada, GameObject.Find("Startmode3").transform.position);
             Assert.Equal(1, GM.mode);
             Assert.Empty(GM.course);
@@ -254,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void LobbyPads_LavaRisesAndTheHillMovesToAHillSpawn()
         {
-            GameObject ada = Lobby();
+            GameObject ada = Lobby("Ada");
             Put(ada, GameObject.Find("Startmode2").transform.position);
             Assert.Equal(2, GM.mode);
             Assert.Equal(ada.transform, GM.lavalist.Single());
@@ -266,7 +237,7 @@ namespace Game.Tests
         [Fact]
         public void Arena_TwoChallengersTakeTheSeats_TheDuelWallsUp_AKOFreesTheSeat()
         {
-            GameObject ada = Lobby();
+            GameObject ada = Lobby("Ada");
             GameObject bob = Join("Bob", new Vector3(5f, 1.2f, 5f));
             Engine.Step();
             UnityEngine.UI.Text announcement = GM.Arena.GetComponent<Arena>().announcement;

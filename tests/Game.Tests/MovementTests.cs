@@ -11,10 +11,7 @@ namespace Game.Tests
         /// and lost its spawn protection.</summary>
         internal static GameObject Landed(System.Action atTitle = null)
         {
-            GameObject player = Match.Host("Ada", atTitle);
-            GameObject body = player.transform.Find("Player").gameObject;
-            Engine.Step();
-            Assert.True(Engine.RunUntil(() => body.activeSelf, 70f));
+            GameObject player = Spawned(Match.Host("Ada", atTitle));
             Player_Controller pc = player.GetComponent<Player_Controller>();
             Assert.True(Engine.RunUntil(() => pc.grounded && player.GetComponent<Status>().spawnprotection <= 0f, 10f));
             Engine.Run(1f);

@@ -81,9 +81,7 @@ namespace Game.Tests
         [Fact]
         public void Leavegame_FromTheQuitMenu_StopsTheHostAndLoadsTheScene()
         {
-            GameObject player = Match.Host("Ada");
-            Engine.Step();
-            Assert.True(Engine.RunUntil(() => player.transform.Find("Player").gameObject.activeSelf, 70f));
+            GameObject player = Spawned(Match.Host("Ada"));
             Engine.Key(KeyCode.Escape, true);
             Engine.Step();
             IngameMenu menu = player.GetComponentInChildren<IngameMenu>();
@@ -95,29 +93,10 @@ namespace Game.Tests
             Assert.True(Object.FindObjectOfType<NetworkManager>() == null);
         }
 
-        /// <summary>The host's player in the lobby, shown by leaving the free camera (O, O).</summary>
-        static GameObject LobbyPlayer()
-        {
-            PlayerPrefs.SetString("PlayerName", "Ada");
-            Engine.Load(1);
-            Engine.Load(3);
-            GameObject player = Host.MainframeScene.Host();
-            Assert.True(Engine.RunUntil(() => GameMaster.GM.startreadyforspawn, 10f));
-            foreach (int i in new[] { 0, 1 })
-            {
-                Engine.Key(KeyCode.O, true);
-                Engine.Step();
-                Engine.Key(KeyCode.O, false);
-                Engine.Run(2.1f);
-            }
-            Assert.True(Engine.RunUntil(() => player.transform.Find("Player").gameObject.activeSelf, 5f));
-            return player;
-        }
-
         [Fact]
         public void EnterMainframe_MeleeInsideTheZone_LeavesForTheMainframeAfter2s()
         {
-            GameObject player = LobbyPlayer();
+            GameObject player = Lobby("Ada");
             Press("Melee");
             Engine.Run(2.1f);
             Assert.Equal("LobbyScene", Scene);
@@ -132,7 +111,7 @@ namespace Game.Tests
         [Fact]
         public void Thefall_OpensAfter120s_ThenEndsTheSessionOfWhoFallsIn()
         {
-            GameObject player = LobbyPlayer();
+            GameObject player = Lobby("Ada");
             GameObject fall = GameObject.FindGameObjectWithTag("TheFall");
             Assert.False(fall.GetComponent<BoxCollider>().isTrigger);
             Engine.Run(121f - Engine.Time);

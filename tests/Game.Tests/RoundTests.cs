@@ -13,10 +13,6 @@ namespace Game.Tests
     /// mode 2 with the lava and the hill (J15).</summary>
     public class RoundTests : GameTest
     {
-        static GameMaster GM => GameMaster.GM;
-
-        static bool Spawned(GameObject player) => player.transform.Find("Player").gameObject.activeSelf;
-
         /// <summary>Hosts a match and runs it to the start of its n-th round (1: map 3 with the lava,
         /// 2: map 1 with touchdown, 3: map 2 with the drones), the rounds before lasting 1 s.</summary>
         static GameObject Round(int n, float length)
@@ -114,7 +110,7 @@ namespace Game.Tests
             Assert.Equal((2, 1), (GM.map, GM.mode));
             Func<Round_Hunter[]> drones = () => Object.FindObjectsOfType<Round_Hunter>();
             Func<GameObject[]> cubes = () => Object.FindObjectsOfType<Rigidbody>().Select(r => r.gameObject).Where(g => g.name == "DeathCube(Clone)").ToArray();
-            Assert.True(Engine.RunUntil(() => Spawned(player), 4f));
+            Assert.True(Engine.RunUntil(() => Shown(player), 4f));
             Assert.Empty(cubes());
             // From 120 s left a death cube falls every second; with the player alive the round runs on.
             Assert.True(Engine.RunUntil(() => GM.roundTimer <= 115f, 8f));
@@ -170,7 +166,7 @@ namespace Game.Tests
             float lava = GM.lava.transform.position.y;
             Engine.Run(2f);
             Assert.InRange(GM.lava.transform.position.y - lava, 0.29f, 0.31f);
-            Assert.True(Engine.RunUntil(() => Spawned(player) && player.transform.position.y < 2f, 15f));
+            Assert.True(Engine.RunUntil(() => Shown(player) && player.transform.position.y < 2f, 15f));
 
             // The one who takes it scores 10 per 25 units of 10 times that distance (at least 10),
             // times 1.25 three times when taken within 30 s: 18 or 22.

@@ -33,13 +33,6 @@ namespace Game.Tests
             Click("Weapon" + slot);
         }
 
-        static void Tap(KeyCode key)
-        {
-            Engine.Key(key, true);
-            Engine.Step();
-            Engine.Key(key, false);
-        }
-
         [Fact]
         public void J2_CharacterPresets_WriteStats_LabelsShowThem()
         {
@@ -168,11 +161,11 @@ namespace Game.Tests
             Click("NextPage");
             Assert.Equal(new[] { false, true, false }, new[] { pages.page1, pages.page2, pages.page3 }.Select(p => p.activeSelf));
 
-            Tap(KeyCode.Mouse0);
+            Press(KeyCode.Mouse0);
             Assert.Equal("click", Find<AudioSource>("MenuClicker").played.Single().name);
-            Tap(KeyCode.M);
+            Press(KeyCode.M);
             Assert.False(Find<MotionBlur>("Main Camera").enabled);
-            Tap(KeyCode.N);
+            Press(KeyCode.N);
             Assert.True(Find<MotionBlur>("Main Camera").enabled);
             Click("Quit/Click");
             Assert.True(Engine.QuitRequested);

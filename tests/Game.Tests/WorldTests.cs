@@ -16,9 +16,7 @@ namespace Game.Tests
 
         static GameObject Landed(GameObject player)
         {
-            GameObject body = player.transform.Find("Player").gameObject;
-            Engine.Step();
-            Assert.True(Engine.RunUntil(() => body.activeSelf, 70f));
+            Spawned(player);
             Engine.Run(4f);
             return player;
         }
