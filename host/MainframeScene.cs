@@ -161,7 +161,9 @@ namespace Host
             }).ToArray());
         }
 
-        /// <summary>Starts hosting, as the hub does once its match is made, and adds the local player.</summary>
+        /// <summary>Starts hosting, as the hub does once its code check has passed and its match is
+        /// made, and adds the local player. The check never passes here, so only the tests begin
+        /// here, behind it; the start program hosts no match.</summary>
         public static GameObject Host()
         {
             StandIn.Network.Host();

@@ -23,12 +23,18 @@ namespace Host
             {
                 Engine.Step();
                 GameObject mail = GameObject.Find("MailPanel");
-                if (mail != null && !asked)
+                if (mail != null)
                 {
+                    // The panel stays up until both are given: ask again, as a player types again.
+                    Console.WriteLine(asked ? "Both a name and an e-mail are needed." : "Steam is not running. Enter your player name and e-mail.");
                     asked = true;
-                    Console.WriteLine("Steam is not running. Enter your player name and e-mail.");
-                    Type(mail.transform, "NameInput", "NameButton", "Name: ");
-                    Type(mail.transform, "EmailInput", "EmailButton", "E-mail: ");
+                    if (!Type(mail.transform, "NameInput", "NameButton", "Name: ") || !Type(mail.transform, "EmailInput", "EmailButton", "E-mail: "))
+                    {
+                        Console.WriteLine();
+                        Console.WriteLine("The input ended before a name and an e-mail were given.");
+                        return 1;
+                    }
+                    Engine.RunUntil(() => mail == null, 2f);
                 }
                 if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Title_Screen" && GameControl.control != null)
                 {
@@ -39,13 +45,16 @@ namespace Host
             return 1;
         }
 
-        /// <summary>Fills an entry field from the console and presses its button.</summary>
-        static void Type(Transform panel, string field, string button, string prompt)
+        /// <summary>Fills an entry field from the console and presses its button; false when the
+        /// console's input has ended.</summary>
+        static bool Type(Transform panel, string field, string button, string prompt)
         {
             Console.Write(prompt);
-            string line = Console.ReadLine() ?? "";
+            string line = Console.ReadLine();
+            if (line == null) return false;
             panel.Find(field).GetComponent<Text>().text = line.Trim();
             panel.Find(button).GetComponent<Button>().onClick.Invoke();
+            return true;
         }
 
         /// <summary>The title screen: prints the player, stats and loadout, then presses its buttons as
@@ -90,30 +99,15 @@ namespace Host
             return 0;
         }
 
-        /// <summary>The match: hosts it with the local player and follows it until the player is
-        /// registered and has spawned.</summary>
+        /// <summary>The match: the Mainframe's hub asks for its code page before it searches for,
+        /// creates or joins a match. The page never comes, so the check is refused and the start ends
+        /// there, as the game does.</summary>
         static int Match()
         {
-            GameObject player = MainframeScene.Host();
-            Console.WriteLine("Hosting a match in " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            bool registered = false;
-            while (Engine.Time < 600f)
-            {
-                Engine.Step();
-                GameMaster gm = GameMaster.GM;
-                if (!registered && gm.Scores.ContainsKey(gm.pName))
-                {
-                    registered = true;
-                    Console.WriteLine("Registered " + player.name + "; scoreboard: " + gm.scoreboard.text.Trim());
-                }
-                if (player.transform.Find("Player").gameObject.activeSelf)
-                {
-                    Console.WriteLine("Spawned " + player.name + " at " + player.transform.position + " with " + player.GetComponent<Equipment>().equippedweapon
-                        + " equipped; spawn protection " + player.GetComponent<Status>().spawnprotection + " s; map " + gm.map + ", mode " + gm.mode);
-                    return 0;
-                }
-            }
-            return 1;
+            if (!Engine.RunUntil(() => Engine.Requests.Count > 0, 10f)) return 1;
+            Engine.Run(1f);
+            Console.WriteLine("The hub's code check was refused (no answer from its code page), so no match is searched, created or joined.");
+            return 0;
         }
 
         /// <summary>The stats as the title's labels show them, and the loadout being edited.</summary>

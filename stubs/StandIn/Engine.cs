@@ -20,6 +20,9 @@ namespace StandIn
         /// <summary>What the game drew with GUI in the last frame: each rect with its text or texture name.</summary>
         public static IReadOnlyList<KeyValuePair<Rect, string>> Drawn => GUI.drawn;
 
+        /// <summary>The web pages that the game asked for, in order (none ever comes).</summary>
+        public static IReadOnlyList<string> Requests => WWW.asked;
+
         public static string DataPath { get { return Application.dataPath; } set { Application.dataPath = value; } }
 
         /// <summary>Runs the game as the editor would (Application.isEditor).</summary>
@@ -111,6 +114,7 @@ namespace StandIn
             Input.Clear();
             UnityEngine.Time.Reset();
             Debug.exceptions.Clear();
+            WWW.asked.Clear();
             Application.quitRequested = false;
             UnityEngine.Networking.NetworkHost.Clear();
             Steam.Stop();

@@ -222,8 +222,9 @@ namespace UnityEngine
     /// <summary>A web request: there is no web access here, so every request ends with an error.</summary>
     public class WWW : CustomYieldInstruction
     {
+        internal static readonly List<string> asked = new List<string>();
         public readonly string url;
-        public WWW(string url) { this.url = url; }
+        public WWW(string url) { this.url = url; asked.Add(url); }
         public string error => "Cannot resolve destination host";
         public string text => "";
         public override bool keepWaiting => false;

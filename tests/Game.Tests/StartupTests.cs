@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,6 +33,40 @@ namespace Game.Tests
             Assert.Equal("Ada", PlayerPrefs.GetString("PlayerName"));
             Assert.Equal("ada@example.org", PlayerPrefs.GetString("PlayerEmail"));
             NoExceptions();
+        }
+
+        /// <summary>The start program as a player types into it: an empty name is asked again, and
+        /// play ends at the hub's refused code check with no match hosted.</summary>
+        [Fact]
+        public void Start_AsksAgainForAnEmptyName_AndPlayEndsAtTheRefusedHubCheck()
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            TextReader stdin = Console.In;
+            TextWriter stdout = Console.Out;
+            StringWriter output = new StringWriter();
+            string dir = Directory.CreateTempSubdirectory("game-start").FullName;
+            int code;
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                Console.SetIn(new StringReader("\nada@example.org\nAda\nada@example.org\nplay\n"));
+                Console.SetOut(output);
+                code = Host.Program.Main(new string[0]);
+            }
+            finally
+            {
+                Console.SetIn(stdin);
+                Console.SetOut(stdout);
+                Directory.SetCurrentDirectory(cwd);
+                Directory.Delete(dir, true);
+            }
+            Assert.Equal(0, code);
+            Assert.Contains("Both a name and an e-mail are needed.", output.ToString());
+            Assert.Contains("Player Ada <ada@example.org>", output.ToString());
+            Assert.EndsWith("code check was refused (no answer from its code page), so no match is searched, created or joined." + Environment.NewLine, output.ToString());
+            Assert.Equal("Mainframe", Scene);
+            Assert.False(NetworkServer.active);
+            Assert.Null(GameObject.FindWithTag("MyPlayer"));
         }
     }
 }
