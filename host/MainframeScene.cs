@@ -60,6 +60,7 @@ namespace Host
             master.ChatText = chatText.transform;
             master.chatText = chatText.Add<Chat>(c => c.chatlog = Text(chatText.transform, "ChatLog"));
             master.voter = Obj("Vote", ui.transform).Add<Vote>(v => v.votetext = Text(v.transform, "VoteText", "", false));
+            Button(master.voter.transform, "VoteEndButton", master.voteend);
             master.nameInputPanel = Obj("NameInputPanel", ui.transform).transform;
             master.sceneCam = Obj("SceneCam").transform;
             master.namecamstuff = Obj("NameCam", null, null, false);

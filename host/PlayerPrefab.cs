@@ -54,6 +54,13 @@ namespace Host
                 zone.layer = 22;
                 zone.Add<CapsuleCollider>(c => { c.radius = 0.65f; c.height = 1.3f; });
             }
+            // The body that the crosshair scan reads (layer 13, Enemy): a trigger inside the root's
+            // capsule, so shots still meet the zones and the capsule first. The root's own colliders
+            // are on the Ignore Raycast layer, which the scan passes and the shotgun's pellets hit.
+            root.layer = 2;
+            GameObject scanned = Obj("Body", root.transform, "Enemy");
+            scanned.layer = 13;
+            scanned.Add<CapsuleCollider>(c => { c.radius = 0.45f; c.height = 2.2f; c.isTrigger = true; });
 
             // The camera rig: MainCam (yaw/pitch) > Pivot (sway) > Cam > Camchild (the camera).
             GameObject mainCam = Obj("MainCam", player.transform, new Vector3(0f, 0.8f, 0f));
@@ -75,7 +82,11 @@ namespace Host
             ammopanel.Add<Text>();
             GameObject crosshairs = Obj("Crosshairs", hud.transform);
             GameObject quitmenu = Obj("QuitMenu", hud.transform);
-            quitmenu.Add<IngameMenu>(m => { m.Hints = Image(quitmenu.transform, "Hints"); m.Quickoptions = Obj("Quickoptions", quitmenu.transform); });
+            IngameMenu menu = quitmenu.Add<IngameMenu>(m => { m.Hints = Image(quitmenu.transform, "Hints"); m.Quickoptions = Obj("Quickoptions", quitmenu.transform, null, false); });
+            Button(quitmenu.transform, "OptionsButton", menu.Options);
+            Button(quitmenu.transform, "HintsButton", menu.Hintonoff);
+            Button(quitmenu.transform, "LeaveButton", () => menu.Leavegame(1));
+            menu.backButton = Button(menu.Quickoptions.transform, "BackButton", menu.Options);
             GameObject tabmenu = Obj("TabMenu", hud.transform);
             GameObject chat = Obj("PlayerChat", hud.transform, null, false);
             Text(chat.transform, "ChatLine");
@@ -114,7 +125,7 @@ namespace Host
             root.Add<Status>();
             Player_Controller pc = root.Add<Player_Controller>(p => { p.UICam = uiCam; p.Player = player; p.centervalue = standing; p.maincam = mainCam; p.quitmenu = quitmenu.transform; p.playerchat = chat; p.StatsPanel = statsPanel; });
             root.Add<PlayerStats>(s => { s.UIcam = uiCam; s.Cam = cam.transform; s.StatsPanel = statsPanel; s.scoreUI = scoreUI.transform; s.scorescript = scoreUI.Add<ScoreUI>(); });
-            root.Add<CameraSwitch>(c => { c.Campapa = mainCam; c.Cam = cam; c.Camchild = camchild; c.Pivot = pivot; c.Player = root; c.Head = head; c.crosshairs = crosshairs.transform; });
+            CameraSwitch camswitch = root.Add<CameraSwitch>(c => { c.Campapa = mainCam; c.Cam = cam; c.Camchild = camchild; c.Pivot = pivot; c.Player = root; c.Head = head; c.crosshairs = crosshairs.transform; });
             root.Add<Soldier_Animator>(s => { s.anim = animator; s.player = root; });
             root.Add<Melee>();
             root.Add<Equipment>(e => { e.Guns = guns; e.Akimbo = akimbo; e.Melee = melee; });
@@ -123,7 +134,7 @@ namespace Host
             root.Add<Gamemodes>(g => { g.pointypoint = arrow.Add<Pointyarrow>(); g.Pointyarrow = arrow.transform; });
             root.Add<DroneMiddleman>(d => d.attackdrone = bullets.AttackDrone);
             root.Add<GameStateSync>();
-            root.Add<Customization>();
+            root.Add<Customization>(c => { c.body = model.GetComponent<MeshRenderer>(); c.colors = new[] { Blank<Material>("colorblue") }; });
             root.Add<Wallet>();
             MapFeatures.Player(root, hud.transform);
             root.Add<Thefall>();
@@ -146,15 +157,19 @@ namespace Host
             drone.Add<SphereCollider>(c => c.isTrigger = true);
             Cameradronehitdetect hitbox = drone.Add<Cameradronehitdetect>(d => { d.camgraphic = drone.Add<MeshRenderer>(); d.hitbox = drone.GetComponent<Collider>(); });
             GameObject spectate = Obj("SpectateCam", root.transform);
-            Rigidbody freecam = spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+            spectate.layer = 2;
+            Rigidbody freecam = spectate.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; r.drag = 5f; });
             spectate.Add<SphereCollider>();
             spectate.Add<SpectateCam>(s => { s.rbody = freecam; s.specCam = Obj("specCam", spectate.transform, null, false); s.thiscam = s.specCam.Add<Camera>(); s.Listener = s.specCam.Add<AudioListener>(); });
 
             Link(root);
             CombatGear.Add(root, melee, animator, aim);
-            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena");
+            foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, "music", "Instantiatedcam", "Deathflash", "multipass", "arena", "needle1", "needle2", "nood", "dc");
             WeaponPrefabs.GadgetGear(root);
             HudObjects.Player(root, hud);
+            // The quick options' sensitivity slider, made once the player's own sliders are linked.
+            Slider sensitivity = Slider(menu.Quickoptions.transform, "Sensitivity", camswitch.mouseSensitivity);
+            sensitivity.onValueChanged.AddListener(v => camswitch.mousesensitivity(sensitivity));
             // Each gun and gadget starts full, as Equipment.bulletreset fills them: a magazine on a
             // gun's ammo slider (which gunon loads), 100 on a movement gadget's charge.
             foreach (MonoBehaviour w in new[] { guns, akimbo, movement }.SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>(true)))

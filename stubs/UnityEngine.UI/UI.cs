@@ -1,9 +1,13 @@
-// Stand-in for UnityEngine.UI: the widgets keep their values and a button calls its listeners.
+// Stand-in for UnityEngine.UI: the widgets keep their values; a button calls its listeners when
+// clicked, a slider when its value changes.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    /// <summary>A widget's event. Its listeners stand for the ones set in the inspector, so a copy
+    /// of the widget calls them on the copies of their objects.</summary>
+    [Serializable]
     public class UnityEvent
     {
         readonly List<Action> listeners = new List<Action>();
@@ -11,6 +15,17 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (Action a in listeners.ToArray()) a();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        readonly List<Action<T0>> listeners = new List<Action<T0>>();
+        public void AddListener(Action<T0> call) { listeners.Add(call); }
+        public void Invoke(T0 arg)
+        {
+            foreach (Action<T0> a in listeners.ToArray()) a(arg);
         }
     }
 }
@@ -75,7 +90,20 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float value;
+        float current;
+        public UnityEngine.Events.UnityEvent<float> onValueChanged = new UnityEngine.Events.UnityEvent<float>();
+
+        /// <summary>The value; a change raises onValueChanged.</summary>
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class Button : Selectable

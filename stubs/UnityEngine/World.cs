@@ -307,6 +307,15 @@ namespace UnityEngine
                 foreach (object e in (IList)v) r.Add(Remap(e, map));
                 return r;
             }
+            if (v is Delegate d && d.Target != null)
+            {
+                // A listener: its object, or the objects its closure holds, become the copies.
+                object target = d.Target is Object ? Remap(d.Target, map) : Activator.CreateInstance(d.Target.GetType(), true);
+                if (!(d.Target is Object))
+                    foreach (FieldInfo f in d.Target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        f.SetValue(target, Remap(f.GetValue(d.Target), map));
+                return Delegate.CreateDelegate(t, target, d.Method);
+            }
             if (!t.IsValueType && t != typeof(string) && t.IsSerializable && !(v is Delegate))
             {
                 object r = Activator.CreateInstance(t, true);

@@ -230,6 +230,7 @@ namespace Game.Tests
             Assert.Equal(0, shoot.bullets);
             Assert.Equal(30f - 35f, target.currentShield);
             Assert.Equal(bob.transform, shoot.needle1.root);
+            Assert.Null(shoot.needle2);
 
             Press("Fire1");
             Assert.True(Engine.RunUntil(() => shoot.needle1 == null, 0.5f));

@@ -45,6 +45,11 @@ namespace Game.Tests
             Engine.Axis("Vertical", 0f);
             Assert.True(spec.transform.position.z > start.z + 5f);
             Assert.Equal(start.y, spec.transform.position.y, 3);
+            // Let go, it comes to rest.
+            Engine.Run(2f);
+            Vector3 rest = spec.transform.position;
+            Engine.Run(1f);
+            Assert.True(Vector3.Distance(rest, spec.transform.position) < 0.05f);
 
             Press(KeyCode.O);
             Engine.Run(2.1f);
@@ -144,14 +149,22 @@ namespace Game.Tests
             Transform cam = ada.GetComponent<CameraSwitch>().Camchild.transform;
             GameObject bob = Join("Bob", cam.position + cam.forward * 20f);
             Engine.Step(2);
-            Assert.Equal("- - -", scope.nameinfo.text);
-            Assert.Equal("19.5", scope.distanceinfo.text);
+            Assert.Equal("Bob", scope.nameinfo.text);
+            Assert.Equal(19.55f, float.Parse(scope.distanceinfo.text), 3);
             Assert.True(scope.grapplerange.enabled);
-            Assert.Equal(Color.red, scope.detection.color);
+            Assert.Equal(Color.green, scope.detection.color);
             bob.transform.position = cam.position + cam.forward * 150f;
             Engine.Step(2);
-            Assert.Equal("149.5", scope.distanceinfo.text);
+            Assert.Equal(149.55f, float.Parse(scope.distanceinfo.text), 3);
             Assert.False(scope.grapplerange.enabled);
+            // Off him, looking down at the floor.
+            bob.transform.position += cam.right * 5f;
+            Engine.Axis("Mouse Y", -8f);
+            Engine.Step();
+            Engine.Axis("Mouse Y", 0f);
+            Engine.Step(2);
+            Assert.Equal("- - -", scope.nameinfo.text);
+            Assert.Equal(Color.red, scope.detection.color);
 
             // The lava round's objective arrow turns toward the hill at its own height; the
             // compass needle stays north as the player turns.

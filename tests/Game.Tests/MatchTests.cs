@@ -23,6 +23,7 @@ namespace Game.Tests
             Assert.True(GameMaster.GM.load == null);
             Assert.Equal("rifle", player.GetComponent<Equipment>().equippedweapon);
             Assert.Equal("Bullet", player.GetComponent<Shoot>().Projectile.name);
+            Assert.Equal("colorblue", player.transform.Find("Player/Soldier/Digital_Soldier").GetComponent<MeshRenderer>().materials[0].name);
 
             // The first frame in the Mainframe ends the round; the next round spawns the player.
             Assert.True(Engine.RunUntil(() => body.activeSelf, 70f));

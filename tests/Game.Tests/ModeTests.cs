@@ -316,7 +316,7 @@ namespace Game.Tests
         public void VoteEndGame_ShowsTheVote_AndSendsNext_WhichHalfThePlayersCarry()
         {
             Mainframe("Bob", "Cy", "Dan");
-            GM.voteend();
+            Click("VoteEndButton");
             Assert.Equal("Vote to end the game", GM.voter.votetext.text);
             Assert.Equal(1, GM.Votecount);
             GameObject.Find("Bob").GetComponent<PlayerBase>().CmdChat("/next");

@@ -288,7 +288,13 @@ namespace Game.Tests
             GameObject player = Landed();
             CameraSwitch cs = player.GetComponent<CameraSwitch>();
             Camera cam = cs.Camchild.GetComponent<Camera>();
-            cs.mousesensitivity(Host.Build.Slider(null, "Sensitivity", 8f));
+            // The sensitivity slider of the quit menu's options, while Escape is held.
+            Engine.Key(KeyCode.Escape, true);
+            Engine.Step();
+            player.transform.Find("HUD/QuitMenu/OptionsButton").GetComponent<Button>().onClick.Invoke();
+            player.transform.Find("HUD/QuitMenu/Quickoptions/Sensitivity").GetComponent<Slider>().value = 8f;
+            Engine.Key(KeyCode.Escape, false);
+            Engine.Step();
             Engine.Axis("Mouse X", 1f);
             Engine.Step();
             Assert.Equal(4f, player.transform.eulerAngles.y, 3);

@@ -5,6 +5,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -84,8 +85,15 @@ namespace Game.Tests
             GameObject player = Spawned(Match.Host("Ada"));
             Engine.Key(KeyCode.Escape, true);
             Engine.Step();
-            IngameMenu menu = player.GetComponentInChildren<IngameMenu>();
-            menu.Leavegame(1);
+            Transform menu = player.transform.Find("HUD/QuitMenu");
+            menu.Find("OptionsButton").GetComponent<Button>().onClick.Invoke();
+            Assert.True(menu.Find("Quickoptions").gameObject.activeSelf);
+            Assert.False(menu.Find("Hints").GetComponent<Image>().enabled);
+            menu.Find("Quickoptions/BackButton").GetComponent<Button>().onClick.Invoke();
+            Assert.False(menu.Find("Quickoptions").gameObject.activeSelf);
+            menu.Find("HintsButton").GetComponent<Button>().onClick.Invoke();
+            Assert.True(menu.Find("Hints").GetComponent<Image>().enabled);
+            menu.Find("LeaveButton").GetComponent<Button>().onClick.Invoke();
             Assert.False(NetworkServer.active);
             Engine.Step();
             Assert.Equal("Title_Screen", Scene);
@@ -116,6 +124,8 @@ namespace Game.Tests
             Assert.False(fall.GetComponent<BoxCollider>().isTrigger);
             Engine.Run(121f - Engine.Time);
             Assert.True(fall.GetComponent<BoxCollider>().isTrigger);
+            Assert.False(player.transform.Find("Player/StatsUI/Noodle_DC").gameObject.activeSelf);
+            Assert.False(player.transform.Find("Player/StatsUI/Noodle").gameObject.activeSelf);
             player.transform.position = fall.transform.position;
             Engine.Step();
             Assert.True(player.transform.Find("Player/StatsUI/Noodle_DC").gameObject.activeSelf);
