@@ -151,15 +151,15 @@ namespace Host
             GameObject weak = Obj("Turret_core", t.transform, tag);
             Box(weak, new Vector3(1.5f, 1f, 1.5f));
             weak.Add<Turret_Weak>();
-            GameObject shot = StandIn.Engine.Prefab("TurretShot");
-            shot.tag = "Bullet";
-            shot.Add<SphereCollider>(c => c.radius = 0.1f);
+            // Its round, named as the death effect reads it; its hits are the map's, as the laser's are.
+            GameObject shot = WeaponPrefabs.Round("Turret_Bullet", typeof(Weapon1Bullet));
+            shot.GetComponent<BulletName>().Name = "Map";
             Turret main = t.Add<Turret>(m =>
             {
                 m.Turret_body = body;
                 m.Turret_core = core;
                 m.bullet_spawn_point = Obj("Muzzle", body.transform, new Vector3(0f, 0f, 1f)).transform;
-                m.projectile = shot.Add<Rigidbody>(r => r.useGravity = false);
+                m.projectile = shot.GetComponent<Rigidbody>();
             });
             main.main = main;
             GameObject sight = Obj("sight", t.transform);
@@ -170,14 +170,15 @@ namespace Host
         }
 
         /// <summary>The player's wallet parts: the warning text in the HUD and the badges of the passes,
-        /// off until a pass shows them; and the footstep trigger at its feet.</summary>
+        /// off until a pass shows them; and the footstep trigger where its feet touch the floor (the
+        /// controller's bottom, 0.3 under the soldier).</summary>
         public static void Player(GameObject root, Transform hud)
         {
             Wallet w = root.GetComponent<Wallet>();
             w.Requirementwarning = Text(hud, "Requirementwarning");
             foreach (string b in new[] { "R", "B", "G", "Z", "O" })
                 typeof(Wallet).GetField("Multipass" + b).SetValue(w, Obj("Multipass" + b, root.transform, new Vector3(0.3f, -0.2f, -0.5f), null, false).transform);
-            GameObject feet = Obj("Feet", root.transform.Find("Player/Soldier"), new Vector3(0f, 0.05f, 0f));
+            GameObject feet = Obj("Feet", root.transform.Find("Player/Soldier"), new Vector3(0f, -0.2f, 0f));
             feet.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             Zone(feet, new Vector3(0.6f, 0.2f, 0.6f));
             feet.Add<AudioSource>(a => { a.playOnAwake = false; a.clip = Blank<AudioClip>("Step"); });

@@ -90,9 +90,9 @@ namespace Host
 
         public GameObject For(Type weapon) => byWeapon.TryGetValue(weapon, out GameObject b) ? b : null;
 
-        /// <summary>A gun's round: its script, the hit effect that it plays and the trail that it
+        /// <summary>A gun's round (and the turrets'): its script, the hit effect that it plays and the trail that it
         /// leaves behind when it goes.</summary>
-        static GameObject Round(string name, Type script)
+        public static GameObject Round(string name, Type script)
         {
             return Bullet(name, script, new string[0], round =>
             {

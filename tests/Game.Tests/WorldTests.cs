@@ -119,7 +119,9 @@ namespace Game.Tests
             Put(player, turret.transform.position.x, 30f);
             Assert.True(turret.detected);
             Assert.Same(player.transform, turret.Player);
-            Assert.True(Engine.RunUntil(() => GameObject.Find("TurretShot(Clone)") != null, 1f));
+            // Its rounds are the map's, as the laser's are: they hurt in the lava round too.
+            life = stats.currentHealth + stats.currentShield;
+            Assert.True(Engine.RunUntil(() => stats.currentHealth + stats.currentShield < life, 2f));
             Put(player, -60f, 0f);
             Assert.False(turret.detected || turret.shoot);
 
@@ -137,7 +139,12 @@ namespace Game.Tests
         {
             GameObject player = Spawned();
             Wallet wallet = player.GetComponent<Wallet>();
-            Assert.Single(player.transform.Find("Player/Soldier/Feet").GetComponent<AudioSource>().played);
+            AudioSource steps = player.transform.Find("Player/Soldier/Feet").GetComponent<AudioSource>();
+            Assert.Single(steps.played);
+            // A landing a stride or more on is the next step.
+            Press("Jump");
+            Walk(1.5f);
+            Assert.Equal(2, steps.played.Count);
             Assert.True(GameMaster.GM.probe.probe.renders > 0);
             Text sign = Find<Text>("Sign/InfoPanel");
             Put(player, -60f, 40f);
