@@ -4,8 +4,8 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>What the grenades and gadgets need beyond a plain projectile: thrown grenades fall,
-    /// the blasts and clouds are triggers, the area gadgets touch their thrower, and the
-    /// booster's projectile tows its owner with a tractor beam.</summary>
+    /// the blasts and clouds are triggers, the area gadgets touch their thrower, the booster's
+    /// projectile tows its owner with a tractor beam, and the boost pad comes to rest where it lands.</summary>
     public partial class WeaponPrefabs
     {
         void Gadgets()
@@ -56,6 +56,13 @@ namespace Host
             beam.on = true;
             beam.moveSpeed = 40f;
             byWeapon[typeof(Booster)] = boost;
+
+            // The boost pad: thrown ahead, it drops and comes to rest where it lands.
+            GameObject pad = StandIn.Engine.Prefab("Boostpad");
+            pad.Add<Rigidbody>(r => r.drag = 2f);
+            pad.Add<SphereCollider>(c => c.radius = 0.1f);
+            pad.Add<BulletName>();
+            byWeapon[typeof(Boostpad)] = pad;
         }
 
         /// <summary>The player's grenade thrower and movement gadgets fire from the gear's spawn

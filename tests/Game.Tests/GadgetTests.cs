@@ -218,6 +218,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Boostpad_ThrowsItsPadAhead_WhichComesToRestOnTheFloor()
+        {
+            Play("boostpad", "Weapon3");
+            Press("MovementGadget");
+            BulletName pad = GameObject.Find("Boostpad(Clone)").GetComponent<BulletName>();
+            Assert.Equal(("Ada", ada), (pad.Name, pad.playerobject));
+            Engine.Run(3f);
+            Assert.Equal(0.1f, pad.transform.position.y, 2);
+            Assert.True(Vector3.Dot(pad.transform.position - ada.transform.position, ada.transform.forward) > 5f);
+            NoExceptions();
+        }
+
+        [Fact]
         public void Booster_FiresABeamThatTowsItsOwnerUntilSheFallsBehind()
         {
             Play("booster", "Weapon3");
