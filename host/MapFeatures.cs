@@ -7,7 +7,7 @@ namespace Host
 {
     /// <summary>The map features of the Mainframe and the Multipass: the rocks that the antigrav zone
     /// floats, the breakable walls, the gates that want a pass (teleport, planetarium, weapon pickup)
-    /// with their warning zone, the laser, the turrets, the signs and props of the Monolith map, the
+    /// with their warning zone, the laser, the turrets, the signs, water and props of the Monolith map, the
     /// passes that GameMaster hands out and the one lying in the scene; on the player its wallet
     /// parts and footsteps; on the title screen the gear that a pass unlocks.</summary>
     public static class MapFeatures
@@ -57,6 +57,9 @@ namespace Host
             Zone(coin, new Vector3(1f, 1f, 1f));
             coin.Add<TheCoin>(c => c.Coin = Obj("Coin", coin.transform));
             Zone(Obj("Arcade", map, new Vector3(-30f, 1f, 40f)), new Vector3(2f, 3f, 2f)).gameObject.Add<TheArcade>();
+            GameObject water = Obj("Water", map, new Vector3(-80f, 1f, 40f));
+            Zone(water, new Vector3(6f, 4f, 6f));
+            water.Add<Watertrigger>(w => { w.Flatwater = Obj("Flatwater", water.transform, null, false).transform; w.Sexywater = Obj("Sexywater", water.transform).transform; });
             Obj("Fan", map, new Vector3(0f, 10f, -60f)).Add<Rotatethings>(r => { r.y = true; r.rotate = 1f; });
             Obj("Workshop", master.Taiyo.transform, new Vector3(30f, 3f, -60f)).Add<Workshop>(w =>
             {

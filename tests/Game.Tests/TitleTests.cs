@@ -226,39 +226,5 @@ namespace Game.Tests
             Assert.Same(pp.post3, v.profile);
             NoExceptions();
         }
-
-        [Fact]
-        public void Watertrigger_SwapsWaterForTheLocalPlayer_AboveQualityTwo()
-        {
-            Title();
-            Obj("Loading", null, "Loading").Add<Loading>();
-            GameObject player = Obj("Player", null, new Vector3(0f, 10f, 0f));
-            player.Add<CharacterController>();
-            Obj("GameMaster").Add<GameMaster>(g => g.player = player);
-            GameObject other = Obj("Other", null, new Vector3(0f, 10f, 0f));
-            other.Add<CharacterController>();
-            GameObject flat = Obj("Flatwater", null, null, false), detailed = Obj("Sexywater");
-            Box(Obj("Water"), new Vector3(10f, 2f, 10f), true).gameObject.Add<Watertrigger>(w =>
-            {
-                w.Flatwater = flat.transform;
-                w.Sexywater = detailed.transform;
-            });
-
-            other.transform.position = Vector3.zero;
-            Engine.Step();
-            Assert.True(detailed.activeSelf);
-            player.transform.position = Vector3.zero;
-            Engine.Step();
-            Assert.Equal((true, false), (flat.activeSelf, detailed.activeSelf));
-            player.transform.position = new Vector3(0f, 10f, 0f);
-            Engine.Step();
-            Assert.Equal((false, true), (flat.activeSelf, detailed.activeSelf));
-
-            SettingsControl.settings.Quality = 2;
-            player.transform.position = Vector3.zero;
-            Engine.Step();
-            Assert.True(detailed.activeSelf);
-            NoExceptions();
-        }
     }
 }

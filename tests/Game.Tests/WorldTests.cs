@@ -183,6 +183,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Watertrigger_SwapsTheWaterForTheLocalPlayer_AboveQualityTwo()
+        {
+            GameObject player = Spawned();
+            Watertrigger water = Object.FindObjectOfType<Watertrigger>();
+            GameObject flat = water.Flatwater.gameObject, detailed = water.Sexywater.gameObject;
+            Join("Bob", new Vector3(-80f, 1.2f, 40f));
+            Engine.Step();
+            Assert.True(detailed.activeSelf);
+            Put(player, -80f, 40f);
+            Assert.Equal((true, false), (flat.activeSelf, detailed.activeSelf));
+            Put(player, -80f, 20f);
+            Assert.Equal((false, true), (flat.activeSelf, detailed.activeSelf));
+
+            SettingsControl.settings.Quality = 2;
+            Put(player, -80f, 40f);
+            Assert.True(detailed.activeSelf);
+            NoExceptions();
+        }
+
+        [Fact]
         public void J20_Multipass_GateShutWithoutIt_VictoryPassOpensGateAndRailgun_ReadBackNextStart()
         {
             GameObject player = Spawned();
