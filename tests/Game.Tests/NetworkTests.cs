@@ -75,7 +75,10 @@ namespace Game.Tests
             Engine.Step();
             Assert.Equal("Mainframe", Scene);
             Assert.True(first == null);
-            Assert.True(GameControl.control == null);
+            // The reloaded Mainframe's own GameControl takes over; its post-processing reads it.
+            Engine.Run(10.1f);
+            Assert.True(GameControl.control != null);
+            NoExceptions();
         }
 
         [Fact]
@@ -105,7 +108,9 @@ namespace Game.Tests
             Press("Melee");
             Engine.Run(2.1f);
             Assert.Equal("Mainframe", Scene);
-            Assert.True(GameControl.control == null);
+            Engine.Run(10f);
+            Assert.True(GameControl.control != null);
+            NoExceptions();
         }
 
         [Fact]
