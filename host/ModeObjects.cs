@@ -19,7 +19,7 @@ namespace Host
         /// empty arena as 1 (the count that RpcArenaleave falls back to). The course: a marker
         /// (GameMaster.Waypoint) that moves along three waypoints high above the floor, each with a
         /// platform, spawning a guard at each and a hunter behind the player; the toys are cleared
-        /// away at its end.</summary>
+        /// away at its end. The arena: walking into it takes a seat in a duel.</summary>
         public static void Lobby(GameMaster master)
         {
             master.roundTimer = 0f;
@@ -45,6 +45,11 @@ namespace Host
             });
 
             foreach (int i in new[] { -1, 1 }) Box(Obj("Toy", null, new Vector3(-20f * i, 0.5f, 20f), "Toys"), Vector3.one);
+
+            // The duel arena, away from the spawn points, inside the wall that closes around it.
+            master.Arena.transform.position = master.Arenawall.transform.position = new Vector3(0f, 1f, -80f);
+            master.Arena.layer = 2;
+            Box(master.Arena, new Vector3(20f, 4f, 20f), true);
         }
 
         /// <summary>The course's guard: a hovering triangle that roams between three points beside

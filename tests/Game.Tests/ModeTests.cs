@@ -242,7 +242,9 @@ namespace Game.Tests
             Engine.Step();
             UnityEngine.UI.Text announcement = GM.Arena.GetComponent<Arena>().announcement;
 
-            ada.GetComponent<Gamemodes>().CmdArena("Ada");
+            // Ada walks in and out; Bob's client sends his commands.
+            ada.transform.position = GM.Arena.transform.position;
+            Engine.Step();
             Assert.Equal("Ada enters the arena", announcement.text);
             bob.GetComponent<Gamemodes>().CmdArena("Bob");
             Assert.Equal(("Ada", "Bob"), (GM.player1, GM.player2));
@@ -256,7 +258,9 @@ namespace Game.Tests
             Assert.Equal("Bob K.O.", announcement.text);
             Assert.Equal(("Ada", ""), (GM.player1, GM.player2));
             Assert.False(GM.arenabattle);
-            ada.GetComponent<Gamemodes>().CmdArenaleave("Ada");
+            ada.transform.position = new Vector3(0f, 1.2f, -50f);
+            Engine.Step();
+            Assert.Equal("Ada K.O.", announcement.text);
             Assert.Equal(0, GM.mode);
             Assert.False(GM.Arenawall.activeSelf);
             Engine.Run(3.1f);
