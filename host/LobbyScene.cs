@@ -4,12 +4,14 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>Scene 3, "LobbyScene": the match scene with GameMaster in its lobby role, the lobby
-    /// manager that Steam joins go through, and the zone that leaves for the Mainframe.</summary>
+    /// manager that Steam joins go through (or the title's, which came along), and the zone that
+    /// leaves for the Mainframe.</summary>
     public static class LobbyScene
     {
         public static void Build()
         {
-            MainframeScene.Build();
+            // The lobby runs on its lobby manager: a network manager that came along goes.
+            MainframeScene.Match();
             Object.DestroyImmediate(GameObject.Find("NetworkManager"));
             GameMaster master = GameObject.Find("GameMaster").GetComponent<GameMaster>();
             master.Lobby = true;

@@ -18,11 +18,19 @@ namespace Host
 
         public static void Build()
         {
+            // The match runs on its own network manager: a lobby manager that came along from the
+            // title or the lobby goes first.
+            Object.DestroyImmediate(GameObject.Find("LobbyManager"));
+            Obj("NetworkManager").Add<NetworkManager_Server>();
+            Match();
+        }
+
+        /// <summary>The match's objects, which the lobby scene builds too.</summary>
+        public static void Match()
+        {
             WeaponPrefabs weapons = new WeaponPrefabs();
             Player = PlayerPrefab.Build(weapons);
 
-            GameObject manager = Obj("NetworkManager");
-            manager.Add<NetworkManager_Server>();
             HubManager hub = Obj("Hub").Add<HubManager>();
             Sounds(Obj("GameManager"));
             Loading load = Obj("Loading", null, "Loading").Add<Loading>(l => l.screen = Obj("Screen", l.transform));

@@ -6,7 +6,8 @@ using static Host.Build;
 namespace Host
 {
     /// <summary>Scene 1, "Title_Screen": the GameControl singleton with the loadout editor, the
-    /// character presets and stats, the options menu and the buttons that leave for a match.</summary>
+    /// character presets and stats, the options menu, the buttons that leave for a match and the
+    /// lobby manager that a Steam invite joins through.</summary>
     public static class TitleScene
     {
         public static readonly string[] Items =
@@ -26,6 +27,8 @@ namespace Host
             GameObject clicker = Obj("MenuClicker");
             clicker.Add<MenuClickerSound>(m => m.audio = clicker.Add<AudioSource>(a => { a.playOnAwake = false; a.clip = m.click = Blank<AudioClip>("click"); }));
 
+            // The lobby manager that a Steam invite accepted here joins through; it goes on to the lobby.
+            Obj("LobbyManager", null, "Lobbymanager").Add<Prototype.NetworkLobby.LobbyManager>();
             GameObject control = Obj("GameControl", null, "GameControl");
             control.Add<SettingsControl>();
             GameControl gc = control.Add<GameControl>();

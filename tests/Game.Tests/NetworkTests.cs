@@ -34,8 +34,10 @@ namespace Game.Tests
             Assert.Contains(id, Steam.Lobbies);
             Assert.Equal("Ada", lobby.playername);
 
-            // Joining that lobby from another scene loads the lobby scene and joins the match.
+            // Accepting the invite at a fresh title (the host's game, with its lobby manager, is
+            // another player's) joins through the title's lobby manager and loads the lobby scene.
             lobby.StopHost();
+            Object.DestroyImmediate(lobby.gameObject);
             Engine.Load(1);
             Steam.Join(id);
             Engine.Step(3);
@@ -43,8 +45,8 @@ namespace Game.Tests
             Assert.True(NetworkClient.active);
             Assert.Equal(id, ((ulong)NetworkManager.singleton.matchInfo.networkId).ToString());
 
-            // Leaving the lobby's hub ends that connection. The hub of the Mainframe asks for its code
-            // page first; the page never comes, so it lists, creates and joins no match.
+            // The Mainframe runs on its own network manager. Its hub asks for its code page first;
+            // the page never comes, so it lists, creates and joins no match.
             Engine.Load(2);
             Engine.Run(4f);
             HubManager hub = Object.FindObjectOfType<HubManager>();
@@ -52,6 +54,7 @@ namespace Game.Tests
             Assert.False(hub.Finding);
             Assert.Null(NetworkManager.singleton.matchInfo);
             Assert.DoesNotContain(log, l => l.StartsWith("Finding Matches") || l.StartsWith("Found no Match"));
+            NoExceptions();
         }
     
 
@@ -88,12 +91,13 @@ namespace Game.Tests
             Engine.Key(KeyCode.Escape, true);
             Engine.Step();
             IngameMenu menu = player.GetComponentInChildren<IngameMenu>();
+            NetworkManager manager = NetworkManager.singleton;
             menu.Leavegame(1);
             Assert.False(NetworkServer.active);
             Engine.Step();
             Assert.Equal("Title_Screen", Scene);
             Assert.True(player == null);
-            Assert.True(Object.FindObjectOfType<NetworkManager>() == null);
+            Assert.True(manager == null);
         }
 
         [Fact]
