@@ -35,8 +35,10 @@ namespace Game.Tests
             Assert.Contains(id, Steam.Lobbies);
             Assert.Equal("Ada", lobby.playername);
 
-            // Joining that lobby from another scene loads the lobby scene and joins the match.
+            // Accepting the invite at a fresh title (the host's game, with its lobby manager, is
+            // another player's) joins through the title's lobby manager and loads the lobby scene.
             lobby.StopHost();
+            Object.DestroyImmediate(lobby.gameObject);
             Engine.Load(1);
             Steam.Join(id);
             Engine.Step(3);
@@ -44,8 +46,8 @@ namespace Game.Tests
             Assert.True(NetworkClient.active);
             Assert.Equal(id, ((ulong)NetworkManager.singleton.matchInfo.networkId).ToString());
 
-            // Leaving the lobby's hub ends that connection. The hub of the Mainframe asks for its code
-            // page first; the page never comes, so it lists, creates and joins no match.
+            // The Mainframe runs on its own network manager. Its hub asks for its code page first;
+            // the page never comes, so it lists, creates and joins no match.
             Engine.Load(2);
             Engine.Run(4f);
             HubManager hub = Object.FindObjectOfType<HubManager>();
@@ -53,6 +55,7 @@ namespace Game.Tests
             Assert.False(hub.Finding);
             Assert.Null(NetworkManager.singleton.matchInfo);
             Assert.DoesNotContain(log, l => l.StartsWith("Finding Matches") || l.StartsWith("Found no Match"));
+            NoExceptions();
         }
     
 
@@ -76,7 +79,10 @@ namespace Game.Tests
             Engine.Step();
             Assert.Equal("Mainframe", Scene);
             Assert.True(first == null);
-            Assert.True(GameControl.control == null);
+            // The reloaded Mainframe's own GameControl takes over; its post-processing reads it.
+            Engine.Run(10.1f);
+            Assert.True(GameControl.control != null);
+            NoExceptions();
         }
 
         [Fact]
@@ -93,12 +99,13 @@ namespace Game.Tests
             Assert.False(menu.Find("Quickoptions").gameObject.activeSelf);
             menu.Find("HintsButton").GetComponent<Button>().onClick.Invoke();
             Assert.True(menu.Find("Hints").GetComponent<Image>().enabled);
+            NetworkManager manager = NetworkManager.singleton;
             menu.Find("LeaveButton").GetComponent<Button>().onClick.Invoke();
             Assert.False(NetworkServer.active);
             Engine.Step();
             Assert.Equal("Title_Screen", Scene);
             Assert.True(player == null);
-            Assert.True(Object.FindObjectOfType<NetworkManager>() == null);
+            Assert.True(manager == null);
         }
 
         [Fact]
@@ -113,7 +120,9 @@ namespace Game.Tests
             Press("Melee");
             Engine.Run(2.1f);
             Assert.Equal("Mainframe", Scene);
-            Assert.True(GameControl.control == null);
+            Engine.Run(10f);
+            Assert.True(GameControl.control != null);
+            NoExceptions();
         }
 
         [Fact]
