@@ -561,7 +561,7 @@ public partial class Shoot : NetworkBehaviour
             }
         }
 
-        if (fireRate < 0)
+        if (fireRate <= 0)
         {
             fireRate = 0;
             shot = false;
@@ -745,7 +745,7 @@ public partial class Shoot : NetworkBehaviour
             }
         }
 
-        if (AkimbofireRate < 0)
+        if (AkimbofireRate <= 0)
         {
             AkimbofireRate = 0;
             Akimboshot = false;

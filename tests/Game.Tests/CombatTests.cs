@@ -189,6 +189,13 @@ namespace Game.Tests
             Press("Fire1");
             Assert.Equal(15, shoot.Akimbobullets);
             Assert.Contains(Object.FindObjectsOfType<BulletName>(), b => b.Akimbo);
+
+            // Each gun is ready again once its fire rate has run out.
+            Engine.Run(0.5f);
+            Press("Fire2");
+            Press("Fire1");
+            Assert.Equal(14, shoot.bullets);
+            Assert.Equal(14, shoot.Akimbobullets);
             NoExceptions();
         }
 
