@@ -150,8 +150,9 @@ public class GameMaster : MonoBehaviour   {
 
         load = GameObject.FindGameObjectWithTag("Loading").GetComponent<Loading>();
 
-        // The name the player entered at start-up is the one registered in the match.
-        pName = PlayerPrefs.GetString("PlayerName");
+        // The Steam name when Steam runs, else the name the player entered at start-up, is the one
+        // registered in the match.
+        pName = SteamUnetMiddleman.steam != null && !SteamUnetMiddleman.steam.stahp ? SteamUnetMiddleman.steam.pname : PlayerPrefs.GetString("PlayerName");
 
         if (load != null)
         {

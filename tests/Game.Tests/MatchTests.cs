@@ -34,5 +34,19 @@ namespace Game.Tests
             Assert.True(player.GetComponent<Status>().spawnprotection <= 0f);
             NoExceptions();
         }
+
+        [Fact]
+        public void Spawn_WithSteamRunning_RegistersTheSteamName()
+        {
+            // The splash asks for no name: the Steam name is the one registered and spawned.
+            Steam.Run("Ada", 76561190000000001);
+            Engine.Load(0);
+            Engine.Run(5.1f);
+            Assert.Equal("Title_Screen", Scene);
+            Engine.Load(2);
+            GameObject player = Spawned(Host.MainframeScene.Host());
+            Assert.Equal("Ada", player.name);
+            Assert.True(GameMaster.GM.Scores.ContainsKey("Ada"));
+        }
     }
 }
