@@ -62,7 +62,7 @@ public class Thefall : NetworkBehaviour {
   public void OnTriggerEnter(Collider col) {
     // Only the trap reacts, and only to the local player; that player's own Thefall shows the
     // panels.
-    if (col.gameObject.tag == "MyPlayer" && gameObject.tag != "MyPlayer") {
+    if (col.gameObject.tag == "MyPlayer" && col.GetComponent<Thefall>().isLocalPlayer && gameObject.tag != "MyPlayer") {
       player = col.gameObject;
 
       player.GetComponent<Thefall>().dcon();

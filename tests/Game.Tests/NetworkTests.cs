@@ -112,16 +112,24 @@ namespace Game.Tests
         public void Thefall_OpensAfter120s_ThenEndsTheSessionOfWhoFallsIn()
         {
             GameObject player = Lobby("Ada");
+            GameObject bob = Join("Bob", new Vector3(15f, 1.2f, 15f));
             GameObject fall = GameObject.FindGameObjectWithTag("TheFall");
             Assert.False(fall.GetComponent<BoxCollider>().isTrigger);
             Engine.Run(121f - Engine.Time);
             Assert.True(fall.GetComponent<BoxCollider>().isTrigger);
+
+            // Another player falling in ends only his own session, not the host's.
+            bob.transform.position = fall.transform.position;
+            Engine.Run(6.1f);
+            Assert.Equal("LobbyScene", Scene);
+            Assert.True(NetworkServer.active);
+
             player.transform.position = fall.transform.position;
             Engine.Step();
             Assert.True(player.transform.Find("Player/StatsUI/Noodle_DC").gameObject.activeSelf);
             Engine.Run(1f);
             Assert.True(player.transform.Find("Player/StatsUI/Noodle").gameObject.activeSelf);
-            Engine.Run(5f);
+            Engine.Run(5.1f);
             Assert.Equal("Mainframe", Scene);
             Assert.False(NetworkServer.active);
         }
