@@ -103,6 +103,7 @@ public class Theway : MonoBehaviour {
 	public void Off()
 	{
 		GameMaster.GM.roundTimer = 1f;
+		waypointindex = -1;
 		gameObject.SetActive(false);
 	}
 }

@@ -174,6 +174,11 @@ namespace Game.Tests
             Assert.False(GM.gamemodeon);
             Assert.True(GM.pbase.roundtima.stop);
             Assert.False(ada.GetComponent<Gamemodes>().modemarkerBlue.gameObject.activeSelf);
+
+            // A second course starts again at the first marker.
+            Put(ada, GameObject.Find("Startmode3").transform.position);
+            Assert.Equal(3, GM.mode);
+            Assert.Equal(points[0].position, marker.position);
             NoExceptions();
         }
 
