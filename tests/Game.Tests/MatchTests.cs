@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -34,6 +35,33 @@ namespace Game.Tests
             Engine.Run(2.1f);
             Assert.True(player.GetComponent<Status>().spawnprotection <= 0f);
             NoExceptions();
+        }
+
+        /// <summary>The name the match registers: the one typed at the splash without Steam, the
+        /// Steam name with it (the splash asks for none then).</summary>
+        [Fact]
+        public void Spawn_RegistersTheTypedName_OrTheSteamNameWhenSteamRuns()
+        {
+            Engine.Load(0);
+            Engine.Run(5.1f);
+            Transform mail = GameObject.Find("MailPanel").transform;
+            mail.Find("NameInput").GetComponent<Text>().text = "Ada";
+            mail.Find("EmailInput").GetComponent<Text>().text = "ada@example.org";
+            mail.Find("NameButton").GetComponent<Button>().onClick.Invoke();
+            mail.Find("EmailButton").GetComponent<Button>().onClick.Invoke();
+            Engine.Run(1.1f);
+            Engine.Load(2);
+            Assert.Equal("Ada", Spawned(Host.MainframeScene.Host()).name);
+
+            Engine.Reset();
+            Host.Scenes.Register();
+            Steam.Run("Bea", 76561190000000001);
+            Engine.Load(0);
+            Engine.Run(5.1f);
+            Assert.Equal("Title_Screen", Scene);
+            Engine.Load(2);
+            Assert.Equal("Bea", Spawned(Host.MainframeScene.Host()).name);
+            Assert.True(GameMaster.GM.Scores.ContainsKey("Bea"));
         }
     }
 }
