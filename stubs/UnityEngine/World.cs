@@ -309,21 +309,21 @@ namespace UnityEngine
             }
             if (v is Delegate d && d.Target != null)
             {
-                // A listener: its object, or the objects its closure holds, become the copies.
-                object target = d.Target is Object ? Remap(d.Target, map) : Activator.CreateInstance(d.Target.GetType(), true);
-                if (!(d.Target is Object))
-                    foreach (FieldInfo f in d.Target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                        f.SetValue(target, Remap(f.GetValue(d.Target), map));
+                // A listener: its object, or a copy of the closure that holds its objects, points at the copies.
+                object target = d.Target is Object ? Remap(d.Target, map) : CopyMembers(d.Target, map);
                 return Delegate.CreateDelegate(t, target, d.Method);
             }
-            if (!t.IsValueType && t != typeof(string) && t.IsSerializable && !(v is Delegate))
-            {
-                object r = Activator.CreateInstance(t, true);
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    f.SetValue(r, Remap(f.GetValue(v), map));
-                return r;
-            }
+            if (!t.IsValueType && t != typeof(string) && t.IsSerializable && !(v is Delegate)) return CopyMembers(v, map);
             return v;
+        }
+
+        /// <summary>A new object of the value's type whose fields are the value's, remapped.</summary>
+        static object CopyMembers(object v, Dictionary<object, object> map)
+        {
+            object r = Activator.CreateInstance(v.GetType(), true);
+            foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                f.SetValue(r, Remap(f.GetValue(v), map));
+            return r;
         }
 
         /// <summary>The values the engine's serializer gives a component's empty fields: "" for a
