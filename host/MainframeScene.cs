@@ -36,9 +36,7 @@ namespace Host
             Loading load = Obj("Loading", null, "Loading").Add<Loading>(l => l.screen = Obj("Screen", l.transform));
             // The options and loadout keeper, as the title has it: the title's copy stays and this one
             // drops; after a leave that destroyed that copy, this one loads the saved loadout.
-            GameObject control = Obj("GameControl", null, "GameControl");
-            control.Add<SettingsControl>();
-            Fill(control.Add<GameControl>());
+            Fill(TitleScene.Control());
             Obj("ReflectionProbe", null, "reflection").Add<Reflectionprobebake>(r => r.probe = r.gameObject.Add<ReflectionProbe>());
 
             GameObject spawns = Obj("Spawnmaster", null, "Spawnmaster");

@@ -29,9 +29,7 @@ namespace Host
 
             // The lobby manager that a Steam invite accepted here joins through; it goes on to the lobby.
             Obj("LobbyManager", null, "Lobbymanager").Add<Prototype.NetworkLobby.LobbyManager>();
-            GameObject control = Obj("GameControl", null, "GameControl");
-            control.Add<SettingsControl>();
-            GameControl gc = control.Add<GameControl>();
+            GameControl gc = Control();
             Transform loadout = Obj("Loadout", canvas.transform).transform;
             // The slot buttons and the sets they fill: the third image is the gadget slot, the sixth the
             // slot-3 gadget.
@@ -72,6 +70,15 @@ namespace Host
             Change_Scene lobby = Obj("LobbyButton", canvas.transform).Add<Change_Scene>(c => c.loadingobj = loading);
             Button(play.transform, "Click", () => play.ChangeToScene(2));
             Button(lobby.transform, "Click", () => lobby.ChangeToScene(3));
+        }
+
+        /// <summary>The tagged options and loadout keeper (SettingsControl, GameControl), which the
+        /// match scenes build too.</summary>
+        public static GameControl Control()
+        {
+            GameObject control = Obj("GameControl", null, "GameControl");
+            control.Add<SettingsControl>();
+            return control.Add<GameControl>();
         }
 
         static void Options(Transform canvas)
