@@ -24,6 +24,11 @@ public class Theway : MonoBehaviour {
 		movetoarea();
 	}
 
+	private void OnDisable()
+	{
+		waypointindex = -1;
+	}
+
 	private void OnTriggerEnter(Collider col)
 	{
 		if (col.tag == "MyPlayer")
@@ -103,7 +108,6 @@ public class Theway : MonoBehaviour {
 	public void Off()
 	{
 		GameMaster.GM.roundTimer = 1f;
-		waypointindex = -1;
 		gameObject.SetActive(false);
 	}
 }

@@ -175,7 +175,16 @@ namespace Game.Tests
             Assert.True(GM.pbase.roundtima.stop);
             Assert.False(ada.GetComponent<Gamemodes>().modemarkerBlue.gameObject.activeSelf);
 
-            // A second course starts again at the first marker.
+            // A second course starts again at the first marker; its clock ends it after one leg,
+            // and a third starts at the first marker too.
+            Put(ada, GameObject.Find("Startmode3").transform.position);
+            Assert.Equal(points[0].position, marker.position);
+            Put(ada, marker.position + new Vector3(-3f, 0.3f, 0f));
+            Engine.Run(3f);
+            Put(ada, marker.position + new Vector3(0f, 0.3f, 0f));
+            Assert.Equal(points[1].position, marker.position);
+            Assert.True(Engine.RunUntil(() => GM.mode == 0, 601f));
+            Assert.False(GM.Waypoint.activeSelf);
             Put(ada, GameObject.Find("Startmode3").transform.position);
             Assert.Equal(3, GM.mode);
             Assert.Equal(points[0].position, marker.position);
