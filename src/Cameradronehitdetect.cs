@@ -31,7 +31,8 @@ public class Cameradronehitdetect : MonoBehaviour
     void bullethit(GameObject bullet)
     {
         // Only the owner may send Relay's command; every client sees its own copy of the bullet.
-        if (!relay.isLocalPlayer || bullet.tag != "Bullet")
+        // The death camera's copy of the drone has no Relay and reports nothing.
+        if (relay == null || !relay.isLocalPlayer || bullet.tag != "Bullet")
         {
             return;
         }

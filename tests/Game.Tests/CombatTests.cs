@@ -100,6 +100,11 @@ namespace Game.Tests
             Assert.True(stats.dead);
             Assert.False(body.activeSelf);
             Assert.True(stats.railgundeath.GetComponent<ParticleSystem>().isPlaying);
+            // A round through the death camera's copy of the drone is no hit for a Relay.
+            Transform copy = GameObject.Find("MaincamDetatch").GetComponentInChildren<Cameradronehitdetect>().transform;
+            Object.Instantiate(ada.GetComponent<Shoot>().Projectile, copy.position, Quaternion.identity);
+            Engine.Step(2);
+            NoExceptions();
             Assert.Equal(10, GameMaster.GM.Scores["Bob"]);
             Assert.Contains("Bob  10", GameMaster.GM.scoreboard.text);
             Assert.True(stats.scoreUI.gameObject.activeSelf);
