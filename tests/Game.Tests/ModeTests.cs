@@ -151,16 +151,17 @@ namespace Game.Tests
             Assert.Equal(points[0].position, marker.position);
             Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
 
-            // Each leg: onto the marker's platform, then into the marker once its guard has gone.
-            int[] legs = new int[2];
-            for (int i = 0; i < 2; i++)
+            // Each leg: onto the marker's platform, then into the marker once its guard has gone;
+            // it scores what it returns.
+            int Leg()
             {
                 Put(ada, marker.position + new Vector3(-3f, 0.3f, 0f));
                 Engine.Run(3f);
                 int before = GM.Scores["Ada"];
                 Put(ada, marker.position + new Vector3(0f, 0.3f, 0f));
-                legs[i] = GM.Scores["Ada"] - before;
+                return GM.Scores["Ada"] - before;
             }
+            int[] legs = { Leg(), Leg() };
             // The first leg began on the floor, which restarts the floor timer; the second never
             // touched it: 200 / (t / 1.5) * (t / 1.5).
             Assert.InRange(legs[0], 1, 198);
@@ -179,9 +180,7 @@ namespace Game.Tests
             // and a third starts at the first marker too.
             Put(ada, GameObject.Find("Startmode3").transform.position);
             Assert.Equal(points[0].position, marker.position);
-            Put(ada, marker.position + new Vector3(-3f, 0.3f, 0f));
-            Engine.Run(3f);
-            Put(ada, marker.position + new Vector3(0f, 0.3f, 0f));
+            Leg();
             Assert.Equal(points[1].position, marker.position);
             Assert.True(Engine.RunUntil(() => GM.mode == 0, 601f));
             Assert.False(GM.Waypoint.activeSelf);
