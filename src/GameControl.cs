@@ -324,7 +324,7 @@ private Scene m_Scene;
 	    // order.
 	    if(set == 3)
 	    {
-        clearwep3();
+        clearwep6();
         Weapon3 = eqwep;
        	if(eqwep == "shield")
 	        {
@@ -463,7 +463,7 @@ private Scene m_Scene;
 
 	    if(set == 6)
 	    {
-	    clearwep6();
+	    clearwep3();
         Gadget = eqwep;
         if(eqwep == "grapple")
 	        {
@@ -742,14 +742,17 @@ private Scene m_Scene;
     Weapon4 = null;
     Weapon5 = null;
     Gadget =  null;
+    Ninjato = false;
     Rifle = false;
     Railgun = false;
     smg = false;
     silencedpistol = false;
+    needler = false;
     shotgun = false;
     telenade = false;
     nade = false;
     smokenade = false;
+    pushnade = false;
     shield = false;
     grapplehook = false;
     booster = false;
@@ -760,14 +763,19 @@ private Scene m_Scene;
 	}
 
 	/// <summary>
-	/// The per-slot clear methods reset only the flags listed in each one. weaponloadout calls them
-	/// before it sets the new flag.
+	/// The per-slot clear methods reset the flags of every item that the slot takes. Each is
+	/// numbered like the slot's image and button, so weaponloadout calls clearwep6 for slot 3 and
+	/// clearwep3 for the gadget, before it sets the new flag.
 	/// </summary>
 	public void clearwep1()
 	{
+    Ninjato = false;
     Rifle = false;
     shotgun = false;
     Railgun = false;
+    smg = false;
+    silencedpistol = false;
+    needler = false;
 
     }
 	
@@ -775,6 +783,7 @@ private Scene m_Scene;
 	{
 	smg = false;
     silencedpistol = false;
+    needler = false;
 	}
 
 	public void clearwep3()
@@ -790,19 +799,35 @@ private Scene m_Scene;
     gravmulti = false;
     pulseclear = false;
     rotateshield = false;
+    telenade = false;
+    nade = false;
+    smokenade = false;
+    pushnade = false;
 	}
 
 
 	public void clearwep5()
 	{
+	shield = false;
+    gravmulti = false;
+    pulseclear = false;
+    rotateshield = false;
 	telenade = false;
     nade = false;
+    smokenade = false;
+    pushnade = false;
 	}
 
 	public void clearwep6()
 	{
+	shield = false;
+    gravmulti = false;
+    pulseclear = false;
+    rotateshield = false;
+    telenade = false;
 	nade = false;
     smokenade = false;
+    pushnade = false;
 	}
 
 	/// <summary>

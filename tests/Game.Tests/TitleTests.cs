@@ -87,9 +87,13 @@ namespace Game.Tests
             Assert.Equal("", OpenSlots());
             Assert.Equal("booster", gc.Gadget);
             Assert.Equal("booster", Find<Image>("Weapon3").sprite.name);
+            Equip("shield", 6);
             Equip("nade", 6);
             Assert.Equal("nade", gc.Weapon3);
             Assert.Equal("nade", Find<Image>("Weapon6").sprite.name);
+            Assert.False(gc.shield);
+            Equip("grapple", 3);
+            Assert.False(gc.booster);
             gc.equipweapon("laser");
             Assert.Equal("", OpenSlots());
 
@@ -97,8 +101,13 @@ namespace Game.Tests
             Equip("shotgun", 1);
             Assert.False(gc.Rifle);
             Assert.True(gc.shotgun);
+            Equip("needler", 1);
+            Equip("ninjato", 1);
+            Assert.False(gc.needler);
+            Equip("pushnade", 4);
             Click("Loadout3");
             Assert.False(gc.shotgun || gc.nade || gc.booster);
+            Assert.False(gc.Ninjato || gc.pushnade || gc.grapplehook);
             Assert.All(Enumerable.Range(1, 6), i => Assert.Same(gc.black, Find<Image>("Weapon" + i).sprite));
             NoExceptions();
         }
