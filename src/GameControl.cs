@@ -832,13 +832,16 @@ private Scene m_Scene;
 
 	/// <summary>
 	/// Writes stats and all three loadouts as JSON to PlayerInfo.dat in the persistent data folder,
-	/// replacing any earlier file. Name, score, bestscore and the weapon flags are not set here, so
-	/// the file holds PlayerData's own values for those.
+	/// replacing any earlier file. The weapon flags are not set here, so the file holds PlayerData's
+	/// own values for those.
 	/// </summary>
 	public void Save()
 	{
 		PlayerData data = new PlayerData();
 
+		data.Name = Name;
+		data.score = score;
+		data.bestscore = bestscore;
 		data.Speed = Speed;
 		data.Stamina = Stamina;
 		data.Shield = Shield;
@@ -870,8 +873,7 @@ private Scene m_Scene;
 	}
 
 	/// <summary>
-	/// With no file, the fields keep their current values. Load copies Name, score and bestscore,
-	/// which Save never sets.
+	/// With no file, the fields keep their current values.
 	/// </summary>
 	public void Load()
 	{

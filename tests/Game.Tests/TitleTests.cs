@@ -59,6 +59,7 @@ namespace Game.Tests
             Equip("needler", 2);
             Click("Loadout1");
             Assert.Equal(new[] { "railgun", "smg", "needler" }, new[] { gc.Weapon1, gc.Weapon2, gc.L2Weapon2 });
+            (gc.Name, gc.score, gc.bestscore) = ("Ada", 3, 9);
 
             Click("PlayButton/Click");
             Engine.Step(2);
@@ -71,6 +72,7 @@ namespace Game.Tests
             Assert.Same(next, Object.FindObjectsOfType<GameControl>().Single());
             Assert.NotSame(gc, next);
             Assert.Equal(new[] { "railgun", "smg", "needler" }, new[] { next.Weapon1, next.Weapon2, next.L2Weapon2 });
+            Assert.Equal(("Ada", 3, 9), (next.Name, next.score, next.bestscore));
             NoExceptions();
         }
 
