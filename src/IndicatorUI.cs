@@ -121,9 +121,6 @@ public class IndicatorUI : MonoBehaviour
             }
         }
 
-        if (!activate)
-            return;
-
         // The target is found lazily as the local player's camera child.
         if (target == null && GameMaster.GM.player != null)
         {
@@ -140,6 +137,10 @@ public class IndicatorUI : MonoBehaviour
         {
             distance = Vector3.Distance(target.position, transform.position);
         }
+
+        if (!activate)
+            return;
+
         // Copying the camera rotation keeps the sprite facing the view.
         transform.rotation = target.transform.rotation;
 

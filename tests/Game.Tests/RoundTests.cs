@@ -189,6 +189,12 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => ball.Indicator.graphics.enabled, 15f));
             Assert.InRange(Vector3.Distance(ball.transform.position, hill.position), 30f, 40f);
             Assert.True(ball.Indicator.info.gameObject.activeSelf);
+            // A marker with no hunter to tell it the distance shows as the player comes within 40.
+            IndicatorUI marker = new GameObject("Marker").AddComponent<IndicatorUI>();
+            marker.gameObject.AddComponent<SpriteRenderer>();
+            (marker.detectionrangefar, marker.detectionrangeclose, marker.offtimer, marker.noinfo) = (40f, 15f, 3, true);
+            marker.transform.position = player.transform.position + Vector3.forward * 30f;
+            Assert.True(Engine.RunUntil(() => marker.activate, 0.5f));
 
             // 30 s after it was taken the hill moves on: no holder, no holding points; the
             // fireballs are gone and the lava rises again.
