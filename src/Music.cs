@@ -17,10 +17,9 @@ public class Music : MonoBehaviour
     void Update()
     {
         // Turn music on and off
-        if (Input.GetKey(KeyCode.LeftAlt) && Input.GetKey(KeyCode.N) && GameMaster.GM.namecamstuff.activeSelf == false) 
+        if (Input.GetKey(KeyCode.LeftAlt) && Input.GetKeyDown(KeyCode.N) && GameMaster.GM.namecamstuff.activeSelf == false) 
         {
-            // GetKey holds, so this toggles on every frame both keys are down and can flicker
-            // while held.
+            // N's press toggles once, however long Alt and N are held.
             musicIsPlaying = !musicIsPlaying;
             Debug.Log("Music is playing toggle");
             // Turning on music

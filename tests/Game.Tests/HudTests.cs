@@ -214,6 +214,14 @@ namespace Game.Tests
             Engine.Key(KeyCode.LeftAlt, false);
             Engine.Step();
             Assert.False(music.isPlaying || ambience.isPlaying);
+
+            // Alt and N held for two frames turn it on once.
+            Engine.Key(KeyCode.LeftAlt, true);
+            Engine.Key(KeyCode.N, true);
+            Engine.Step(2);
+            Engine.Key(KeyCode.N, false);
+            Engine.Key(KeyCode.LeftAlt, false);
+            Assert.True(music.isPlaying);
             NoExceptions();
         }
 
