@@ -116,7 +116,7 @@ public class Equipment : NetworkBehaviour {
                 weaponlist.Add(Weapon4);
                 weaponlist.Add(Weapon5);
 
-                foreach (string weapo in weaponlist)
+                foreach (string weapo in weaponlist.ToArray())
                 {
                     equippedweapon = weapo;
                     Initializeweapons();
@@ -812,7 +812,7 @@ public class Equipment : NetworkBehaviour {
         Guns.GetComponentInChildren<Shotgun>().ammo6Slider.value = Guns.GetComponentInChildren<Shotgun>().clipcap;
         Guns.GetComponentInChildren<Smg>().ammo2Slider.value = Guns.GetComponentInChildren<Smg>().clipcap;
         Guns.GetComponentInChildren<Enforcer>().ammo5Slider.value = Guns.GetComponentInChildren<Enforcer>().clipcap;
-        Guns.GetComponentInChildren<Needler>().ammo2Slider.value = Akimbo.GetComponentInChildren<Needler>().clipcap;
+        Guns.GetComponentInChildren<Needler>().ammo2Slider.value = Guns.GetComponentInChildren<Needler>().clipcap;
         Guns.GetComponentInChildren<Shield>().Reset();
         Guns.GetComponentInChildren<GravityMultiplier>().Reset();
         Guns.GetComponentInChildren<PulseClear>().Reset();
