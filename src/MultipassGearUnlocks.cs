@@ -19,9 +19,9 @@ public class MultipassGearUnlocks : MonoBehaviour
     }
     private void Awake()
     {
+        clearance = PlayerPrefs.GetString("Multipass");
         if (multipass == null)
         {
-            clearance = PlayerPrefs.GetString("Multipass");
             multipass = transform.GetChild(0).GetComponent<Image>();
 
         }
