@@ -87,6 +87,7 @@ public class Modeinfo : MonoBehaviour
             lavainfo.CrossFadeAlpha(1f, 0.2f, false);
         }
 
+        CancelInvoke("turnoffobjects");
         timerBool = true;
         Timer = 45f;
     }

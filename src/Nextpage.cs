@@ -6,7 +6,7 @@ public class Nextpage : MonoBehaviour {
 	public GameObject page1;
 	public GameObject page2;
 	public GameObject page3;
-	public int _switchpage;
+	public int _switchpage = 1;
 	// Use this for initialization
 	void Start () {
 		page2.SetActive(false);
@@ -19,7 +19,8 @@ public class Nextpage : MonoBehaviour {
 	}
 	public void switchpage()
 	{
-		// Goes 1, 2, 3, then back to 0, so the next call shows page 1 again.
+		// Page 1 shows first, so the count starts at 1 and the first call shows page 2; it goes 2, 3,
+		// then back to 0, so the next call shows page 1 again.
 		_switchpage++;
 		if ( _switchpage == 1)
 		{

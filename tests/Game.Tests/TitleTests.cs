@@ -170,7 +170,7 @@ namespace Game.Tests
             Assert.False(pages.page2.activeSelf || pages.page3.activeSelf);
             Click("NextPage");
             Click("NextPage");
-            Assert.Equal(new[] { false, true, false }, new[] { pages.page1, pages.page2, pages.page3 }.Select(p => p.activeSelf));
+            Assert.Equal(new[] { false, false, true }, new[] { pages.page1, pages.page2, pages.page3 }.Select(p => p.activeSelf));
 
             Press(KeyCode.Mouse0);
             Assert.Equal("click", Find<AudioSource>("MenuClicker").played.Single().name);
