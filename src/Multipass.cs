@@ -83,9 +83,7 @@ public class Multipass : MonoBehaviour
 
             // Fixed offset, rotation and scale place the pass in the player's view once picked up.
             transform.localPosition = new Vector3(0.3f, -0.2f, -0.5f);
-            // These are raw quaternion components, not Euler angles; Unity does not normalise them
-            // here.
-            transform.localRotation = new Quaternion(0, 155.0f, 0, 0);
+            transform.localRotation = Quaternion.Euler(0, 155.0f, 0);
             transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                 done = true;
             }
