@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,7 @@ public class Grenade_Explosion : MonoBehaviour
     public float damage = 100;
     public float radius = 10;
     public string Username;
+    HashSet<PlayerStats> damaged = new HashSet<PlayerStats>();
 
 
     // Use this for initialization
@@ -32,14 +34,14 @@ public class Grenade_Explosion : MonoBehaviour
 
 
 
-            // Each tagged collider entering the trigger runs a new overlap, so one blast can hit
-            // the same player several times.
+            // Each tagged collider entering the trigger runs a new overlap; a player it has
+            // already hit is passed over, so one blast hits each player once.
             colliders = Physics.OverlapSphere(transform.position, radius);
 
             foreach (Collider collide in colliders)
             {
                 PlayerStats p = collide.transform.root.GetComponent<PlayerStats>();
-                if (p != null)
+                if (p != null && damaged.Add(p))
                 {
                     p.TakeDamage((int)damage, Username, gameObject.name);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -16,6 +17,7 @@ public class Grenade_SplashExplosion : MonoBehaviour
     public float radius = 25;
 
     public string Username;
+    HashSet<PlayerStats> damaged = new HashSet<PlayerStats>();
 
     // Use this for initialization
     void Start()
@@ -40,8 +42,8 @@ public class Grenade_SplashExplosion : MonoBehaviour
             }
 
 
-            // Damage only goes to Enemy or MyPlayer colliders, so a player with several colliders
-            // in range is damaged once per collider.
+            // Damage only goes to Enemy or MyPlayer colliders, once for each player over the
+            // blast, however many of its colliders are in range.
             colliders = Physics.OverlapSphere(transform.position, radius);
 
             foreach (Collider collide in colliders)
@@ -50,7 +52,7 @@ public class Grenade_SplashExplosion : MonoBehaviour
                 if (collide.gameObject.tag == "Enemy" || collide.gameObject.tag == "MyPlayer")
                 {
                     PlayerStats p = collide.transform.root.GetComponent<PlayerStats>();
-                    if (p != null)
+                    if (p != null && damaged.Add(p))
                     {
                             p.TakeDamage((int)damage, Username, "Splash");
 

@@ -73,7 +73,7 @@ public partial class SmokeNade : MonoBehaviour
 		if(startdelay >0)
 			return;
 		
-		if (trigger.gameObject.tag == "MyPlayer") 
+		if (trigger.transform.root.tag == "MyPlayer") 
 		{
             isInSmoke = false;
             AudioManager.Instance.Stop("WPN", "SmokeNade_Glitch");
@@ -84,6 +84,7 @@ public partial class SmokeNade : MonoBehaviour
     void Explode()
     {
         GameMaster.GM.thestats.damageGlitch.enabled = false;
+        AudioManager.Instance.Stop("WPN", "SmokeNade_Glitch");
         Destroy(gameObject);
 	}
 }

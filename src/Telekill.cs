@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Telekill : MonoBehaviour {
@@ -7,6 +8,7 @@ public class Telekill : MonoBehaviour {
 	public float damage = 100f;
 	public float radius = 10f;
 	public string Username;
+	HashSet<PlayerStats> damaged = new HashSet<PlayerStats>();
 
 
 	// Start is called before the first frame update
@@ -25,12 +27,12 @@ public class Telekill : MonoBehaviour {
 				return;
 			}
 
-			// Each collider found damages its root, so a player with several colliders in the
-			// radius is hit once per collider.
+			// Each root found but the thrower's is damaged once over the blast, however many of its
+			// colliders are in the radius.
 			colliders = Physics.OverlapSphere(transform.position, radius);
 			foreach (Collider hit in colliders) {
 				PlayerStats playerStats = hit.transform.root.GetComponent<PlayerStats>();
-				if (playerStats != null) {
+				if (playerStats != null && hit.transform.root.gameObject.name != Username && damaged.Add(playerStats)) {
 					playerStats.ricochet = true;
 					playerStats.combo = true;
 					playerStats.survival = true;

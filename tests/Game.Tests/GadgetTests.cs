@@ -62,7 +62,7 @@ namespace Game.Tests
             turret.transform.position = blast + Vector3.right * 8f;
             Engine.Run(0.4f);
             Assert.True(nade == null);
-            Assert.True(hurt.currentShield <= 30f - 100f - 80f);
+            Assert.Equal(30f - 100f - 80f, hurt.currentShield);
             Assert.Equal("Ada", hurt.whohitme);
             Assert.True(Vector3.Dot(hurt.impact, bob.transform.position - blast) > 0f);
             Assert.True(turret == null);
@@ -83,6 +83,9 @@ namespace Game.Tests
             Press("Fire1");
             Engine.Step();
             Assert.Single(Object.FindObjectsOfType<Jump_Nade_Bullet>());
+            // Ada walks up beside Bob before it goes off: the blast spares its thrower.
+            Engine.Run(1.2f);
+            ada.transform.position = bob.transform.position + Vector3.right * 2f;
 
             Vector3 landed = tele.transform.position;
             while (tele != null)
@@ -95,7 +98,7 @@ namespace Game.Tests
             Assert.True(ada.GetComponent<Status>().teleport);
             PlayerStats hurt = bob.GetComponent<PlayerStats>();
             Assert.Equal(("Ada", true, true, true), (hurt.whohitme, hurt.ricochet, hurt.combo, hurt.survival));
-            Assert.True(hurt.currentShield <= 30f - 100f);
+            Assert.Equal(30f - 100f, hurt.currentShield);
             Assert.Equal(30f, ada.GetComponent<PlayerStats>().currentShield);
             Assert.True(GameObject.Find("GameManager/TeleNadeTeleport").GetComponent<AudioSource>().isPlaying);
 
@@ -114,6 +117,13 @@ namespace Game.Tests
             Engine.Run(1.5f);
             GlitchEffect glitch = ada.GetComponent<PlayerStats>().damageGlitch;
             ada.transform.position = smoke.position + Vector3.up * 1.2f + ada.transform.right * 3f;
+            Engine.Step(2);
+            Assert.True(glitch.enabled);
+            ada.transform.position += ada.transform.forward * 15f;
+            Engine.Step(2);
+            Assert.False(glitch.enabled);
+            // Under the cloud with only her head in it, then out from under it.
+            ada.transform.position = smoke.position - Vector3.up * 7.6f;
             Engine.Step(2);
             Assert.True(glitch.enabled);
             ada.transform.position += ada.transform.forward * 15f;
