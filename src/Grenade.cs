@@ -168,12 +168,12 @@ public class Grenade : MonoBehaviour
     }
 
     /// <summary>
-    /// Mirrors gunon; it is skipped when the model is already hidden, which also happens once a
-    /// slot reaches zero.
+    /// Mirrors gunon; it is skipped when the model is hidden and the grenade is not equipped, so a
+    /// grenade whose slot reached zero (which hides the model) is still put away.
     /// </summary>
     public void gunoff()
     {
-        if (!Displaynade.gameObject.activeSelf)
+        if (!Displaynade.gameObject.activeSelf && !equipped)
         {
             return;
         }
@@ -185,6 +185,7 @@ public class Grenade : MonoBehaviour
             nadepath2.gameObject.SetActive(false);
         }
         Displaynade.gameObject.SetActive(false);
+        equipped = false;
         playeranim.nadeequipped = false;
         playeranim.checkstate();
 
@@ -212,7 +213,7 @@ public class Grenade : MonoBehaviour
             shootscript.bullets = slot1bullets;
             if(slot1bullets == 0)
             {
-                // Hiding the model at zero ammo also makes the next gunon call do nothing.
+                // Hiding the model at zero ammo makes the next gunon call run the full equip again.
                 Displaynade.gameObject.SetActive(false);
             }
 

@@ -110,12 +110,12 @@ public class Push_Nade : MonoBehaviour
   }
   public void gunoff()
   {
-    if (Displaynade.gameObject.activeSelf == false)
+    if (Displaynade.gameObject.activeSelf == false && equipped == false)
     {
       return;
     }
 
-    if (Displaynade.gameObject.activeSelf)
+    if (Displaynade.gameObject.activeSelf || equipped)
     {
       if (crosshairs != null)
       {
@@ -124,6 +124,7 @@ public class Push_Nade : MonoBehaviour
         nadepath2.gameObject.SetActive(false);
       }
       Displaynade.gameObject.SetActive(false);
+      equipped = false;
       playeranim.nadeequipped = false;
       playeranim.checkstate();
       if (playerIdentity == true)
@@ -140,8 +141,8 @@ public class Push_Nade : MonoBehaviour
     if (eq.WeaponNumber == 3 && stat.akimbo == false || eq.WeaponNumber == 2 && stat.akimbo == true)
     {
       shootscript.bullets = slot1bullets;
-	  // An empty slot hides Displaynade. After that, gunoff returns early and the next gunon runs
-	  // the full equip again.
+	  // An empty slot hides Displaynade. After that, gunoff still puts the grenade away (it is
+	  // equipped) and the next gunon runs the full equip again.
 	  if (slot1bullets == 0)
 	  {
         Displaynade.gameObject.SetActive(false);

@@ -92,7 +92,7 @@ public class Smoke_Nade : MonoBehaviour
 
 	public void gunoff ()
 	{
-		if (!Displaynade.gameObject.activeSelf)
+		if (!Displaynade.gameObject.activeSelf && !equipped)
 			return;
         if (crosshairs != null)
         {
@@ -101,6 +101,7 @@ public class Smoke_Nade : MonoBehaviour
             nadepath2.gameObject.SetActive(false);
         }
         Displaynade.gameObject.SetActive (false);
+        equipped = false;
         playeranim.nadeequipped = false;
         playeranim.checkstate();
 

@@ -75,6 +75,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Grenades_ThrowingTheLastOfASlotThenDrawingTheGun_PutsTheThrowAway()
+        {
+            GameObject player = Landed(() =>
+            {
+                Equip("nade", 6);
+                Equip("smokenade", 4);
+                Equip("pushnade", 5);
+            });
+            Transform guns = player.GetComponent<Equipment>().Guns.transform;
+            foreach ((string key, string nade) in new[] { ("3", "Grenade"), ("4", "Smoke_Nade"), ("5", "Push_Nade") })
+            {
+                Key(key);
+                Press("Fire1");
+                Engine.Run(0.6f);
+                Press("Fire1");
+                Engine.Step();
+                Key("1");
+                Transform gear = guns.Find(nade);
+                Assert.Equal((nade, false, false, true), (nade, player.GetComponent<Soldier_Animator>().nadeequipped,
+                    gear.Find("nadepath").gameObject.activeSelf, gear.Find("crosshairs").gameObject.activeSelf));
+            }
+            NoExceptions();
+        }
+
+        [Fact]
         public void ScrollWheel_StepsThroughTheFiveSlots_WrappingAtBothEnds()
         {
             GameObject player = Landed();
