@@ -17,7 +17,7 @@ public class Grapplehook : MonoBehaviour {
 	public float time = 1f;
 	public float fireRate = 3f;
 	public float reloadCooldown = 3.5f;
-	public bool equipped = true;
+	public bool equipped = false;
 	public bool fullauto = false;
 	public Slider ammo3Slider;
 	public GameObject Ammo3;

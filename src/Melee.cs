@@ -68,8 +68,9 @@ public class Melee : NetworkBehaviour
                 punchiepunch.gameObject.SetActive(true);
                 punchcd = punchrate;
             }
-            // Punching needs no weapon. Everything below it needs the sword equipped.
-            if (!equipped) return;
+            // Punching needs no weapon. Everything below it needs the sword equipped, or a guard
+            // still held after the sword was put away, so that letting go of it ends it.
+            if (!equipped && !blockstance) return;
 
             if (combocooldown > 0)
             {
@@ -327,6 +328,7 @@ public class Melee : NetworkBehaviour
 
     public void GuardH()
     {
+        guardstance = 1;
         ninjatoo.Guard(1);
     }
 
@@ -352,6 +354,7 @@ public class Melee : NetworkBehaviour
 
     public void GuardL()
     {
+        guardstance = 2;
         ninjatoo.Guard(2);
     }
 
@@ -375,6 +378,7 @@ public class Melee : NetworkBehaviour
 
     public void Guardoff()
     {
+        guardstance = 0;
         ninjatoo.Guardoff();
     }
 

@@ -35,7 +35,7 @@ public partial class Ninjato : MonoBehaviour {
     public bool dummytest;
     public bool playerIdentity;
 
-    void Awake()
+    void Start()
     {
         if (dummytest == true) return;
         playerIdentity = gameObject.transform.root.GetComponent<MyPlayer_Control>().Identity;
@@ -149,9 +149,8 @@ public partial class Ninjato : MonoBehaviour {
     }
 	public void Guardhit(){			//Blocked attack
         if (playerIdentity == false) return;
-        // Cancels every pending Invoke on this component, including punchoff and
-        // delayccheightchange, so a blocked attack leaves its hit state on until the next swing.
-        CancelInvoke();
+        // Restarts a pending recovery; the swing's own punchoff and delayccheightchange still run.
+        CancelInvoke("Blockrecover");
 		// Guard 1 maps to 3 and 2 maps to 4; 3 and 4 are the staggered forms that Blockrecover
 		// maps back.
 		if (playeranim.guard == 1) {

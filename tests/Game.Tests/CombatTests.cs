@@ -343,6 +343,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Melee_AdasLowGuardBlocksBobsLowStrikeMidSlash_AndDropsWhenLetGoWithTheSwordPutAway()
+        {
+            Fight("ninjato");
+            Melee melee = ada.GetComponent<Melee>();
+            Ninjato sword = ada.GetComponentInChildren<Ninjato>();
+
+            // Her wrist-blade slash crouches her and lunges her on; she guards before it is over,
+            // and Bob's wrist blade from behind meets the guard.
+            Press("Fire2");
+            Engine.Button("Guard", true);
+            Engine.Step();
+            bob.transform.position = ada.transform.position - ada.transform.forward * 1.6f;
+            bob.transform.rotation = Quaternion.LookRotation(ada.transform.forward);
+            bob.GetComponent<Melee>().RpcATTACK2(1);
+            Engine.Step(2);
+            Assert.Equal(30f, stats.currentShield);
+            Engine.Button("Guard", false);
+            Engine.Run(1f);
+            Assert.Equal((false, false, false), (sword.hittrigger.enabled, sword.animate, ada.GetComponent<Player_Controller>().changecc));
+
+            Engine.Button("Guard", true);
+            Engine.Step();
+            Press("Unequip");
+            Engine.Button("Guard", false);
+            Engine.Step();
+            Assert.Equal((false, false), (melee.blockstance, ada.GetComponent<Status>().guard));
+            NoExceptions();
+        }
+
+        [Fact]
         public void Shotgun_TheShellAndEachPelletHitOnceAndPelletsHighOnTheBodyDouble()
         {
             Fight("shotgun");
