@@ -116,7 +116,7 @@ public class Jump_Nade : MonoBehaviour
 
     public void gunoff()
     {
-        if (!Displaynade.gameObject.activeSelf)
+        if (!Displaynade.gameObject.activeSelf && !equipped)
             return;
 
         if (crosshairs != null)
@@ -127,6 +127,7 @@ public class Jump_Nade : MonoBehaviour
         }
 
         Displaynade.gameObject.SetActive(false);
+        equipped = false;
         playeranim.nadeequipped = false;
         playeranim.checkstate();
 

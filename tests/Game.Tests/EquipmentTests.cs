@@ -74,19 +74,22 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        [Fact]
-        public void Grenades_ThrowingTheLastOfASlotThenDrawingTheGun_PutsTheThrowAway()
+        [Theory]
+        [InlineData("nade 6 smokenade 4 pushnade 5", "3 Grenade 4 Smoke_Nade 5 Push_Nade")]
+        [InlineData("", "4 Jump_Nade")]
+        public void Grenades_ThrowingTheLastOfASlotThenDrawingTheGun_PutsTheThrowAway(string loadout, string throws)
         {
+            string[] items = loadout.Split(' ', System.StringSplitOptions.RemoveEmptyEntries), slots = throws.Split(' ');
             GameObject player = Landed(() =>
             {
-                Equip("nade", 6);
-                Equip("smokenade", 4);
-                Equip("pushnade", 5);
+                for (int i = 0; i < items.Length; i += 2)
+                    Equip(items[i], int.Parse(items[i + 1]));
             });
             Transform guns = player.GetComponent<Equipment>().Guns.transform;
-            foreach ((string key, string nade) in new[] { ("3", "Grenade"), ("4", "Smoke_Nade"), ("5", "Push_Nade") })
+            for (int i = 0; i < slots.Length; i += 2)
             {
-                Key(key);
+                string nade = slots[i + 1];
+                Key(slots[i]);
                 Press("Fire1");
                 Engine.Run(0.6f);
                 Press("Fire1");
