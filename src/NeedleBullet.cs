@@ -154,14 +154,15 @@ public partial class NeedleBullet : MonoBehaviour {
             var targethit = System.Convert.ToInt32(collision.collider.name);
 
             // Zone 1 doubles damage and zones above 2 divide it by 1.5, e.g. 35 becomes 70 or
-            // about 23. The field is changed itself, so a recall hit builds on that value.
+            // about 23, for this hit alone, so a recall hit starts again from the needle's damage.
+            float hitdamage = damage;
             if (targethit == 1)
             {
-                damage = damage * 2.0f;
+                hitdamage = damage * 2.0f;
             }
             if (targethit > 2)
             {
-                damage = damage / 1.5f;
+                hitdamage = damage / 1.5f;
             }
 
             if (transform.GetComponent<BulletName>().shootscript != null)
@@ -175,8 +176,8 @@ public partial class NeedleBullet : MonoBehaviour {
                 playerstat.combo = combo;
                 playerstat.survival = survival;
                 // Damage is cut to an int here, so 23.3 deals 23.
-                playerstat.TakeDamage((int)damage, Username, gameObject.name);
-                playerstat.AddImpact(direction, (float)damage);
+                playerstat.TakeDamage((int)hitdamage, Username, gameObject.name);
+                playerstat.AddImpact(direction, (float)hitdamage);
                 // The needle sticks to the hit zone and follows it; damagedone blocks repeat hits
                 // until recall.
                 transform.position = collision.collider.transform.position;

@@ -46,7 +46,7 @@ public partial class Railgun_Bullet : MonoBehaviour
         chargetime = bulletstuff.chargetime;
 
         origin = transform;
-        destination = transform.forward * 10000;
+        destination = transform.position + transform.forward * 10000;
         
         // Damage scales linearly with charge, so the base 30 at a charge time of 2 becomes 60
         // before any per-target multiplier.
@@ -74,9 +74,10 @@ public partial class Railgun_Bullet : MonoBehaviour
         int layerMask = 1 << 2;
         layerMask = ~layerMask;
 
-        // RaycastAll returns hits in no guaranteed order, so which player takes damage first is
-        // not defined by distance.
+        // RaycastAll returns hits in no guaranteed order, so they are sorted nearest first and the
+        // nearest player takes the damage.
         hits = Physics.RaycastAll(ray, Mathf.Infinity, layerMask);
+        System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 
         direction = ray.direction;
         for (int i = 0; i < hits.Length; i++)

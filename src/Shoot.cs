@@ -612,7 +612,7 @@ public partial class Shoot : NetworkBehaviour
             Akimbocharging = true;
         }
 
-        if (FireL && !Akimboshot && AkimboCharge)
+        if (Input.GetButtonUp("Fire1") && !Akimboshot && AkimboCharge)
         {
 
             if (eq.WeaponNumber != 1)
@@ -859,14 +859,15 @@ public partial class Shoot : NetworkBehaviour
             if (shot == false)
             {
 
+                float shotspeed = speed;
                 if (eq.WeaponNumber > 0 && eq.secondaryequipped == true)
                 {
-                    speed = speed + playercontroller.storedmomentum.z * 2;
+                    shotspeed = speed + playercontroller.storedmomentum.z * 2;
                 }
 
-                shootie(speed, combo, survival, bulletdirection, playername, chargetimer);
+                shootie(shotspeed, combo, survival, bulletdirection, playername, chargetimer);
 
-                Cmdgunshoot(speed, combo, survival, bulletdirection, playername, chargetimer);
+                Cmdgunshoot(shotspeed, combo, survival, bulletdirection, playername, chargetimer);
                 shot = true;
             }
         }
@@ -1077,7 +1078,7 @@ public partial class Shoot : NetworkBehaviour
     void RpcAkimbogunshoot(float bulletspeed, bool combi, bool survive, Vector3 bulletdirection, string pname, float charge)
     {
         //Respawning dont have the projectile yet so instantiating to them at spawn gives them a null prefab
-        if (Projectile == null)
+        if (AkimboProjectile == null)
         {
             return;
         }

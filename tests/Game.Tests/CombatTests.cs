@@ -221,6 +221,15 @@ namespace Game.Tests
             Assert.Equal(30f - 30f * 2f, target.currentShield);
             Assert.Equal("Ada", target.whohitme);
             Assert.True(shoot.Hitmark.color.a > 1f);
+
+            // Carl steps onto the line nearer than Bob: once the 2 s fire rate has run out, the
+            // next beam hurts him, the nearest.
+            Ray ray = shoot.mainCam.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0f));
+            PlayerStats carl = Join("Carl", ray.GetPoint(10f) - new Vector3(0f, 0.1f, 0f)).GetComponent<PlayerStats>();
+            Engine.Run(2f);
+            Hold("Fire1", 2f);
+            Engine.Step();
+            Assert.Equal(30f - 30f * 2f, carl.currentShield);
             NoExceptions();
         }
 
@@ -248,6 +257,59 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => shoot.needle1 == null, 0.5f));
             Engine.Step();
             Assert.Equal(1, shoot.bullets);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void NeedleBullet_ARecalledNeedleHitsOnItsWayBackWithItsOwnDamage()
+        {
+            Fight("rifle", "needler");
+            Shoot shoot = ada.GetComponent<Shoot>();
+            Engine.Key("2", true);
+            Engine.Step();
+            Engine.Key("2", false);
+            Press("Reload");
+            Assert.True(Engine.RunUntil(() => shoot.bullets == 1, 6f));
+            BobInSight(25f);
+            bob.transform.position -= Zone(bob, "1") - Zone(bob, "2");
+
+            // A head hit doubles the needle's 35 for Bob; Carl, on its way back, takes its 35.
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(30f - 70f, bob.GetComponent<PlayerStats>().currentShield);
+            Vector3 back = Vector3.MoveTowards(shoot.needle1.position, shoot.bulletspawn.position, 10f);
+            PlayerStats carl = Join("Carl", back - new Vector3(0f, 0.1f, 0f)).GetComponent<PlayerStats>();
+            Press("Fire1");
+            Engine.Step(2);
+            Assert.Equal(30f - 35f, carl.currentShield);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Shoot_SidearmShotsOnTheMoveKeepItsSpeed_AndAnAkimboShotBeforeItsRoundIsSkipped()
+        {
+            Fight();
+            Shoot shoot = ada.GetComponent<Shoot>();
+            Engine.Key("2", true);
+            Engine.Step();
+            Engine.Key("2", false);
+            Engine.Run(1f);
+            float speed = shoot.speed;
+            Engine.Axis("Vertical", 1f);
+            Engine.Axis("Horizontal", 1f);
+            Engine.Run(0.5f);
+            Press("Fire1");
+            Engine.Run(0.5f);
+            Press("Fire1");
+            Engine.Axis("Vertical", 0f);
+            Engine.Axis("Horizontal", 0f);
+            Assert.Equal(speed, shoot.speed);
+
+            // Bob's client fires his left gun before his copy here has its round.
+            Shoot his = bob.GetComponent<Shoot>();
+            his.AkimboProjectile = null;
+            typeof(Shoot).GetMethod("RpcAkimbogunshoot", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(his, new object[] { his.speed, false, false, Zone(ada, "2"), "Bob", 0f });
             NoExceptions();
         }
 
