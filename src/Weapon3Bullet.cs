@@ -216,13 +216,13 @@ public partial class Weapon3Bullet : MonoBehaviour
 
 		if (direction.magnitude > 0.01f)
 		{
-			direction = direction.normalized * moveSpeed;
-			_characterController.Move(direction * Time.deltaTime);
+			Vector3 pull = direction.normalized * moveSpeed;
+			_characterController.Move(pull * Time.deltaTime);
 		}
 
 
-		// An unchanged pull length is taken as no progress; after 0.15 seconds grounded this way
-		// the hook releases.
+		// An unchanged distance to the target is taken as no progress; after 0.15 seconds of it
+		// in a row while grounded the hook releases.
 		if (direction.magnitude == reelincheck)
         {
 			stuck += 1f * Time.deltaTime;
@@ -232,6 +232,10 @@ public partial class Weapon3Bullet : MonoBehaviour
 				playerContact = false;
                 
             }
+		}
+		else
+		{
+			stuck = 0f;
 		}
 
         reelincheck = direction.magnitude;
@@ -249,8 +253,8 @@ public partial class Weapon3Bullet : MonoBehaviour
 
         if (direction.magnitude > 0.01f)
         {
-            direction = direction.normalized * moveSpeed;
-            hitplayercc.Move(direction * Time.deltaTime);
+            Vector3 pull = direction.normalized * moveSpeed;
+            hitplayercc.Move(pull * Time.deltaTime);
         }
 
         if (direction.magnitude == reelincheck)
@@ -261,6 +265,10 @@ public partial class Weapon3Bullet : MonoBehaviour
                 enemyContact = false;
                 
             }
+        }
+        else
+        {
+            stuck = 0f;
         }
 
         reelincheck = direction.magnitude;

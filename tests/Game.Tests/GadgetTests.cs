@@ -214,6 +214,19 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => hook == null, 3f));
             Assert.True(Vector3.Distance(ada.transform.position, point) < 2.5f);
             Assert.True(ada.GetComponent<Player_Controller>().gravity);
+
+            // A hook farther along the floor reels her over the ground all the way to it.
+            Engine.Run(6f);
+            Engine.Axis("Mouse Y", 1f);
+            Engine.Step();
+            Engine.Axis("Mouse Y", 0f);
+            Press("MovementGadget");
+            hook = Object.FindObjectsOfType<Weapon3Bullet>().Single();
+            Assert.True(Engine.RunUntil(() => hook.hooked, 0.2f));
+            point = hook.transform.position;
+            Assert.True(Vector3.Distance(ada.transform.position, point) > 20f);
+            Assert.True(Engine.RunUntil(() => hook == null, 3f));
+            Assert.True(Vector3.Distance(ada.transform.position, point) < 2.5f);
             NoExceptions();
         }
 
