@@ -53,13 +53,14 @@ public class Practice_Target : MonoBehaviour
     }
 
     /// <summary>
-    /// This shows the target again, turns its sphere collider back on and replays the particles.
+    /// This shows the target again, turns its sphere and box colliders back on and replays the
+    /// particles.
     /// </summary>
     public void turnon()
     {
         meshrender.enabled = true;
         scol.enabled = true;
-        bcol.enabled = false;
+        bcol.enabled = true;
         particles.Play(true);
     }
 }

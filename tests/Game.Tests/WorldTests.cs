@@ -94,6 +94,8 @@ namespace Game.Tests
             Engine.Run(60f);
             Assert.All(walls, w => Assert.True(w.activeSelf));
             Assert.True(target.meshrender.enabled && target.scol.enabled);
+            // Its board is solid again, so shots that meet it knock it down again.
+            Assert.True(target.bcol.enabled);
             Assert.Empty(GameObject.FindGameObjectsWithTag("Todelete"));
         }
 
