@@ -55,7 +55,10 @@ public partial class ShotgunSlugs : MonoBehaviour
 
             if (hit.collider.tag == "Enemy" && damagedone == false || hit.collider.tag == "MyPlayer" && damagedone == false)
             {
-                shootscript.hitmark();
+                if(shootscript != null)
+                {
+                    shootscript.hitmark();
+                }
                 center = hit.collider.GetComponent<CapsuleCollider>().center;
                 PlayerStats player = hit.collider.gameObject.GetComponent<PlayerStats>();
                 if (player != null)

@@ -203,7 +203,10 @@ public partial class Weapon1Bullet : MonoBehaviour
                 // is zero or less.
                 if (hurt.currentShield <= 0)
                 {
-                    hitPrefab.GetComponent<ParticleSystem>().Play();
+                    if (hitPrefab != null)
+                    {
+                        hitPrefab.GetComponent<ParticleSystem>().Play();
+                    }
                     GetComponent<Rigidbody>().isKinematic = true;
                     Explode();
                 }

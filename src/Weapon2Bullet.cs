@@ -201,7 +201,10 @@ public partial class Weapon2Bullet : MonoBehaviour
                 // is zero or less.
                 if (hurt.currentShield <= 0)
                 {
-                    hitPrefab.GetComponent<ParticleSystem>().Play();
+                    if (hitPrefab != null)
+                    {
+                        hitPrefab.GetComponent<ParticleSystem>().Play();
+                    }
                     GetComponent<Rigidbody>().isKinematic = true;
                     Explode();
                 }

@@ -58,7 +58,10 @@ public partial class Weapon5Bullet : MonoBehaviour
 					damage = damage / 1.5f;
 				}
 
-				transform.GetComponent<BulletName>().shootscript.hitmark();
+				if (transform.GetComponent<BulletName>().shootscript != null)
+				{
+					transform.GetComponent<BulletName>().shootscript.hitmark();
+				}
 
 				var hurt = hit.collider.transform.root.gameObject.GetComponent<PlayerStats>();
 				if (hurt != null)

@@ -67,6 +67,7 @@ public partial class Weapon6Bullet : MonoBehaviour {
 				if (hitzone == 1) {damage = damage * 2;}
 
 				if (hitzone > 2) {damage = damage / 1.5f;}
+				if(transform.GetComponent<BulletName>().shootscript != null)
 					transform.GetComponent<BulletName>().shootscript.hitmark();
 				
 
