@@ -32,6 +32,6 @@ public class Character_stats : MonoBehaviour
     }
     public void SetHealth(float Health)
     {
-        Health = 100f;
+        this.Health = Health;
     }
 }
