@@ -240,7 +240,8 @@ public class CameraSwitch : MonoBehaviour
             }
 
             // In spectate mode yaw accumulates and rotates only the camera parent. Otherwise
-            // rotationLR is just this frame's delta, applied to the body by transform.Rotate.
+            // rotationLR is this frame's delta, plus the recoil added to it after the last look
+            // (rotationLR - rotationx), applied to the body by transform.Rotate.
             if (stat.specself)
             {
                 rotationLR -= ((Input.GetAxis("Mouse X") / -scopesense) * (mouseSensitivity / 2));
@@ -254,7 +255,7 @@ public class CameraSwitch : MonoBehaviour
             }
             else
             {
-                rotationLR = ((Input.GetAxis("Mouse X") / scopesense) * (mouseSensitivity / 2));
+                rotationLR = rotationLR - rotationx + ((Input.GetAxis("Mouse X") / scopesense) * (mouseSensitivity / 2));
             }
             rotationUD = Mathf.Clamp(rotationUD, -updownLimitrange, updownLimitrange);
 
@@ -378,9 +379,9 @@ public class CameraSwitch : MonoBehaviour
             {
 
 
-                // Only hits closer than 4.1 units pull the camera in. Example: a hit at 2.1 gives
+                // Only hits closer than 4.5 units pull the camera in. Example: a hit at 2.1 gives
                 // 4 - (2.1 - 0.5) = 2.4, which moves the target z from -4 to -1.6.
-                if (hit.distance < 4.1f)
+                if (hit.distance < 4.5f)
                 {
                     Debug.DrawLine(Cam.transform.position, desiredCameraPos, Color.green);
                     distance = Mathf.Clamp(hit.distance - 0.5f, minDistance, maxDistance);
@@ -392,6 +393,11 @@ public class CameraSwitch : MonoBehaviour
                     wallSensor = true;
 
 
+                }
+                else
+                {
+                    // A wall farther back leaves the full NewposZ, as no hit does.
+                    distance = 0;
                 }
             }
             else
@@ -542,7 +548,8 @@ public class CameraSwitch : MonoBehaviour
             }
             else
             {
-                // This restores the mirrored shoulder if it was active before first person.
+                // This restores the mirrored shoulder if it was active before first person, with the
+                // controller's swapped dash sides.
                 if (!shoulderswitchold)
                 {
                     NewposX = NewposX * -1;
@@ -550,6 +557,7 @@ public class CameraSwitch : MonoBehaviour
                     gunaimthing.shoulderswitch = true;
                     gunaimthing.mirror = true;
                     soldier.sendstates();
+                    playerc.shoulderswitch = true;
 
                     shoulderswitch = false;
                 }

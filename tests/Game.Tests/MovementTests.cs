@@ -69,6 +69,14 @@ namespace Game.Tests
             // The camera pivot keeps to the head, a little below and in front of it.
             Transform head = t.Find("Player/Soldier/Hips/Abdomen/Spine/Chest/Head"), pivot = t.Find("Player/MainCam/Pivot");
             Assert.True(Vector3.Distance(head.position + t.rotation * new Vector3(0f, -0.1f, 0.1f), pivot.position) < 0.01f);
+
+            // A burst's sideways recoil turns the body, with the mouse still.
+            float yaw = t.eulerAngles.y;
+            Engine.Button("Fire1", true);
+            Engine.Run(0.5f);
+            Engine.Button("Fire1", false);
+            Engine.Run(0.5f);
+            Assert.NotEqual(yaw, t.eulerAngles.y, 2);
             NoExceptions();
         }
 
@@ -334,6 +342,15 @@ namespace Game.Tests
             Assert.True(pc.dashL);
             Engine.Run(0.3f);
             Assert.True(player.transform.position.x > x + 3f);
+            // Through first person and back, the mirrored shoulder returns with its dash sides.
+            Press("POV");
+            Engine.Step();
+            Press("POV");
+            Engine.Run(1f);
+            Assert.Equal(-0.72f, cs.Cam.transform.localPosition.x, 2);
+            Tap("Horizontal", 1f);
+            Tap("Horizontal", 1f);
+            Assert.True(pc.dashL);
             Press("Shoulderswitch");
             Engine.Run(1f);
             Assert.Equal(24f, model.localScale.x);
