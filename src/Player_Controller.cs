@@ -93,14 +93,13 @@ public partial class Player_Controller : NetworkBehaviour {
 
     void StartforReal()
     {
-        // Only the local player's instance initializes; remote copies never set started, so their
-        // Update returns at the first check and the remote dash-particle branch below does not run
-        // for them.
+        // Every copy sets started, so a remote copy's Update reaches its dash-particle branch; only
+        // the local player's instance initializes the rest.
+        started = true;
         if (!isLocalPlayer)
         {
             return;
         }
-        started = true;
         // Built from centervalue before anything reads crouchstatevalue; the crouch lerp at the
         // end of Update blends toward this point, keeping centervalue's x and z and using
         // crouchvalue for y.
@@ -678,10 +677,10 @@ public partial class Player_Controller : NetworkBehaviour {
 
         if (sprintslide || slide || jumpslide)
         {
-            // The same amount is subtracted from each world component no matter its sign, so a
-            // slide heading along negative x or z speeds up on that axis instead of slowing down.
-            slidedashX -= 1.5f * Time.deltaTime;
-            slidedashZ -= 1.5f * Time.deltaTime;
+            // Each world component loses the same amount toward zero, so the slide slows down
+            // whichever way it heads.
+            slidedashX -= Mathf.Sign(slidedashX) * 1.5f * Time.deltaTime;
+            slidedashZ -= Mathf.Sign(slidedashZ) * 1.5f * Time.deltaTime;
             slidedirection = new Vector3(slidedashX, gravityvel, slidedashZ);
             speed = Vector3.zero;
             cc.Move(slidedirection * Time.deltaTime);

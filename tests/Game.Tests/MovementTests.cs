@@ -137,6 +137,17 @@ namespace Game.Tests
             Assert.Equal(2.3f, cc.height, 3);
             Assert.Equal(pc.centervalue, cc.center);
             Assert.Equal(standing, t.position.y, 3);
+
+            // Turned round, the slide slows down along -z just as it did along +z.
+            Engine.Axis("Mouse X", 72f);
+            Engine.Step();
+            Engine.Axis("Mouse X", 0f);
+            Stick("Vertical", 1f);
+            Engine.Step();
+            z = t.position.z;
+            Press("Crouch");
+            Engine.Run(0.5f);
+            Assert.InRange(z - t.position.z, 9.7f, 10.1f);
             NoExceptions();
         }
 
@@ -167,6 +178,13 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.InRange(t.position.z - start.z, -4.3f, -4f);
             Assert.Equal(stamina - 20f, pc.Stamina, 3);
+
+            // Bob's side dash, whose animator flag reaches the host, plays his copy's dash particles.
+            Player_Controller bobs = Join("Bob", t.position + new Vector3(10f, 0f, 0f)).GetComponent<Player_Controller>();
+            Engine.Run(6f);
+            bobs.soldier.anim.SetBool("DashR", true);
+            Engine.Step();
+            Assert.True(bobs.dashparticleL.isPlaying);
             NoExceptions();
         }
 
