@@ -128,7 +128,7 @@ public partial class SpectateCam : NetworkBehaviour {
                 }
                 target = GameMaster.GM.players[players];
                 spectate = true;
-                currentdistance = Vector3.Distance(transform.position, target.position);
+                currentdistance = -Vector3.Distance(transform.position, target.position);
                 offset = transform.position - target.position;
             }
             if (clamp == true)
@@ -259,7 +259,7 @@ public partial class SpectateCam : NetworkBehaviour {
                 {
                     spectate = false;
 
-                    specCam.transform.localPosition = Vector3.Lerp(transform.localPosition, Vector3.zero, 6 * Time.deltaTime);
+                    specCam.transform.localPosition = Vector3.Lerp(specCam.transform.localPosition, Vector3.zero, 6 * Time.deltaTime);
                 }
 
 

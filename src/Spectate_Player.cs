@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +46,11 @@ public class Spectate_Player : MonoBehaviour {
             findplayers = false;
         }
 		
+        // A watched player who has left ends the watching, so a new one is picked below.
+        if (spectating && playerbeingwatched == null)
+        {
+            spectating = false;
+        }
         if (spectating)
         {
             lookat.transform.position = playerbeingwatched.transform.position;
@@ -62,8 +68,7 @@ public class Spectate_Player : MonoBehaviour {
        
     }
     /// <summary>
-    /// Retries by recursing with no delay when the named object is not found, which overflows the
-    /// stack if it never appears.
+    /// Retries on the next frame while the named object is not found.
     /// </summary>
     public void addplayer(string playername)
     {
@@ -77,8 +82,13 @@ public class Spectate_Player : MonoBehaviour {
         }
         else
         {
-            addplayer(playername);
+            StartCoroutine(addplayernextframe(playername));
         }
+    }
+    IEnumerator addplayernextframe(string playername)
+    {
+        yield return null;
+        addplayer(playername);
     }
     /// <summary>
     /// A null target is ignored, so spectating stays false and a new pick is tried the next frame.

@@ -82,6 +82,7 @@ namespace Game.Tests
             Press("POV");
             Press("POV");
             Assert.Same(bob.transform, spec.target);
+            Assert.True(spec.specCam.transform.localPosition.z < 0f);
             Press("Fire2");
             Assert.True(spec.target == null && !spec.spectate && spec.GetComponent<SphereCollider>().enabled);
             NoExceptions();
@@ -100,6 +101,17 @@ namespace Game.Tests
             Assert.True(watch.spectating);
             Assert.Same(watch.playerbeingwatched.transform, watch.lookat.parent);
             Assert.Equal(watch.playerbeingwatched.transform.position, watch.lookat.position);
+
+            // A name whose player is not there yet is added when he arrives.
+            watch.addplayer("Cy");
+            GameObject cy = Join("Cy", new Vector3(-5f, 1.2f, 5f));
+            Engine.Step();
+            Assert.Contains(cy, watch.player);
+            // The watched player leaves: another is watched.
+            watch.spectateplayer(bob);
+            NetworkServer.Destroy(bob);
+            Engine.Step(2);
+            Assert.True(watch.spectating && watch.playerbeingwatched != null);
             NoExceptions();
         }
 
