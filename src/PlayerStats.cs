@@ -512,6 +512,7 @@ public class PlayerStats : NetworkBehaviour
     }
     void OnActiveChange2(float updatedActive)
     {
+        float oldShield = currentShield;
         currentShield = updatedActive;
 
         shieldbar.value = currentShield;
@@ -525,7 +526,7 @@ public class PlayerStats : NetworkBehaviour
             {
                 shielddown = true;
             }
-            if (updatedActive < currentShield && updatedActive > 0)
+            if (updatedActive < oldShield && updatedActive > 0)
             {
                 ShieldDamageMarker();
             }
