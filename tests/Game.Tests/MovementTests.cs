@@ -69,6 +69,14 @@ namespace Game.Tests
             // The camera pivot keeps to the head, a little below and in front of it.
             Transform head = t.Find("Player/Soldier/Hips/Abdomen/Spine/Chest/Head"), pivot = t.Find("Player/MainCam/Pivot");
             Assert.True(Vector3.Distance(head.position + t.rotation * new Vector3(0f, -0.1f, 0.1f), pivot.position) < 0.01f);
+
+            // A burst's sideways recoil turns the body, with the mouse still.
+            float yaw = t.eulerAngles.y;
+            Engine.Button("Fire1", true);
+            Engine.Run(0.5f);
+            Engine.Button("Fire1", false);
+            Engine.Run(0.5f);
+            Assert.NotEqual(yaw, t.eulerAngles.y, 2);
             NoExceptions();
         }
 
@@ -129,6 +137,17 @@ namespace Game.Tests
             Assert.Equal(2.3f, cc.height, 3);
             Assert.Equal(pc.centervalue, cc.center);
             Assert.Equal(standing, t.position.y, 3);
+
+            // Turned round, the slide slows down along -z just as it did along +z.
+            Engine.Axis("Mouse X", 72f);
+            Engine.Step();
+            Engine.Axis("Mouse X", 0f);
+            Stick("Vertical", 1f);
+            Engine.Step();
+            z = t.position.z;
+            Press("Crouch");
+            Engine.Run(0.5f);
+            Assert.InRange(z - t.position.z, 9.7f, 10.1f);
             NoExceptions();
         }
 
@@ -159,6 +178,13 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.InRange(t.position.z - start.z, -4.3f, -4f);
             Assert.Equal(stamina - 20f, pc.Stamina, 3);
+
+            // Bob's side dash, whose animator flag reaches the host, plays his copy's dash particles.
+            Player_Controller bobs = Join("Bob", t.position + new Vector3(10f, 0f, 0f)).GetComponent<Player_Controller>();
+            Engine.Run(6f);
+            bobs.soldier.anim.SetBool("DashR", true);
+            Engine.Step();
+            Assert.True(bobs.dashparticleL.isPlaying);
             NoExceptions();
         }
 
@@ -334,6 +360,15 @@ namespace Game.Tests
             Assert.True(pc.dashL);
             Engine.Run(0.3f);
             Assert.True(player.transform.position.x > x + 3f);
+            // Through first person and back, the mirrored shoulder returns with its dash sides.
+            Press("POV");
+            Engine.Step();
+            Press("POV");
+            Engine.Run(1f);
+            Assert.Equal(-0.72f, cs.Cam.transform.localPosition.x, 2);
+            Tap("Horizontal", 1f);
+            Tap("Horizontal", 1f);
+            Assert.True(pc.dashL);
             Press("Shoulderswitch");
             Engine.Run(1f);
             Assert.Equal(24f, model.localScale.x);
