@@ -379,9 +379,9 @@ public class CameraSwitch : MonoBehaviour
             {
 
 
-                // Only hits closer than 4.5 units pull the camera in. Example: a hit at 2.1 gives
+                // Only hits closer than 4.1 units pull the camera in. Example: a hit at 2.1 gives
                 // 4 - (2.1 - 0.5) = 2.4, which moves the target z from -4 to -1.6.
-                if (hit.distance < 4.5f)
+                if (hit.distance < 4.1f)
                 {
                     Debug.DrawLine(Cam.transform.position, desiredCameraPos, Color.green);
                     distance = Mathf.Clamp(hit.distance - 0.5f, minDistance, maxDistance);
@@ -393,11 +393,6 @@ public class CameraSwitch : MonoBehaviour
                     wallSensor = true;
 
 
-                }
-                else
-                {
-                    // A wall farther back leaves the full NewposZ, as no hit does.
-                    distance = 0;
                 }
             }
             else
