@@ -91,12 +91,8 @@ public class GameStateSync : NetworkBehaviour {
 
 	[ClientRpc]
 	public void Rpcsyncgrav(float time, bool done, int count){
-		// Only the local player's copy applies the update, so each client writes the zone state
-		// once and not once per player object.
-		if (!isLocalPlayer) {
-			return;
-		}
-
+		// The update comes through one player's object only (the host's, GameMaster's sync), so
+		// every client applies it once, on whichever copy of that object it holds.
 		if (antigrav == null) {
 			antigrav = GameMaster.GM.antigrav;
 			wallbreak = GameMaster.GM.wallbreak;
@@ -119,11 +115,9 @@ public class GameStateSync : NetworkBehaviour {
 
 	[ClientRpc]
 	public void Rpcsyncwalls(int id, bool state){
-		if (!isLocalPlayer) {
-			return;
-		}
-		// This path never fills wallbreak itself and relies on an earlier initialize or gravity
-		// sync having set it.
+		// As with the zone, every client applies it on its copy of the relaying object. This path
+		// never fills wallbreak itself and relies on an earlier initialize or gravity sync having
+		// set it.
 		wallbreak.sync (id, state);
 	}
 

@@ -69,6 +69,14 @@ namespace Game.Tests
             Assert.Equal(0f, zone.chargetimer);
             Engine.Run(3f);
             Assert.All(Heights(), y => Assert.InRange(y, 2f, 2.5f));
+
+            // A client takes the zone and wall state that the host's player relays on its copy of
+            // that player, which is not its local player.
+            GameStateSync relay = other.GetComponent<GameStateSync>();
+            relay.Rpcsyncgrav(50f, false, 3);
+            Assert.Equal(3, zone.playercount);
+            relay.Rpcsyncwalls(0, false);
+            Assert.False(GameMaster.GM.wallbreak.walls[0].activeSelf);
             NoExceptions();
         }
 
