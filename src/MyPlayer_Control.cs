@@ -78,14 +78,20 @@ public partial class MyPlayer_Control : NetworkBehaviour
             Destroy(GetComponent<AudioListener>());
         }
 
-        // From here on the code runs for remote copies too, so their tag is reset to MyPlayer
-        // after Enemy was set.
+        // Every copy hides the menus; only the local player drops its own target icon and is
+        // tagged MyPlayer, so remote copies stay Enemy.
         GetComponent<SphereCollider>().enabled = false;
-        Destroy(TargetIcon.gameObject);
+        if (isLocalPlayer)
+        {
+            Destroy(TargetIcon.gameObject);
+        }
         quitmenu.gameObject.SetActive(false);
         tabmenu.gameObject.SetActive(false);
 
-        gameObject.tag = "MyPlayer";
+        if (isLocalPlayer)
+        {
+            gameObject.tag = "MyPlayer";
+        }
         initializevis();
         // The 5 s delay gives the scene and GameMaster time to exist before they are touched.
         Invoke("StartforReal", 5.0f);
@@ -256,9 +262,9 @@ public partial class MyPlayer_Control : NetworkBehaviour
             return;
         }
 
-        // Vector3.zero means no spawn point; the else branch calls itself with no delay, which
-        // loops without end if the point stays zero.
-        if (spawnPoint != Vector3.zero)
+        // Vector3.zero means no spawn point only when none was found: a start position may stand
+        // at the origin.
+        if (spawnPoint != Vector3.zero || spawnPoints.Count > 0)
         {
             GetComponent<PlayerStats>().resetstats();
             // Visibility is requested through the server so every client re-enables this player.

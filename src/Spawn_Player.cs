@@ -24,9 +24,8 @@ public class Spawn_Player : NetworkBehaviour
 	[ClientRpc]
 	public void RpcSpawnMyPlayer ()
 	{
-		// This returns on the local player, so the body runs only on other instances; because
-		// their spawnPoints are null, the spawn point stays at the origin.
-		if (isLocalPlayer) {
+		// Only the local player's instance, which collected the spawn points, moves its player.
+		if (!isLocalPlayer) {
 			return;
 		}
 

@@ -34,6 +34,27 @@ namespace Game.Tests
             Assert.Equal(2f, player.GetComponent<Status>().spawnprotection, 1);
             Engine.Run(2.1f);
             Assert.True(player.GetComponent<Status>().spawnprotection <= 0f);
+
+            // The server's spawn call moves the local player to a spawn point (its cameras are the
+            // scene's, which the prefab does not hold).
+            Spawn_Player spawn = player.GetComponent<Spawn_Player>();
+            spawn.standbyCamera = GameMaster.GM.standbyCamera.gameObject;
+            spawn.chatCamera = GameMaster.GM.chatCamera.gameObject;
+            player.transform.position = new Vector3(0f, 1.2f, 30f);
+            spawn.RpcSpawnMyPlayer();
+            Assert.Contains(player.transform.position, points);
+
+            // A start position at the world origin is a spawn point like any other.
+            foreach (NetworkStartPosition p in Object.FindObjectsOfType<NetworkStartPosition>()) p.transform.position = Vector3.zero;
+            GameMaster.GM.SpawnMe();
+            Assert.True(Engine.RunUntil(() => body.activeSelf, 4f));
+            Assert.Equal(0f, player.transform.position.magnitude, 1);
+
+            // Another player's copy is an enemy here and keeps its target icon.
+            GameObject bob = Join("Bob", new Vector3(5f, 1.2f, 5f));
+            Assert.Equal("Enemy", bob.tag);
+            Assert.NotNull(bob.transform.Find("TargetIcon"));
+            Assert.Same(player, GameObject.FindGameObjectWithTag("MyPlayer"));
             NoExceptions();
         }
 
