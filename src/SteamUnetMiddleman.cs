@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -28,7 +29,7 @@ public class SteamUnetMiddleman : MonoBehaviour {
 
     void Start()
     {
-        // Later copies destroy themselves, but the rest of Start still runs on them this frame.
+        // Later copies destroy themselves and stop here, so only the first starts a Steam client.
         if (steam == null)
         {
             Object.DontDestroyOnLoad(gameObject);
@@ -37,6 +38,7 @@ public class SteamUnetMiddleman : MonoBehaviour {
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         //Unet
@@ -130,14 +132,14 @@ public class SteamUnetMiddleman : MonoBehaviour {
                 Debug.Log("Successfully joined a lobby!");
                 if (SceneManager.GetActiveScene().name != "LobbyScene")
                 {
-                    // LoadScene finishes on the next frame, so the lookup that follows still
-                    // searches the current scene.
+                    // LoadScene finishes at the end of this frame, so the lobby scene's lobby
+                    // manager is looked up, and joined through, on the next.
                     SceneManager.LoadScene(3);
-                    lobbymanager = GameObject.FindGameObjectWithTag("Lobbymanager").GetComponent<LobbyManager>();
+                    StartCoroutine(joinlobbyscene());
+                    return;
                 }
-                // The name is parsed as int before widening to ulong, so a match ID above
-                // int.MaxValue throws here.
-                int newint = int.Parse(client.Lobby.Name);
+                // The name is the UNet match ID, a 64-bit number.
+                ulong newint = ulong.Parse(client.Lobby.Name);
                 ulong unity = (ulong)newint;
                 lobbymanager.jointhroughsteam(unity);
             }
@@ -158,6 +160,13 @@ public class SteamUnetMiddleman : MonoBehaviour {
         {
 
         }
+    }
+
+    IEnumerator joinlobbyscene()
+    {
+        yield return null;
+        lobbymanager = GameObject.FindGameObjectWithTag("Lobbymanager").GetComponent<LobbyManager>();
+        lobbymanager.jointhroughsteam(ulong.Parse(client.Lobby.Name));
     }
 
     void OnDestroy()

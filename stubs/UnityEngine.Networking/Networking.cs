@@ -349,7 +349,8 @@ namespace UnityEngine.Networking.Match
     {
         public delegate void DataResponseDelegate<T>(bool success, string extendedInfo, T responseData);
         internal static readonly List<MatchInfoSnapshot> matches = new List<MatchInfoSnapshot>();
-        static ulong nextId = 1000;
+        // The service's network ids are 64-bit numbers, past the int range.
+        static ulong nextId = 5000000000;
 
         IEnumerator Later(Action answer)
         {

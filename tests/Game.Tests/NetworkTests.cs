@@ -39,6 +39,9 @@ namespace Game.Tests
             // another player's) joins through the title's lobby manager and loads the lobby scene.
             lobby.StopHost();
             Object.DestroyImmediate(lobby.gameObject);
+            // The splash again (as leaving the lobby goes): its second middleman gives way to the first.
+            Engine.Load(0);
+            Engine.Step();
             Engine.Load(1);
             Steam.Join(id);
             Engine.Step(3);
@@ -55,6 +58,12 @@ namespace Game.Tests
             Assert.False(hub.Finding);
             Assert.Null(NetworkManager.singleton.matchInfo);
             Assert.DoesNotContain(log, l => l.StartsWith("Finding Matches") || l.StartsWith("Found no Match"));
+
+            // An invite accepted in the Mainframe joins through the lobby scene's lobby manager.
+            Steam.Join(id);
+            Engine.Step(3);
+            Assert.Equal("LobbyScene", Scene);
+            Assert.Equal(id, ((ulong?)NetworkManager.singleton.matchInfo?.networkId).ToString());
             NoExceptions();
         }
     
