@@ -231,9 +231,9 @@ namespace Assets.Scripts.Networking.Hub
 				}
 				Debug.Log("Matches are full.");
 				currentMatchIndex = 0;
-				// The next search always begins at MaxMatchSearchAmount, e.g. 10 to 20 with the
-				// default.
-				currentSearchIndex = MaxMatchSearchAmount;
+				// The next search begins MaxMatchSearchAmount further on, e.g. 10 to 20 with the
+				// default, then 20 to 30.
+				currentSearchIndex += MaxMatchSearchAmount;
 				FindMatches(currentSearchIndex, currentSearchIndex + MaxMatchSearchAmount);    
 			}
 		}
