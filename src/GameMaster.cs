@@ -407,14 +407,14 @@ public class GameMaster : MonoBehaviour   {
             return;
         }
 
-        // Map, mode, next-game and kick votes all share Votecount. The threshold uses integer
-        // division, so with 5 players 2 votes are enough, and with 0 or 1 player every vote passes
-        // at once.
+        // Map, mode, next-game and kick votes all share Votecount. A vote passes once at least half
+        // of the players have voted, so with 5 players 3 votes are needed, and with 0 or 1 player
+        // every vote passes at once.
         Votecount += 1;
 
         int MapPlayerCount = Scores.Count;
 
-        if (Votecount >= (MapPlayerCount/2))
+        if (Votecount * 2 >= MapPlayerCount)
         {
             endScreen = 5f;
             mapforvote = mapnumber;
@@ -434,14 +434,15 @@ public class GameMaster : MonoBehaviour   {
 
         int ModePlayerCount = Scores.Count;
 
-        // Unlike the map vote, this one doesn't reset Votecount here; ChangeGame resets it when it
-        // runs 5 seconds later.
-        if (Votecount >= (ModePlayerCount / 2))
+        // Like the map vote, this one resets Votecount once it passes, so further votes within the
+        // 5 seconds before ChangeGame runs don't schedule it again.
+        if (Votecount * 2 >= ModePlayerCount)
         {
             endScreen = 5f;
             modeforvote = votemodenumber;
             changetimer = 5f;
             Invoke("ChangeGame", 5f);
+            Votecount = 0;
         }
     }
 
@@ -483,7 +484,7 @@ public class GameMaster : MonoBehaviour   {
 
         int ModePlayerCount = Scores.Count;
 
-        if (Votecount >= (ModePlayerCount / 2))
+        if (Votecount * 2 >= ModePlayerCount)
         {
             // Setting endScreen to 0 skips the rest of the result screen countdown, so the next
             // round starts now (Update only counts a result screen down while endScreen > 0).
@@ -520,11 +521,11 @@ public class GameMaster : MonoBehaviour   {
             {
                 username = username.Substring(9); //remove "/kick on" this is because the user doesnt require to type in Kick onto the chat as it will be added automatically     
                                     
-                // Every entry in Scores is checked; each one that the name contains is a match.
+                // Every entry in Scores is checked; only the one equal to the name is a match.
                 foreach (string name in Scores.Keys)
                 {
                     int score = Scores[name];
-                    if (username.Contains(name)) //name checks between the usernames in scores and the user name input
+                    if (username == name) //name checks between the usernames in scores and the user name input
                     {
                         // A vote for a different player starts the count again from zero.
                         if (playerToKick != username)
@@ -550,7 +551,7 @@ public class GameMaster : MonoBehaviour   {
 
         int PlayerCount = Scores.Count; //counts the total players found in the lobby
 
-        if (Votecount >= (PlayerCount / 2) && PlayerCount > 2) //halves the player count to check if vote is over half of all current players has votd yes. Also the PlayerCount has to be greater than two, so if two people the vote should not work
+        if (Votecount * 2 >= PlayerCount && PlayerCount > 2) //checks that at least half of all current players have voted yes. Also the PlayerCount has to be greater than two, so if two people the vote should not work
         {
             gmode.kickplayer(username); //kick player functioned called in GameMode script
             Votecount = 0; //player vote has reached the limited and this vote is no longer valid

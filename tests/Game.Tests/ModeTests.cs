@@ -316,13 +316,17 @@ namespace Game.Tests
             Mainframe("Bob", "Cy");
             GameObject cy = GameObject.Find("Cy");
             Say("/kick on Zed");
+            Say("/kick on Cyd");
             Assert.Equal(0, GM.Votecount);
             Assert.False(GM.voter.votetext.gameObject.activeSelf);
 
-            // Three players: one vote carries it.
+            // Three players: one vote is not half of them, a second carries it.
             Say("/kick on Cy");
             Assert.Equal("Vote to kick Cy", GM.voter.votetext.text);
             Assert.True(GM.voter.votetext.gameObject.activeSelf);
+            Engine.Step();
+            Assert.True(cy != null);
+            GameObject.Find("Bob").GetComponent<PlayerBase>().CmdChat("/kick on Cy");
             Engine.Step();
             Assert.True(cy == null);
             Assert.NotNull(GameObject.Find("Bob"));

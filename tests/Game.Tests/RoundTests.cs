@@ -68,6 +68,10 @@ namespace Game.Tests
                 if (i == 0) Assert.Equal(("Final scores\n1. Ada  0\n", " "), (GM.scoreboard.text, clock.text));
             }
             Assert.Equal(new[] { "32", "13", "21", "32" }, rounds);
+            // On the result screen a passing next-game vote starts the next round at once.
+            GM.pbase.CmdChat("/next");
+            Assert.False(GM.gameOver || GM.GameOver_Canvas.activeSelf);
+            Assert.Equal("13", $"{GM.map}{GM.mode}");
             NoExceptions();
         }
 
