@@ -55,7 +55,7 @@ public class TouchdownGoal : MonoBehaviour {
 
 		// Shown as mm:ss, so 75 seconds reads 01:15.
 		string minutes = Mathf.Floor(goaltimer / 60).ToString("00");
-		string seconds = (goaltimer % 60).ToString("00");
+		string seconds = Mathf.Floor(goaltimer % 60).ToString("00");
 
 		Number.text = minutes + ":" + seconds;
 

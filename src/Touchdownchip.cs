@@ -124,7 +124,7 @@ public partial class Touchdownchip : MonoBehaviour {
 
 		// Shifts carrier history: Name is the current carrier, Name2 the previous one, Name3 the
 		// one before; a regrab by the same player shifts nothing.
-		if (Name2 != null && Name2 != Name4)
+		if (Name2 != null && Name2 != Name4 && Name != Name4)
 		{
 			Name3 = Name2;
 		}

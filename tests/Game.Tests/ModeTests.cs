@@ -128,6 +128,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => chip.attacking, 5f));
             Assert.InRange(Engine.Time - dropped, 4.95f, 5.1f);
             Shoot(ada, chip);
+            // Ada takes it, dies with it and takes it again: Bob stays the one before, once.
+            Put(ada, new Vector3(chip.transform.position.x, 1.2f, chip.transform.position.z));
+            ada.GetComponent<PlayerStats>().TakeDamage(200, "Map", "BOOM");
+            Assert.True(Engine.RunUntil(() => chip.attacking && Shown(ada), 8f));
+            Shoot(ada, chip);
 
             // 10 x (1 + 2 + 5) for the carrier, 10 x (1 + 5) for the one before.
             CarryToGoal(ada, chip);
