@@ -196,7 +196,7 @@ public class Gamemodes : NetworkBehaviour {
 		if (isLocalPlayer) {
 			if (isServer) {
 				goalspawn = GameObject.FindGameObjectsWithTag ("Goalspawn");
-				index = UnityEngine.Random.Range (0, goalspawn.Length - 1);
+				index = UnityEngine.Random.Range (0, goalspawn.Length);
 				Vector3 area = goalspawn [index].transform.position;
 				Cmdmovegoaltoarea (area);
 			}
@@ -250,7 +250,7 @@ public class Gamemodes : NetworkBehaviour {
 	}
 	
 	[Command] public void Cmdmovegoalarea(){
-		index = UnityEngine.Random.Range(0,goalspawn.Length-1);
+		index = UnityEngine.Random.Range(0,goalspawn.Length);
 		Vector3 area = goalspawn[index].transform.position;
 		Rpcmovegoalarea (area);
 	}
@@ -358,7 +358,7 @@ public class Gamemodes : NetworkBehaviour {
 		if(!isServer){
 			return;
 		}
-		index = UnityEngine.Random.Range(0, hillspawn.Length-1);
+		index = UnityEngine.Random.Range(0, hillspawn.Length);
 		float lavalevel = GameMaster.GM.lava.transform.position.y;
 		if(hillspawn[index].transform.position.y < lavalevel){
 			movehillarea();
@@ -392,7 +392,7 @@ public class Gamemodes : NetworkBehaviour {
 		if(!GameMaster.GM.gamemodeon && GameMaster.GM.mode != 2){
 			return;
 		}
-		index = UnityEngine.Random.Range(0, fireballspawn.Length-1);
+		index = UnityEngine.Random.Range(0, fireballspawn.Length);
 		Vector3 firearea = fireballspawn[index].transform.position;
 		float Dronespeed = UnityEngine.Random.Range(2500, 3500);
 		int randomrotate = UnityEngine.Random.Range(1,4);

@@ -49,7 +49,7 @@ public class Hill : MonoBehaviour
         }
         // Shows mm:ss; for example 95 s gives 01:35.
         string minutes = Mathf.Floor(goaltimer / 60).ToString("00");
-        string seconds = (goaltimer % 60).ToString("00");
+        string seconds = Mathf.Floor(goaltimer % 60).ToString("00");
 
         timer.text = minutes + ":" + seconds;
 
@@ -106,6 +106,12 @@ public class Hill : MonoBehaviour
         goaltimer = 0;
 
         transform.position = area;
+        // A holder still inside is left behind by the move; its leaving no longer matches Name, so
+        // the one count its entry added is taken back here.
+        if (!string.IsNullOrEmpty(Name))
+        {
+            playernumba -= 1;
+        }
         // Name is cleared to null, not empty, so the timer's empty-string check passes it until
         // someone enters or leaves.
         Name = null;
@@ -145,10 +151,11 @@ public class Hill : MonoBehaviour
 
     public void OnTriggerExit(Collider col)
     {
-        // Any collider leaving clears the holder, even one that is not a player.
-        Name = string.Empty;
-        if (col.gameObject.tag == "MyPlayer")
+        // Only the holder leaving clears the holder and takes back the one count its entry added;
+        // other players entering were not counted.
+        if (col.gameObject.tag == "MyPlayer" && col.transform.root.name == Name)
         {
+            Name = string.Empty;
             playernumba -= 1;
         }
 

@@ -195,11 +195,46 @@ namespace Game.Tests
             Assert.True(ball.Indicator.info.gameObject.activeSelf);
 
             // 30 s after it was taken the hill moves on: no holder, no holding points; the
-            // fireballs are gone and the lava rises again.
+            // fireballs are gone and the lava rises again. Only the last hill spawn is left above
+            // the lava, so it goes there.
+            GameObject[] spawns = GM.gmode.hillspawn;
+            foreach (GameObject s in spawns.Take(2)) s.transform.position -= Vector3.up * 11f;
             Assert.True(Engine.RunUntil(() => GM.magma.rise, 30f));
+            Assert.Equal(spawns[2].transform.position, hill.position);
             Assert.Empty(GM.fireballs);
             Assert.False(zone.hasscored);
             Assert.Equal(score, GM.Scores["Ada"]);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void Hill_AnotherPlayerPassingThrough_LeavesTheHolderHerHoldingBonus()
+        {
+            GameObject ada = Round(1, 600f);
+            GameObject bob = Join("Bob", new Vector3(15f, 1.2f, 15f));
+            Transform hill = GM.Hill.transform;
+            Assert.True(Engine.RunUntil(() => Shown(ada) && ada.transform.position.y < 2f, 15f));
+            ada.transform.position = hill.position + Vector3.up * 0.2f;
+            Engine.Step();
+            int taken = GM.Scores["Ada"];
+            // Bob walks in and out while she holds it: she is still its holder, alone in it, and
+            // 30 s after she took it she scores 50 for holding it.
+            bob.transform.position = hill.position + new Vector3(1f, 0.2f, 0f);
+            Engine.Step();
+            bob.transform.position = hill.position + new Vector3(60f, 0.2f, 0f);
+            Engine.Step();
+            Assert.Equal("Ada", hill.GetComponent<Hill>().Name);
+            Assert.True(Engine.RunUntil(() => GM.magma.rise, 35f));
+            Assert.Equal(taken + 50, GM.Scores["Ada"]);
+            // She steps out, takes it where it moved to and holds it again: 50 again.
+            Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
+            ada.transform.position = hill.position + new Vector3(-60f, 0.2f, 0f);
+            Engine.Step();
+            ada.transform.position = hill.position + Vector3.up * 0.2f;
+            Engine.Step();
+            taken = GM.Scores["Ada"];
+            Assert.True(Engine.RunUntil(() => GM.magma.rise, 35f));
+            Assert.Equal(taken + 50, GM.Scores["Ada"]);
             NoExceptions();
         }
     }
