@@ -960,7 +960,7 @@ public class GameMaster : MonoBehaviour   {
             if (mode != 0)
             {
                 Vector3 pos = player.transform.position + (player.transform.forward * 2f); 
-                GameObject win = Instantiate(multiPass[mode - 1], pos, new Quaternion(0f, 0f, 0f, 0f));
+                GameObject win = Instantiate(multiPass[mode - 1], pos, Quaternion.identity);
             }
         }
     }
@@ -969,7 +969,7 @@ public class GameMaster : MonoBehaviour   {
     {
         Vector3 pos = player.transform.position + (player.transform.forward * 2f);
         // passnumba starts at 1, so 1 gives the first pass.
-        GameObject win = Instantiate(multiPass[passnumba-1], pos, new Quaternion(0f, 0f, 0f, 0f));
+        GameObject win = Instantiate(multiPass[passnumba-1], pos, Quaternion.identity);
       
     }
 
