@@ -60,9 +60,9 @@ public class Thefall : NetworkBehaviour {
   }
 
   public void OnTriggerEnter(Collider col) {
-    // Only the trap reacts, and only to the local player; that player's own Thefall shows the
-    // panels.
-    if (col.gameObject.tag == "MyPlayer" && col.GetComponent<Thefall>().isLocalPlayer && gameObject.tag != "MyPlayer") {
+    // Only the trap, tagged TheFall, reacts, and only to the local player (a remote player's copy,
+    // tagged Enemy, is no trap); that player's own Thefall shows the panels.
+    if (col.gameObject.tag == "MyPlayer" && col.GetComponent<Thefall>().isLocalPlayer && gameObject.tag == "TheFall") {
       player = col.gameObject;
 
       player.GetComponent<Thefall>().dcon();

@@ -144,7 +144,10 @@ namespace Game.Tests
             Engine.Run(121f - Engine.Time);
             Assert.True(fall.GetComponent<BoxCollider>().isTrigger);
 
-            // Another player falling in ends only his own session, not the host's.
+            // Another player walking into her, then falling in, ends only his own session, not the
+            // host's.
+            bob.transform.position = player.transform.position;
+            Engine.Step();
             bob.transform.position = fall.transform.position;
             Engine.Run(6.1f);
             Assert.Equal("LobbyScene", Scene);
