@@ -227,14 +227,14 @@ namespace Game.Tests
             // 30 s after she took it she scores 50 for holding it.
             bob.transform.position = hill.position + new Vector3(1f, 0.2f, 0f);
             Engine.Step();
-            bob.transform.position = hill.position + new Vector3(60f, 0.2f, 0f);
+            bob.transform.position = hill.position + new Vector3(0f, 0.2f, -60f);
             Engine.Step();
             Assert.Equal("Ada", hill.GetComponent<Hill>().Name);
             Assert.True(Engine.RunUntil(() => GM.magma.rise, 35f));
             Assert.Equal(taken + 50, GM.Scores["Ada"]);
             // She steps out, takes it where it moved to and holds it again: 50 again.
             Assert.True(Engine.RunUntil(() => Shown(ada), 5f));
-            ada.transform.position = hill.position + new Vector3(-60f, 0.2f, 0f);
+            ada.transform.position = hill.position + new Vector3(0f, 0.2f, 60f);
             Engine.Step();
             ada.transform.position = hill.position + Vector3.up * 0.2f;
             Engine.Step();
