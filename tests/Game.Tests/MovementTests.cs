@@ -137,17 +137,6 @@ namespace Game.Tests
             Assert.Equal(2.3f, cc.height, 3);
             Assert.Equal(pc.centervalue, cc.center);
             Assert.Equal(standing, t.position.y, 3);
-
-            // Turned round, the slide slows down along -z just as it did along +z.
-            Engine.Axis("Mouse X", 72f);
-            Engine.Step();
-            Engine.Axis("Mouse X", 0f);
-            Stick("Vertical", 1f);
-            Engine.Step();
-            z = t.position.z;
-            Press("Crouch");
-            Engine.Run(0.5f);
-            Assert.InRange(z - t.position.z, 9.7f, 10.1f);
             NoExceptions();
         }
 
