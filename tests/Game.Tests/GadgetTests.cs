@@ -225,8 +225,10 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(ada.transform.position, point) < 2.5f);
             Assert.True(ada.GetComponent<Player_Controller>().gravity);
 
-            // A hook farther along the floor reels her over the ground all the way to it.
+            // A hook farther along the floor reels her over the ground all the way to it (from
+            // between the hill's spawns, so that the hill is not in the way).
             Engine.Run(6f);
+            ada.transform.position = new Vector3(15f, 1.5f, 0f);
             Engine.Axis("Mouse Y", 1f);
             Engine.Step();
             Engine.Axis("Mouse Y", 0f);
