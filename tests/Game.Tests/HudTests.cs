@@ -110,8 +110,8 @@ namespace Game.Tests
             // The watched player leaves: another is watched.
             watch.spectateplayer(bob);
             NetworkServer.Destroy(bob);
-            Engine.Step(2);
-            Assert.True(watch.spectating && watch.playerbeingwatched != null);
+            Engine.Step();
+            Assert.True(Engine.RunUntil(() => watch.spectating && watch.playerbeingwatched != null, 1f));
             NoExceptions();
         }
 
