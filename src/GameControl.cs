@@ -763,8 +763,9 @@ private Scene m_Scene;
 	}
 
 	/// <summary>
-	/// The per-slot clear methods reset the flags of every item that the slot takes. Each is
-	/// numbered like the slot's image and button, so weaponloadout calls clearwep6 for slot 3 and
+	/// The per-slot clear methods reset the flags of every item that the slot takes; the three
+	/// grenade and shield slots take the same items, so clearwep5 and clearwep6 are clearwep4. Each
+	/// is numbered like the slot's image and button, so weaponloadout calls clearwep6 for slot 3 and
 	/// clearwep3 for the gadget, before it sets the new flag.
 	/// </summary>
 	public void clearwep1()
@@ -808,26 +809,12 @@ private Scene m_Scene;
 
 	public void clearwep5()
 	{
-	shield = false;
-    gravmulti = false;
-    pulseclear = false;
-    rotateshield = false;
-	telenade = false;
-    nade = false;
-    smokenade = false;
-    pushnade = false;
+	clearwep4();
 	}
 
 	public void clearwep6()
 	{
-	shield = false;
-    gravmulti = false;
-    pulseclear = false;
-    rotateshield = false;
-    telenade = false;
-	nade = false;
-    smokenade = false;
-    pushnade = false;
+	clearwep4();
 	}
 
 	/// <summary>
