@@ -139,9 +139,7 @@ public class SteamUnetMiddleman : MonoBehaviour {
                     return;
                 }
                 // The name is the UNet match ID, a 64-bit number.
-                ulong newint = ulong.Parse(client.Lobby.Name);
-                ulong unity = (ulong)newint;
-                lobbymanager.jointhroughsteam(unity);
+                lobbymanager.jointhroughsteam(ulong.Parse(client.Lobby.Name));
             }
             else
             {
