@@ -244,44 +244,26 @@ namespace Game.Tests
             Engine.Key("2", false);
             Press("Reload");
             Assert.True(Engine.RunUntil(() => shoot.bullets == 1, 6f));
-            BobInSight(15f);
-
-            Press("Fire1");
-            Engine.Step(2);
-            Assert.Equal(0, shoot.bullets);
-            Assert.Equal(30f - 35f, target.currentShield);
-            Assert.Equal(bob.transform, shoot.needle1.root);
-            Assert.Null(shoot.needle2);
-
-            Press("Fire1");
-            Assert.True(Engine.RunUntil(() => shoot.needle1 == null, 0.5f));
-            Engine.Step();
-            Assert.Equal(1, shoot.bullets);
-            NoExceptions();
-        }
-
-        [Fact]
-        public void NeedleBullet_ARecalledNeedleHitsOnItsWayBackWithItsOwnDamage()
-        {
-            Fight("rifle", "needler");
-            Shoot shoot = ada.GetComponent<Shoot>();
-            Engine.Key("2", true);
-            Engine.Step();
-            Engine.Key("2", false);
-            Press("Reload");
-            Assert.True(Engine.RunUntil(() => shoot.bullets == 1, 6f));
             BobInSight(25f);
             bob.transform.position -= Zone(bob, "1") - Zone(bob, "2");
 
-            // A head hit doubles the needle's 35 for Bob; Carl, on its way back, takes its 35.
+            // A head hit doubles the needle's 35 for Bob.
             Press("Fire1");
             Engine.Step(2);
-            Assert.Equal(30f - 70f, bob.GetComponent<PlayerStats>().currentShield);
+            Assert.Equal(0, shoot.bullets);
+            Assert.Equal(30f - 70f, target.currentShield);
+            Assert.Equal(bob.transform, shoot.needle1.root);
+            Assert.Null(shoot.needle2);
+
+            // Carl, in the way of the recalled needle, takes its own 35.
             Vector3 back = Vector3.MoveTowards(shoot.needle1.position, shoot.bulletspawn.position, 10f);
             PlayerStats carl = Join("Carl", back - new Vector3(0f, 0.1f, 0f)).GetComponent<PlayerStats>();
             Press("Fire1");
             Engine.Step(2);
             Assert.Equal(30f - 35f, carl.currentShield);
+            Assert.True(Engine.RunUntil(() => shoot.needle1 == null, 0.5f));
+            Engine.Step();
+            Assert.Equal(1, shoot.bullets);
             NoExceptions();
         }
 
