@@ -151,24 +151,16 @@ public class Gamemodes : NetworkBehaviour {
 		}
 		if(!GameMaster.GM.Lobby){
 			UnityEngine.Random.seed = (int) System.DateTime.Now.Ticks;
-			int num;
-			num = UnityEngine.Random.Range(1,GameMaster.GM.players.Count+1);
-			Cmdfindtarget(num);
+			Cmdfindtarget(UnityEngine.Random.Range(1,GameMaster.GM.players.Count+1));
 		} else {
 			if(GameMaster.GM.mode == 1){
-				int num0;
-				num0 = UnityEngine.Random.Range(1,GameMaster.GM.invaderlist.Count);
-				Cmdfindtarget(num0);
+				Cmdfindtarget(UnityEngine.Random.Range(1,GameMaster.GM.invaderlist.Count));
 			}
 			if(GameMaster.GM.mode == 2){
-				int num1;
-				num1 = UnityEngine.Random.Range(1,GameMaster.GM.lavalist.Count);
-				Cmdfindtarget(num1);
+				Cmdfindtarget(UnityEngine.Random.Range(1,GameMaster.GM.lavalist.Count));
 			}
 			if(GameMaster.GM.mode == 3){
-				int num2;
-				num2 = UnityEngine.Random.Range(1,GameMaster.GM.course.Count);
-				Cmdfindtarget(num2);
+				Cmdfindtarget(UnityEngine.Random.Range(1,GameMaster.GM.course.Count));
 			}
 		}
 		Invoke("findtarget", 1f);
