@@ -362,9 +362,8 @@ public class Gamemodes : NetworkBehaviour {
 	}
 
 	public void KillAllFireBalls(){
-		var fbs = GameMaster.GM.fireballs;
-		foreach(Transform i in fbs){
-			Destroy(i.gameObject);
+		foreach(Transform fireball in GameMaster.GM.fireballs){
+			Destroy(fireball.gameObject);
 		}
 		GameMaster.GM.fireballs.Clear();
 		GameMaster.GM.fireballsattack = false;
