@@ -54,10 +54,10 @@ public class AttackVirus : MonoBehaviour
         }
     }
 
-    public void attackprotocol(int num)
+    public void attackprotocol(int playerindex)
     {
-        target = GameMaster.GM.players[num];
-        objectinlist = num;
+        target = GameMaster.GM.players[playerindex];
+        objectinlist = playerindex;
 
         // Attacking is what lets a bullet disarm the chip.
         if (!chip.attacking)

@@ -223,17 +223,17 @@ public class Gamemodes : NetworkBehaviour {
 		GameMaster.GM.thechip.transform.rotation = syncedRotation;
 	}
 //Attackvirus
-	public void VirusAttack (int num){
-		CmdVirusAttack (num);
+	public void VirusAttack (int playerindex){
+		CmdVirusAttack (playerindex);
 	}
 
-	[Command] public void CmdVirusAttack (int num){
-		RpcVirusAttack (num);
+	[Command] public void CmdVirusAttack (int playerindex){
+		RpcVirusAttack (playerindex);
 	}
 
-	[ClientRpc] public void RpcVirusAttack(int num){
+	[ClientRpc] public void RpcVirusAttack(int playerindex){
 		AttackVirus av = GameMaster.GM.thechip.GetComponentInChildren<Touchdownchip>().virusprotocol;
-		av.attackprotocol(num);
+		av.attackprotocol(playerindex);
 	}
 
 //move goal area moveto new spawnpoint
