@@ -264,16 +264,16 @@ public class Gamemodes : NetworkBehaviour {
 		}
 	}
 //Attach Chip
-	public void attach(int grabbber){
-		Cmdattach (grabbber);
+	public void attach(int grabber){
+		Cmdattach (grabber);
 	}
 
-	[Command] public void Cmdattach (int grabbber){
-		Rpcattach (grabbber);
+	[Command] public void Cmdattach (int grabber){
+		Rpcattach (grabber);
 	}
 
-	[ClientRpc] public void Rpcattach (int grabbber){
-		GameMaster.GM.thechip.GetComponentInChildren<Touchdownchip> ().attach (grabbber);
+	[ClientRpc] public void Rpcattach (int grabber){
+		GameMaster.GM.thechip.GetComponentInChildren<Touchdownchip> ().attach (grabber);
 	}
 
 //Chip touchDown move to new spawnpoint

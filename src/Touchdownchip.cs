@@ -106,10 +106,10 @@ public partial class Touchdownchip : MonoBehaviour {
 		}
 	}
 
-	public void attach(int num) {
+	public void attach(int grabber) {
 		virusprotocol.target = null;
 		GameMaster.GM.gmode.pickedupchip = true;
-		Attachedplayer = GameMaster.GM.players[num].gameObject;
+		Attachedplayer = GameMaster.GM.players[grabber].gameObject;
 		pbase = Attachedplayer.GetComponent<PlayerBase>();
 		string Name4 = Attachedplayer.gameObject.name;
 		Attachedplayer = Attachedplayer.gameObject;
