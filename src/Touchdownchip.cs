@@ -111,8 +111,7 @@ public partial class Touchdownchip : MonoBehaviour {
 		GameMaster.GM.gmode.pickedupchip = true;
 		Attachedplayer = GameMaster.GM.players[grabber].gameObject;
 		pbase = Attachedplayer.GetComponent<PlayerBase>();
-		string Name4 = Attachedplayer.gameObject.name;
-		Attachedplayer = Attachedplayer.gameObject;
+		string Name4 = Attachedplayer.name;
 		mainplayer = Attachedplayer.GetComponent<MyPlayer_Control>().Identity;
 		transform.root.GetComponent<Rigidbody>().isKinematic = true;
 		transform.root.GetComponent<BoxCollider>().isTrigger = true;
