@@ -111,7 +111,7 @@ public partial class Touchdownchip : MonoBehaviour {
 		GameMaster.GM.gmode.pickedupchip = true;
 		Attachedplayer = GameMaster.GM.players[grabber].gameObject;
 		pbase = Attachedplayer.GetComponent<PlayerBase>();
-		string Name4 = Attachedplayer.name;
+		string grabbername = Attachedplayer.name;
 		mainplayer = Attachedplayer.GetComponent<MyPlayer_Control>().Identity;
 		transform.root.GetComponent<Rigidbody>().isKinematic = true;
 		transform.root.GetComponent<BoxCollider>().isTrigger = true;
@@ -123,19 +123,19 @@ public partial class Touchdownchip : MonoBehaviour {
 
 		// Shifts carrier history: Name is the current carrier, Name2 the previous one, Name3 the
 		// one before; a regrab by the same player shifts nothing.
-		if (Name2 != null && Name2 != Name4 && Name != Name4)
+		if (Name2 != null && Name2 != grabbername && Name != grabbername)
 		{
 			Name3 = Name2;
 		}
 
 
-		if (Name != null && Name != Name4)
+		if (Name != null && Name != grabbername)
 		{
 			Name2 = Name;
 		}
 
 
-		Name = Name4;
+		Name = grabbername;
 		if (mainplayer == true) {
 			Arrow.SetActive(false);
 		}
