@@ -262,8 +262,7 @@ public class GameMaster : MonoBehaviour   {
                 {
                     endScreen -= 1f * Time.deltaTime;
                     Text roundoverpanelutxt = roundoverpanel.GetComponentInChildren<Text>(true);
-                    string data = endScreen.ToString("F2");
-                    roundoverpanelutxt.text = "Round is almost over " + data;
+                    roundoverpanelutxt.text = "Round is almost over " + endScreen.ToString("F2");
                 }
 
                 // The next round starts only after the 60 second result screen set by EndGame has
