@@ -523,7 +523,6 @@ public class GameMaster : MonoBehaviour   {
                 // Every entry in Scores is checked; only the one equal to the name is a match.
                 foreach (string name in Scores.Keys)
                 {
-                    int score = Scores[name];
                     if (username == name) //name checks between the usernames in scores and the user name input
                     {
                         // A vote for a different player starts the count again from zero.
