@@ -70,13 +70,13 @@ public class Hill : MonoBehaviour
                 if (Name != string.Empty)
                 {
                     // Holding bonus is 50 per occupant, capped at 200.
-                    int minus = 50 * playernumba;
-                    if (minus >= 200)
+                    int bonus = 50 * playernumba;
+                    if (bonus >= 200)
                     {
-                        minus = 200;
+                        bonus = 200;
                     }
 
-                    scoring.CmdRegisterScore(Name, minus);
+                    scoring.CmdRegisterScore(Name, bonus);
                 }
                 gmode.Cmdmovehilltoarea();
             }
