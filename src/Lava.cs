@@ -95,7 +95,7 @@ public class Lava : MonoBehaviour
 
     public void spawnballs(Vector3 firearea, float dronespeed, int randomrotate)
     {
-        var ball = Instantiate(fireball, firearea, new Quaternion(0, 0, 0, 0)) as GameObject;
+        var ball = Instantiate(fireball, firearea, new Quaternion(0, 0, 0, 0));
 
         Round_Hunter targetof = ball.GetComponent<Round_Hunter>();
 
