@@ -105,8 +105,6 @@ public class Lava : MonoBehaviour
         // Outside the lobby the ball keeps its prefab target and speed.
         if (GameMaster.GM.Lobby)
         {
-            int a = GameMaster.GM.lavatarget;
-
             targetof.target = GameMaster.GM.Hill.transform;
             targetof.Dronespeed = dronespeed;
             targetof.randomrotate = randomrotate;
