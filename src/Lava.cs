@@ -97,7 +97,7 @@ public class Lava : MonoBehaviour
     {
         var ball = Instantiate(fireball, firearea, new Quaternion(0, 0, 0, 0));
 
-        Round_Hunter targetof = ball.GetComponent<Round_Hunter>();
+        Round_Hunter hunter = ball.GetComponent<Round_Hunter>();
 
         // Every ball is registered, in lobby or not.
         GameMaster.GM.fireballs.Add(ball.transform);
@@ -105,9 +105,9 @@ public class Lava : MonoBehaviour
         // Outside the lobby the ball keeps its prefab target and speed.
         if (GameMaster.GM.Lobby)
         {
-            targetof.target = GameMaster.GM.Hill.transform;
-            targetof.Dronespeed = dronespeed;
-            targetof.randomrotate = randomrotate;
+            hunter.target = GameMaster.GM.Hill.transform;
+            hunter.Dronespeed = dronespeed;
+            hunter.randomrotate = randomrotate;
         }
     }
 }
