@@ -45,9 +45,9 @@ public class Lava : MonoBehaviour
                 particles.SetActive(true);
                 lavaobject.SetActive(true);
                 boxcol.enabled = true;
-                foreach (GameObject ltp in terrainlava)
+                foreach (GameObject lavapart in terrainlava)
                 {
-                    ltp.SetActive(true);
+                    lavapart.SetActive(true);
                 }
             }
             else
@@ -59,9 +59,9 @@ public class Lava : MonoBehaviour
                 particles.SetActive(false);
                 lavaobject.SetActive(false);
                 boxcol.enabled = false;
-                foreach (GameObject ltp in terrainlava)
+                foreach (GameObject lavapart in terrainlava)
                 {
-                    ltp.SetActive(false);
+                    lavapart.SetActive(false);
                 }
             }
         }
