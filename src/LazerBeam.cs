@@ -91,9 +91,8 @@ public partial class LazerBeam : MonoBehaviour
 
                 if (hit.collider.transform.root.gameObject.tag == "MyPlayer" && !damagedone)
                 {
-                    bool nonn = hit.collider.transform.root.gameObject.GetComponent<MyPlayer_Control>().Identity;
                     // Damage is applied only when Identity is true on the hit player's root.
-                    if (nonn)
+                    if (hit.collider.transform.root.gameObject.GetComponent<MyPlayer_Control>().Identity)
                     {
                         hit.collider.transform.root.gameObject.GetComponent<PlayerStats>().TakeDamage(damage, "Map", "Lazerbeam");
                         damagedone = true;
