@@ -28,9 +28,9 @@ public class MonolithTriggerZone : MonoBehaviour
     void Start()
     {
         floatyGameobj = GameObject.FindGameObjectsWithTag("MovingRocks");
-        foreach (GameObject aa in floatyGameobj)
+        foreach (GameObject rock in floatyGameobj)
         {
-            floatyobj.Add(aa.GetComponent<Movetopos>());
+            floatyobj.Add(rock.GetComponent<Movetopos>());
         }
     }
     void Update()
@@ -75,9 +75,9 @@ public class MonolithTriggerZone : MonoBehaviour
 
     public void startmove()
     {
-        foreach (Movetopos aa in floatyobj)
+        foreach (Movetopos rock in floatyobj)
         {
-            aa.startmove = true;
+            rock.startmove = true;
         }
     }
 
@@ -87,11 +87,11 @@ public class MonolithTriggerZone : MonoBehaviour
     /// </summary>
     public void startmoveback()
     {
-        foreach (Movetopos aa in floatyobj)
+        foreach (Movetopos rock in floatyobj)
         {
-            if (aa.floaty)
+            if (rock.floaty)
             {
-                aa.startmove = true;
+                rock.startmove = true;
             }
         }
     }
