@@ -11,7 +11,7 @@ public partial class Round_Hunter : MonoBehaviour
     public Rigidbody rbody;
     public int randomrotate;
     private bool move = true;
-    private Vector3 posthing;
+    private Vector3 waypoint;
     public AudioMixer mixer;
     [Header("Audio")]
     public float maxDistance = 45.0f;
@@ -85,7 +85,7 @@ public partial class Round_Hunter : MonoBehaviour
 
                 if (move)
                 {
-                    Move(posthing);
+                    Move(waypoint);
                 }
 
                 rotate_Timer -= Time.deltaTime;
@@ -99,11 +99,11 @@ public partial class Round_Hunter : MonoBehaviour
                     float randomright = Random.Range(-40, 40);
                     float randomup = Random.Range(-40, 40);
 
-                    posthing = transform.position + transform.right * randomright;
+                    waypoint = transform.position + transform.right * randomright;
 
-                    posthing = posthing + transform.up * randomup;
+                    waypoint = waypoint + transform.up * randomup;
 
-                    posthing = posthing + transform.forward * 40;
+                    waypoint = waypoint + transform.forward * 40;
                     rotate_Timer = Random.Range(1, 3);
 
 
@@ -124,7 +124,7 @@ public partial class Round_Hunter : MonoBehaviour
 
         if (move)
         {
-            Move(posthing);
+            Move(waypoint);
         }
 
         // Drones clear themselves when the round ends; in mode 2 they also take themselves off the
@@ -144,12 +144,12 @@ public partial class Round_Hunter : MonoBehaviour
    
 
     }
-    public void Move(Vector3 posthing)
+    public void Move(Vector3 waypoint)
     {
 
         // A waypoint with x exactly 0 is treated as unset, so a real waypoint on that plane is
         // ignored.
-        if (posthing.x == 0)
+        if (waypoint.x == 0)
         {
             return;
         }
@@ -158,7 +158,7 @@ public partial class Round_Hunter : MonoBehaviour
             source2.Play();
         }
 
-        Vector3 velocity = (posthing - transform.position);
+        Vector3 velocity = (waypoint - transform.position);
         // Velocity is proportional to the remaining distance, so the drone slows as it nears the
         // waypoint.
         rbody.velocity = velocity * 100 * Time.deltaTime;
