@@ -212,12 +212,12 @@ public partial class Round_Hunter : MonoBehaviour
 
     }
 
-    public void sendtoUI(float distanche)
+    public void sendtoUI(float distance)
     {
         if (Indicator != null)
         {
 
-            Indicator.distance = distanche;
+            Indicator.distance = distance;
         }
 
     }
