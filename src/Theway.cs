@@ -43,7 +43,7 @@ public class Theway : MonoBehaviour {
 
 	private void spawnHunter()
 	{
-		var instance = Instantiate(Hunter, transform.position, transform.rotation);
+		Instantiate(Hunter, transform.position, transform.rotation);
 
 	}
 
@@ -79,7 +79,7 @@ public class Theway : MonoBehaviour {
 		// Aims 20 units above the next waypoint, and the Guard spawns with that facing.
 		Vector3 height = new Vector3(area.x, area.y + 20f, area.z);
 		transform.LookAt(height);
-		var instance = Instantiate(Guard, transform.position, transform.rotation);
+		Instantiate(Guard, transform.position, transform.rotation);
 	}
 	 
 	public void Score()
