@@ -53,10 +53,10 @@ public class Theway : MonoBehaviour {
 
 		// The last waypoint is never used as a position; reaching it removes all Toys objects and
 		// disables this object after 5 seconds.
-		int Lenght = waypoints.waypoints.Length - 1;
+		int lastindex = waypoints.waypoints.Length - 1;
 		int nextindex = waypointindex + 1;
 
-		if (waypointindex >= Lenght)
+		if (waypointindex >= lastindex)
 		{
 			shutdownlava();
 			Invoke("Off", 5f);
@@ -67,7 +67,7 @@ public class Theway : MonoBehaviour {
 		transform.position = area;
 		timer = 1f;
 
-		if (nextindex <= Lenght)
+		if (nextindex <= lastindex)
 		{
 			Vector3 nextarea = waypoints.waypoints[nextindex].transform.position;
 			lookat(nextarea);
