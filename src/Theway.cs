@@ -88,9 +88,7 @@ public class Theway : MonoBehaviour {
 		// A quicker reach scores more: timer 3 and floortouchtimer 3 give 200 / 2 * 2 = 200.
 		float endscore = (200f / (timer / 1.5f)) * (rngtimer / 1.5f);
 
-		int lscore = (int)endscore;
-
-		GameMaster.GM.pbase.CmdRegisterScore(pname, lscore); // this is the player that is touching the floor, register a score and what the score value is
+		GameMaster.GM.pbase.CmdRegisterScore(pname, (int)endscore); // this is the player that is touching the floor, register a score and what the score value is
 		// Reset so the next leg is scored from scratch.
 		GameMaster.GM.gmode.floortouchtimer = 1f;
 	}
