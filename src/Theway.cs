@@ -84,9 +84,9 @@ public class Theway : MonoBehaviour {
 	 
 	public void Score()
 	{		
-		float rngtimer = GameMaster.GM.gmode.floortouchtimer;
+		float floortimer = GameMaster.GM.gmode.floortouchtimer;
 		// A quicker reach scores more: timer 3 and floortouchtimer 3 give 200 / 2 * 2 = 200.
-		float endscore = (200f / (timer / 1.5f)) * (rngtimer / 1.5f);
+		float endscore = (200f / (timer / 1.5f)) * (floortimer / 1.5f);
 
 		GameMaster.GM.pbase.CmdRegisterScore(pname, (int)endscore); // this is the player that is touching the floor, register a score and what the score value is
 		// Reset so the next leg is scored from scratch.
