@@ -77,8 +77,8 @@ public class Theway : MonoBehaviour {
 	public void lookat(Vector3 area)
 	{
 		// Aims 20 units above the next waypoint, and the Guard spawns with that facing.
-		Vector3 height = new Vector3(area.x, area.y + 20f, area.z);
-		transform.LookAt(height);
+		Vector3 aimpoint = new Vector3(area.x, area.y + 20f, area.z);
+		transform.LookAt(aimpoint);
 		Instantiate(Guard, transform.position, transform.rotation);
 	}
 	 
