@@ -10,7 +10,7 @@ public partial class Movetopos : MonoBehaviour
     public Rigidbody rb;
     public Bobbing bob;
     public MeshCollider[] meshcol;
-    private Vector3 startpos, startrot, targetpos, targetrot, thepos;
+    private Vector3 startpos, startrot, targetpos, targetrot, totarget;
 
     public float distance;
 
@@ -32,7 +32,7 @@ public partial class Movetopos : MonoBehaviour
 
         // Start stores position minus target, the reverse of the target-minus-position that Update
         // recomputes before any use.
-        thepos = transform.position - targetpos;
+        totarget = transform.position - targetpos;
         distance = Vector3.Distance(targetobj.position, transform.position);
     }
     
@@ -48,7 +48,7 @@ public partial class Movetopos : MonoBehaviour
                 targetpos = startpos;
                 targetrot = startrot;
 
-                thepos = targetpos - transform.position;
+                totarget = targetpos - transform.position;
                 distance = Vector3.Distance(targetpos, transform.position);
             }
             else
@@ -56,7 +56,7 @@ public partial class Movetopos : MonoBehaviour
 
                 targetpos = targetobj.position;
                 targetrot = targetobj.localEulerAngles;
-                thepos = targetpos - transform.position;
+                totarget = targetpos - transform.position;
                 distance = Vector3.Distance(targetpos, transform.position);
             }
 
@@ -72,7 +72,7 @@ public partial class Movetopos : MonoBehaviour
                 // Velocity scales with remaining distance, so the platform eases in: at 10 units,
                 // speed 100 and 0.016 s per frame it moves at 16 units/s, and at 1 unit at 1.6
                 // units/s.
-                rb.velocity = thepos * speed * Time.deltaTime;
+                rb.velocity = totarget * speed * Time.deltaTime;
 
                 // A Lerp factor of 1 returns targetrot outright, so rotation snaps each frame
                 // instead of easing.
@@ -105,7 +105,7 @@ public partial class Movetopos : MonoBehaviour
                 targetpos = startpos;
                 targetrot = startrot;
 
-                thepos = targetpos - transform.position;
+                totarget = targetpos - transform.position;
                 distance = Vector3.Distance(targetpos, transform.position);
             }
             else
@@ -113,7 +113,7 @@ public partial class Movetopos : MonoBehaviour
 
                 targetpos = targetobj.position;
                 targetrot = targetobj.localEulerAngles;
-                thepos = targetpos - transform.position;
+                totarget = targetpos - transform.position;
                 distance = Vector3.Distance(targetpos, transform.position);
             }
 
@@ -124,7 +124,7 @@ public partial class Movetopos : MonoBehaviour
                     rb.isKinematic = false;
                 }
 
-                rb.velocity = thepos * speed * Time.deltaTime;
+                rb.velocity = totarget * speed * Time.deltaTime;
 
                 transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, targetrot, 1f);
             }
