@@ -865,8 +865,7 @@ public class Equipment : NetworkBehaviour {
                 case 1:
                     if (set == 1)
                     {
-                        Railgun railga = Guns.GetComponentInChildren<Railgun>();
-                        railga.gunon();
+                        Guns.GetComponentInChildren<Railgun>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 3;
                         if (shootieshoot.bullets >= 1)
@@ -880,8 +879,7 @@ public class Equipment : NetworkBehaviour {
                 case 2:
                     if (set == 1)
                     {
-                        Rifle riflego = Guns.GetComponentInChildren<Rifle>();
-                        riflego.gunon();
+                        Guns.GetComponentInChildren<Rifle>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 1;
                         if (shootieshoot.bullets >= 1)
@@ -895,8 +893,7 @@ public class Equipment : NetworkBehaviour {
                 case 3:
                     if (set == 1)
                     {
-                        Shotgun shotguu = Guns.GetComponentInChildren<Shotgun>();
-                        shotguu.gunon();
+                        Guns.GetComponentInChildren<Shotgun>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 2;
                         if (shootieshoot.bullets >= 1)
@@ -910,8 +907,7 @@ public class Equipment : NetworkBehaviour {
                 case 4:
                     if (set == 1)
                     {
-                        Ninjato sworda = Melee.GetComponentInChildren<Ninjato>();
-                        sworda.gunon();
+                        Melee.GetComponentInChildren<Ninjato>().gunon();
                         soldier.gunaim.gunequipped = true;
                         soldier.gunaim.onlylegs = true;
                         if (isLocalPlayer)
@@ -971,8 +967,7 @@ public class Equipment : NetworkBehaviour {
                 case 1:
                     if (set == 2)
                     {
-                        Smg Smgied = Guns.GetComponentInChildren<Smg>();
-                        Smgied.gunon();
+                        Guns.GetComponentInChildren<Smg>().gunon();
                         secondaryequipped = true;
                         shootieshoot.equipped = true;
                         weaponindex = 4;
@@ -987,8 +982,7 @@ public class Equipment : NetworkBehaviour {
                 case 2:
                     if (set == 2)
                     {
-                        Enforcer enforce = Guns.GetComponentInChildren<Enforcer>();
-                        enforce.gunon();
+                        Guns.GetComponentInChildren<Enforcer>().gunon();
                         secondaryequipped = true;
                         shootieshoot.equipped = true;
                         weaponindex = 5;
@@ -1003,8 +997,7 @@ public class Equipment : NetworkBehaviour {
                 case 3:
                     if (set == 2)
                     {
-                        Needler nee = Guns.GetComponentInChildren<Needler>();
-                        nee.gunon();
+                        Guns.GetComponentInChildren<Needler>().gunon();
                         secondaryequipped = true;
                         shootieshoot.equipped = true;
                         weaponindex = 14;
@@ -1028,8 +1021,7 @@ public class Equipment : NetworkBehaviour {
                 case 1:
                     if (set == 3)
                     {
-                        Shield shil = Guns.GetComponentInChildren<Shield>();
-                        shil.gunon();
+                        Guns.GetComponentInChildren<Shield>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 6;
                         if (shootieshoot.bullets >= 1)
@@ -1042,8 +1034,7 @@ public class Equipment : NetworkBehaviour {
                 case 2:
                     if (set == 3)
                     {
-                        GravityMultiplier grav = Guns.GetComponentInChildren<GravityMultiplier>();
-                        grav.gunon();
+                        Guns.GetComponentInChildren<GravityMultiplier>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 7;
                         if (shootieshoot.bullets >= 1)
@@ -1056,8 +1047,7 @@ public class Equipment : NetworkBehaviour {
                 case 3:
                     if (set == 3)
                     {
-                        PulseClear clay = Guns.GetComponentInChildren<PulseClear>();
-                        clay.gunon();
+                        Guns.GetComponentInChildren<PulseClear>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 8;
                         if (shootieshoot.bullets >= 1)
@@ -1070,8 +1060,7 @@ public class Equipment : NetworkBehaviour {
                 case 4:
                     if (set == 3)
                     {
-                        Rotateshield bloo = Guns.GetComponentInChildren<Rotateshield>();
-                        bloo.gunon();
+                        Guns.GetComponentInChildren<Rotateshield>().gunon();
                         shootieshoot.equipped = true;
                         weaponindex = 9;
                         if (shootieshoot.bullets >= 1)
@@ -1094,8 +1083,7 @@ public class Equipment : NetworkBehaviour {
                 case 1:
                     if (set == 4)
                     {
-                        Jump_Nade tela = Guns.GetComponentInChildren<Jump_Nade>();
-                        tela.gunon();
+                        Guns.GetComponentInChildren<Jump_Nade>().gunon();
                         gogogadget.equipped = true;
                         weaponindex = 10;
                         soldier.gunaim.gunequipped = true;
@@ -1110,8 +1098,7 @@ public class Equipment : NetworkBehaviour {
                 case 2:
                     if (set == 4)
                     {
-                        Grenade frag = Guns.GetComponentInChildren<Grenade>();
-                        frag.gunon();
+                        Guns.GetComponentInChildren<Grenade>().gunon();
                         gogogadget.equipped = true;
                         weaponindex = 11;
                         soldier.gunaim.gunequipped = true;
@@ -1126,8 +1113,7 @@ public class Equipment : NetworkBehaviour {
                 case 3:
                     if (set == 4)
                     {
-                        Smoke_Nade smoo = Guns.GetComponentInChildren<Smoke_Nade>();
-                        smoo.gunon();
+                        Guns.GetComponentInChildren<Smoke_Nade>().gunon();
                         gogogadget.equipped = true;
                         weaponindex = 12;
                         soldier.gunaim.gunequipped = true;
@@ -1142,8 +1128,7 @@ public class Equipment : NetworkBehaviour {
                 case 4:
                     if (set == 4)
                     {
-                        Push_Nade pushu = Guns.GetComponentInChildren<Push_Nade>();
-                        pushu.gunon();
+                        Guns.GetComponentInChildren<Push_Nade>().gunon();
                         gogogadget.equipped = true;
                         weaponindex = 15;
                         soldier.gunaim.gunequipped = true;
@@ -1167,8 +1152,7 @@ public class Equipment : NetworkBehaviour {
                 case 1:
                     if (Gadget == "grapple")
                     {
-                        Grapplehook grapp = Guns.transform.parent.parent.GetComponentInChildren<Grapplehook>();
-                        grapp.gunon();
+                        Guns.transform.parent.parent.GetComponentInChildren<Grapplehook>().gunon();
                         if (movegadget.bullets >= 1)
                         {
                             movegadget.Canfire = true;
@@ -1179,8 +1163,7 @@ public class Equipment : NetworkBehaviour {
                 case 2:
                     if (Gadget == "booster")
                     {
-                        Booster boonz = Guns.transform.parent.parent.GetComponentInChildren<Booster>();
-                        boonz.gunon();
+                        Guns.transform.parent.parent.GetComponentInChildren<Booster>().gunon();
                         if (movegadget.bullets >= 1)
                         {
                             movegadget.Canfire = true;
@@ -1191,8 +1174,7 @@ public class Equipment : NetworkBehaviour {
                 case 3:
                     if (Gadget == "boostpad")
                     {
-                        Boostpad mushos = Guns.transform.parent.parent.GetComponentInChildren<Boostpad>();
-                        mushos.gunon();
+                        Guns.transform.parent.parent.GetComponentInChildren<Boostpad>().gunon();
                         if (movegadget.bullets >= 1)
                         {
                             movegadget.Canfire = true;
