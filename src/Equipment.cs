@@ -116,9 +116,9 @@ public class Equipment : NetworkBehaviour {
                 weaponlist.Add(Weapon4);
                 weaponlist.Add(Weapon5);
 
-                foreach (string weapo in weaponlist.ToArray())
+                foreach (string weapon in weaponlist.ToArray())
                 {
-                    equippedweapon = weapo;
+                    equippedweapon = weapon;
                     Initializeweapons();
                 }
 
@@ -636,9 +636,9 @@ public class Equipment : NetworkBehaviour {
             weaponlist.Add(Weapon5);
         }
 
-        foreach (string weapo in weaponlist.ToArray())
+        foreach (string weapon in weaponlist.ToArray())
         {
-            equippedweapon = weapo;
+            equippedweapon = weapon;
             Initializeweapons();
         }
 
@@ -923,9 +923,9 @@ public class Equipment : NetworkBehaviour {
                 case 5:
                     if (set == 1)
                     {
-                        Smg Smgs = Akimbo.GetComponentInChildren<Smg>();
-                        Smgs.Akimbo = true;
-                        Smgs.gunon();
+                        Smg smg = Akimbo.GetComponentInChildren<Smg>();
+                        smg.Akimbo = true;
+                        smg.gunon();
                         secondaryequipped = false;
                         stat.akimbo = true;
 
@@ -935,9 +935,9 @@ public class Equipment : NetworkBehaviour {
                 case 6:
                     if (set == 1)
                     {
-                        Enforcer Piss = Akimbo.GetComponentInChildren<Enforcer>();
-                        Piss.Akimbo = true;
-                        Piss.gunon();
+                        Enforcer enforcer = Akimbo.GetComponentInChildren<Enforcer>();
+                        enforcer.Akimbo = true;
+                        enforcer.gunon();
                         secondaryequipped = false;
                         stat.akimbo = true;
 
@@ -947,9 +947,9 @@ public class Equipment : NetworkBehaviour {
                 case 7:
                     if (set == 1)
                     {
-                        Needler Napalm = Akimbo.GetComponentInChildren<Needler>();
-                        Napalm.Akimbo = true;
-                        Napalm.gunon();
+                        Needler needler = Akimbo.GetComponentInChildren<Needler>();
+                        needler.Akimbo = true;
+                        needler.gunon();
                         secondaryequipped = false;
                         stat.akimbo = true;
 
