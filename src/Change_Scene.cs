@@ -51,18 +51,14 @@ public class Change_Scene : MonoBehaviour
             }
 
 
-            GameObject boom = GameObject.FindGameObjectWithTag("GameControl");
-
-            Destroy(boom);
+            Destroy(GameObject.FindGameObjectWithTag("GameControl"));
         }
 
         // LoadScene takes effect at the end of the frame, so the code below still runs in the
         // current scene.
         SceneManager.LoadScene(sceneToChangeTo);
 
-        GameObject player = transform.root.gameObject;
-
-        player.transform.parent = postprocessObj;
+        transform.root.parent = postprocessObj;
 
         // The whole hierarchy this script sits under is destroyed along with it.
         Destroy(transform.root.gameObject);
