@@ -49,8 +49,7 @@ public class EnterMainframe : MonoBehaviour {
 		// Parenting the player under this object keeps it tied to this zone during the load
 		// instead of the destroyed GameControl.
 		player.transform.parent = this.transform;
-		GameObject gameobject = GameObject.Find ("GameControl");
-		Destroy(gameobject);
+		Destroy(GameObject.Find ("GameControl"));
 		SceneManager.LoadScene(scene);
 	}
 }
