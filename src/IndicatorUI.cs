@@ -124,8 +124,7 @@ public class IndicatorUI : MonoBehaviour
         // The target is found lazily as the local player's camera child.
         if (target == null && GameMaster.GM.player != null)
         {
-            Transform Targeting = GameMaster.GM.player.transform;
-            target = Targeting.GetComponent<CameraSwitch>().Camchild.transform;
+            target = GameMaster.GM.player.transform.GetComponent<CameraSwitch>().Camchild.transform;
         }
         else if (target == null)
         {
