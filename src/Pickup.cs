@@ -21,14 +21,13 @@ public class Pickup : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // Only the tag matters here; if the object also lacks an Equipment component, ME is null
-        // and pickup throws.
+        // Only the tag matters here; if the object also lacks an Equipment component, GetComponent
+        // returns null and pickup throws.
         if (other.gameObject.tag == "MyPlayer")
         {
             if (GameMaster.GM.clearance.Contains(access) || test)
             {
-                Equipment ME = other.GetComponent<Equipment>();
-                ME.pickup(gunname);
+                other.GetComponent<Equipment>().pickup(gunname);
 
             }
             else
