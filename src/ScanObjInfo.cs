@@ -52,10 +52,10 @@ public class ScanObjInfo : MonoBehaviour
 
         if (isplayer == true)
         {
-            PlayerStats steve = transform.root.gameObject.GetComponent<PlayerStats>();
+            PlayerStats stats = transform.root.gameObject.GetComponent<PlayerStats>();
 
-            health = steve.currentHealth;
-            shield = steve.currentShield;
+            health = stats.currentHealth;
+            shield = stats.currentShield;
 
             if (nameinfo != null)
             {
