@@ -51,10 +51,10 @@ public class Modeinfo : MonoBehaviour
     /// 1 shows the deathmatch panel, 2 data and 3 lava; any other value shows nothing but still
     /// restarts the 45-second timer. The end timer is always hidden for 1 to 3.
     /// </summary>
-    public void visibility(int numba)
+    public void visibility(int mode)
     {
 
-        if (numba == 1)
+        if (mode == 1)
         {
             endTimer.gameObject.SetActive(false);
             dminfo.gameObject.SetActive(true);
@@ -66,7 +66,7 @@ public class Modeinfo : MonoBehaviour
             dminfo.CrossFadeAlpha(1f, 0.2f, false);
         }
 
-        if (numba == 2)
+        if (mode == 2)
         {
             endTimer.gameObject.SetActive(false);
             dminfo.gameObject.SetActive(false);
@@ -76,7 +76,7 @@ public class Modeinfo : MonoBehaviour
             datainfo.CrossFadeAlpha(1f, 0.2f, false);
         }
 
-        if (numba == 3)
+        if (mode == 3)
         {
 
             endTimer.gameObject.SetActive(false);
