@@ -51,8 +51,7 @@ public class GravityMulti_Bullet : MonoBehaviour {
 			// enemies.
 			if (proximitycolliders.gameObject.name != pName) {
 				if (proximitycolliders.gameObject.tag == "Enemy") {
-					var test = proximitycolliders.transform.root.GetComponent<NetworkIdentity> ().isLocalPlayer;
-					if (!test) {
+					if (!proximitycolliders.transform.root.GetComponent<NetworkIdentity> ().isLocalPlayer) {
 						proximitycolliders.transform.root.GetComponent<Player_Controller> ().Cmdstun (fallheight);
 					}
 				}
