@@ -47,8 +47,7 @@ public partial class NeedleBullet : MonoBehaviour {
             whichneedle = 1;
             shootie.needle1 = transform;
         }
-        var islocall = shootie.isLocalPlayer;
-        if (islocall == true)
+        if (shootie.isLocalPlayer == true)
         {
             islocal = true;
         }
