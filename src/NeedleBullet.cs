@@ -176,7 +176,7 @@ public partial class NeedleBullet : MonoBehaviour {
                 playerstat.survival = survival;
                 // Damage is cut to an int here, so 23.3 deals 23.
                 playerstat.TakeDamage((int)hitdamage, Username, gameObject.name);
-                playerstat.AddImpact(direction, (float)hitdamage);
+                playerstat.AddImpact(direction, hitdamage);
                 // The needle sticks to the hit zone and follows it; damagedone blocks repeat hits
                 // until recall.
                 transform.position = collision.collider.transform.position;
