@@ -909,7 +909,7 @@ public partial class Shoot : NetworkBehaviour
         Vector3 bulletoffset = bulletspawn.position + bulletspawn.gameObject.transform.forward * bspawnoffset;
 
 
-        var bullet = (GameObject)Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
+        var bullet = Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
         Vector3 AccR = new Vector3(accuracyY, accuracyX, 0);
 
 
@@ -983,7 +983,7 @@ public partial class Shoot : NetworkBehaviour
             return;
         }
 
-        var bullet = (GameObject)Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
+        var bullet = Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
         BulletName playername = bullet.GetComponent<BulletName>();
@@ -1023,7 +1023,7 @@ public partial class Shoot : NetworkBehaviour
         Vector3 bulletoffset = Akimbobulletspawn.position + Akimbobulletspawn.gameObject.transform.forward * bspawnoffset;
 
 
-        var bullet = (GameObject)Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
+        var bullet = Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
         Vector3 AccR = new Vector3(AkimboaccuracyY, AkimboaccuracyX, 0);
 
 
@@ -1091,7 +1091,7 @@ public partial class Shoot : NetworkBehaviour
         Akimbobulletspawn.LookAt(bulletdirection);
         Vector3 bulletoffset = Akimbobulletspawn.position + Akimbobulletspawn.gameObject.transform.forward * bspawnoffset;
 
-        var bullet = (GameObject)Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
+        var bullet = Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
         BulletName playername = bullet.GetComponent<BulletName>();
