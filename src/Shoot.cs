@@ -922,14 +922,14 @@ public partial class Shoot : NetworkBehaviour
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
 
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = false;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = false;
         
         if (eq.WeaponNumber > 2)
         {
@@ -986,14 +986,14 @@ public partial class Shoot : NetworkBehaviour
         var bullet = Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = false;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = false;
 
         if (Muzzleflare != null)
         {
@@ -1036,14 +1036,14 @@ public partial class Shoot : NetworkBehaviour
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
 
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = true;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = true;
 
         if (eq.WeaponNumber > 2)
         {
@@ -1094,14 +1094,14 @@ public partial class Shoot : NetworkBehaviour
         var bullet = Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = true;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = true;
 
         if (AkimboMuzzleflare != null)
         {
