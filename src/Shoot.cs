@@ -777,7 +777,7 @@ public partial class Shoot : NetworkBehaviour
     void WeaponAudioHandler() 
     {
 
-        var weaponlocation = base.gameObject.transform.position;
+        var weaponlocation = gameObject.transform.position;
 
         switch (eq.weaponindex)
         {
