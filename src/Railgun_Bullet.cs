@@ -89,13 +89,13 @@ public partial class Railgun_Bullet : MonoBehaviour
             if (hit.collider.tag == "Enemy" && damagedone == false && hit.collider.gameObject.layer == 22 || hit.collider.tag=="MyPlayer" && damagedone == false && hit.collider.gameObject.layer == 22)
             {
                 // The hit zone's collider is named by its number, as the other rounds read it.
-                int EnemyNumber = System.Convert.ToInt32(hit.collider.name);
-                if(EnemyNumber == 1)
+                int hitzone = System.Convert.ToInt32(hit.collider.name);
+                if(hitzone == 1)
                 {
                     damage *= 2;
                 }
 
-                if(EnemyNumber > 2)
+                if(hitzone > 2)
                 {
                     // These multipliers change damage for every later hit as well, since damage is
                     // not reset.
@@ -103,15 +103,15 @@ public partial class Railgun_Bullet : MonoBehaviour
                 }
 
                 transform.GetComponent<BulletName>().shootscript.hitmark();
-                PlayerStats ht = hit.collider.transform.root.gameObject.GetComponent<PlayerStats>();
+                PlayerStats hurt = hit.collider.transform.root.gameObject.GetComponent<PlayerStats>();
                 
-                if (ht != null)
+                if (hurt != null)
                 {
-                    ht.combo = combo;
-                    ht.survival = survival;
+                    hurt.combo = combo;
+                    hurt.survival = survival;
 
-                    ht.TakeDamage((int)damage, Username, gameObject.name);
-                    ht.AddImpact(ray.direction, damage);
+                    hurt.TakeDamage((int)damage, Username, gameObject.name);
+                    hurt.AddImpact(ray.direction, damage);
                     // Setting this caps player damage at one target per beam, even if the ray
                     // passes through several players.
                     damagedone = true;
