@@ -777,7 +777,7 @@ public partial class Shoot : NetworkBehaviour
     void WeaponAudioHandler() 
     {
 
-        var weaponlocation = base.gameObject.transform.position;
+        var weaponlocation = gameObject.transform.position;
 
         switch (eq.weaponindex)
         {
@@ -909,7 +909,7 @@ public partial class Shoot : NetworkBehaviour
         Vector3 bulletoffset = bulletspawn.position + bulletspawn.gameObject.transform.forward * bspawnoffset;
 
 
-        var bullet = (GameObject)Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
+        var bullet = Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
         Vector3 AccR = new Vector3(accuracyY, accuracyX, 0);
 
 
@@ -922,14 +922,14 @@ public partial class Shoot : NetworkBehaviour
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
 
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = false;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = false;
         
         if (eq.WeaponNumber > 2)
         {
@@ -983,17 +983,17 @@ public partial class Shoot : NetworkBehaviour
             return;
         }
 
-        var bullet = (GameObject)Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
+        var bullet = Instantiate(Projectile, bulletoffset, bulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = false;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = false;
 
         if (Muzzleflare != null)
         {
@@ -1023,7 +1023,7 @@ public partial class Shoot : NetworkBehaviour
         Vector3 bulletoffset = Akimbobulletspawn.position + Akimbobulletspawn.gameObject.transform.forward * bspawnoffset;
 
 
-        var bullet = (GameObject)Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
+        var bullet = Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
         Vector3 AccR = new Vector3(AkimboaccuracyY, AkimboaccuracyX, 0);
 
 
@@ -1036,14 +1036,14 @@ public partial class Shoot : NetworkBehaviour
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
 
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = true;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = true;
 
         if (eq.WeaponNumber > 2)
         {
@@ -1091,17 +1091,17 @@ public partial class Shoot : NetworkBehaviour
         Akimbobulletspawn.LookAt(bulletdirection);
         Vector3 bulletoffset = Akimbobulletspawn.position + Akimbobulletspawn.gameObject.transform.forward * bspawnoffset;
 
-        var bullet = (GameObject)Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
+        var bullet = Instantiate(AkimboProjectile, bulletoffset, Akimbobulletspawn.rotation);
         Vector3 force = new Vector3(0, 0, bulletspeed);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(force);
-        BulletName playername = bullet.GetComponent<BulletName>();
-        playername.shootscript = this; //Sends information about this script to shoot script
-        playername.Name = pname;
-        playername.combo = combi;
-        playername.survival = survive;
-        playername.chargetime = charge;
-        playername.playerobject = gameObject;
-        playername.Akimbo = true;
+        BulletName bulletname = bullet.GetComponent<BulletName>();
+        bulletname.shootscript = this; //Sends information about this script to shoot script
+        bulletname.Name = pname;
+        bulletname.combo = combi;
+        bulletname.survival = survive;
+        bulletname.chargetime = charge;
+        bulletname.playerobject = gameObject;
+        bulletname.Akimbo = true;
 
         if (AkimboMuzzleflare != null)
         {
