@@ -45,8 +45,8 @@ public class Grenade_Bullet : MonoBehaviour
         {
             if (BOOM)
             {
-                GameObject bullet = Instantiate(explosionPrefab, transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
-                bullet.SetActive(true);
+                GameObject explosion = Instantiate(explosionPrefab, transform.position, Quaternion.Euler(-90, 0, 0));
+                explosion.SetActive(true);
                 AudioManager.Instance.PlayRandomAtLocation("WPN", "NadeExplode", 3, gameObject.transform.position, 1f);
                 // BOOM guards the spawn so the explosion and sound happen only once across the
                 // final frames.
