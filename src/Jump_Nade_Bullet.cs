@@ -136,7 +136,7 @@ public partial class Jump_Nade_Bullet : MonoBehaviour
         if (isCreated == false)
         {
             // The copy is made only once; later frames just move it.
-            Instantiatedcam = Instantiate(Cam, Cam.position, Cam.rotation) as Transform;
+            Instantiatedcam = Instantiate(Cam, Cam.position, Cam.rotation);
             isCreated = true;
         }
         Instantiatedcam.name = "MaincamDetatch";
