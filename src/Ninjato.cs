@@ -188,13 +188,13 @@ public partial class Ninjato : MonoBehaviour {
     }
 	void OnTriggerEnter(Collider col){ 	//Player weapons
 		if (hit == true)		return; //Already hit something
-		string mystring = col.transform.root.gameObject.name;
-		string mystring2 = transform.root.gameObject.name;
+		string targetName = col.transform.root.gameObject.name;
+		string ownerName = transform.root.gameObject.name;
 		// Layer 22 marks hit zones on enemies or players; the root-name check below stops the
 		// weapon hitting its own owner.
 		if ((col.transform.root.tag == "Enemy" && col.gameObject.layer == 22) || col.transform.root.tag == "MyPlayer" && col.gameObject.layer == 22) {			//Dont hit self
 			//Parry Checks
-			if (mystring != mystring2) {
+			if (targetName != ownerName) {
 				guardcheck = col.transform.root.gameObject.GetComponent<Melee> ();
 				// The hit lands when the guard stance is 0, or when the guard and attack stances
 				// differ (guard 1 vs attack 2, guard 2 vs attack 1); a matching stance is blocked
@@ -213,11 +213,11 @@ public partial class Ninjato : MonoBehaviour {
 						dmg = dmg * 2;
 					if (zone > 2)			//boots & arms
 						dmg = dmg / 1.5f;
-					print (mystring);
+					print (targetName);
 					// Set before TakeDamage so later contacts in the same swing return early until
 					// punchoff clears it.
 					hit = true;
-					damagescript.TakeDamage ((int)dmg, mystring2, "EnforcerBullet(Clone)");
+					damagescript.TakeDamage ((int)dmg, ownerName, "EnforcerBullet(Clone)");
 				} else {
 					guardcheck.Guardhit ();
 				}
@@ -233,15 +233,15 @@ public partial class Ninjato : MonoBehaviour {
 
 	void OnCollisionEnter(Collision collision){ 	//Player weapons
 		if (hit == true)                        return; //Already hit something
-		string mystring = collision.transform.root.gameObject.name;
-		string mystring2 = transform.root.gameObject.name;
+		string targetName = collision.transform.root.gameObject.name;
+		string ownerName = transform.root.gameObject.name;
 		if ((collision.collider.transform.root.tag == "Enemy" && collision.collider.gameObject.layer == 22)
 			|| collision.collider.transform.root.tag == "MyPlayer" && collision.collider.gameObject.layer == 22) {			//That's not itself and layer is Hitbox
 			//Parry Checks
-			if (mystring != mystring2) {
+			if (targetName != ownerName) {
 				guardcheck = collision.collider.transform.root.gameObject.GetComponent<Melee>();
 				if (guardcheck.guardstance == 1 && attackstance == 2 || (guardcheck.guardstance == 2 && attackstance == 1 || guardcheck.guardstance == 0)) {
-					print(mystring);
+					print(targetName);
 					if (slashConfirm.isPlaying == true) slashConfirm.Clear();
 					slashConfirm.transform.position = collision.contacts[0].point;
 					slashConfirm.Play();
@@ -252,7 +252,7 @@ public partial class Ninjato : MonoBehaviour {
 					if (zone > 2)			//boots & arms
 						dmg = dmg / 1.5f;
 					hit = true;
-					damagescript.TakeDamage((int)dmg, mystring2, "EnforcerBullet(Clone)");
+					damagescript.TakeDamage((int)dmg, ownerName, "EnforcerBullet(Clone)");
 				}
 				else {
 					PlayerStats collisionScript = collision.collider.transform.root.gameObject.GetComponent<PlayerStats>();
