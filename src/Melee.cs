@@ -247,20 +247,20 @@ public class Melee : NetworkBehaviour
     }   
 
     [Command]
-    public void CmdATTACK1(int combi, Vector3 wheretobro)
+    public void CmdATTACK1(int combi, Vector3 aimPosition)
     {
-        RpcATTACK1(combi, wheretobro);
+        RpcATTACK1(combi, aimPosition);
     }
 
     [ClientRpc]
-    public void RpcATTACK1(int combi, Vector3 aimin)
+    public void RpcATTACK1(int combi, Vector3 aimPosition)
     {
         // The owner already played this slash locally before sending the Command, so skipping it
         // here keeps it from playing twice.
         if (isLocalPlayer)
             return;
 
-        ninjatoo.slash1(combi, aimin);
+        ninjatoo.slash1(combi, aimPosition);
     }
 
 
