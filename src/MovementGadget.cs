@@ -258,9 +258,9 @@ public partial class MovementGadget : NetworkBehaviour
 
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(bulletVector);
 
-        BulletName bb = bullet.GetComponent<BulletName>();
-        bb.Name = pname;
-        bb.playerobject = gameObject;
+        BulletName bulletName = bullet.GetComponent<BulletName>();
+        bulletName.Name = pname;
+        bulletName.playerobject = gameObject;
 
         shootscript.combo = true;
         shootscript.combotimer = 5f;
@@ -319,9 +319,9 @@ public partial class MovementGadget : NetworkBehaviour
 
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(bulletVector);
 
-        BulletName bb = bullet.GetComponent<BulletName>();
-        bb.Name = pname;
-        bb.playerobject = gameObject;
+        BulletName bulletName = bullet.GetComponent<BulletName>();
+        bulletName.Name = pname;
+        bulletName.playerobject = gameObject;
     }
 
 
