@@ -43,8 +43,8 @@ public class Punch : MonoBehaviour
       PlayerStats stats = col.transform.root.GetComponent<PlayerStats>();
       stats.TakeDamage(dmg,transform.root.name, "EnforcerBullet(Clone)");
 			// The knockback points from the punch toward the target.
-			Vector3 force = col.transform.position - transform.position;
-			stats.AddImpact(force, 12);
+			Vector3 direction = col.transform.position - transform.position;
+			stats.AddImpact(direction, 12);
     }
   }
 }
