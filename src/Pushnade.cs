@@ -11,12 +11,7 @@ public partial class Pushnade : MonoBehaviour
 	public bool start;
 	public Collider[] colliders;
 	public float startdelay= .5f;
-	private Vector3 scalesize;
-	public Pushnade()
-	{
-		scalesize = new Vector3(30, 30, 30);
-		startdelay = .5f;
-	}
+	private Vector3 scalesize = new Vector3(30, 30, 30);
 	void Start()
 	{
 
