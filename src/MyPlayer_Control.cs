@@ -525,8 +525,7 @@ public partial class MyPlayer_Control : NetworkBehaviour
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool result = default(bool);
-        return result;
+        return false;
     }
     public override void OnDeserialize(NetworkReader reader, bool initialState)
     {
