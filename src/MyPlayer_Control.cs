@@ -131,13 +131,13 @@ public partial class MyPlayer_Control : NetworkBehaviour
     public void Changelayerbody()
     {
         GameObject[] bodies = GameObject.FindGameObjectsWithTag("Enemybody");
-        foreach (GameObject player in bodies)
+        foreach (GameObject body in bodies)
         {
-            if (player.transform.root.tag == "Enemy")
+            if (body.transform.root.tag == "Enemy")
             {
                 // Layer 13 is given to bodies and guns whose root is tagged Enemy, so only remote
                 // players are changed.
-                player.layer = 13;
+                body.layer = 13;
             }
         }
     }
