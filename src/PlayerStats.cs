@@ -653,7 +653,7 @@ public class PlayerStats : NetworkBehaviour
         }
 
         if (isCreated == false) {
-            Instantiatedcam = (Transform)Instantiate(Cam, Cam.position, Cam.rotation);
+            Instantiatedcam = Instantiate(Cam, Cam.position, Cam.rotation);
             isCreated = true;
         }
          Instantiatedcam.name = "MaincamDetatch";
