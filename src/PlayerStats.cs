@@ -434,9 +434,7 @@ public class PlayerStats : NetworkBehaviour
 		{
 			lavadamage = true;
 			TakeDamage(25, "Map", "Lava");
-			Vector3 dir1 = new Vector3(0,50,0);
-			float expl = 150;
-			AddImpact(dir1, expl);
+			AddImpact(new Vector3(0,50,0), 150);
 			pc.gravityvel = 0;
 		}
 	}
