@@ -198,9 +198,7 @@ public class CameraSwitch : MonoBehaviour
                     // collider's immediate parent.
                     nameinfo = hit2.collider.transform.root.name;
 
-                    PlayerStats stats;
-
-                    stats = hit2.collider.transform.parent.GetComponent<PlayerStats>();
+                    PlayerStats stats = hit2.collider.transform.parent.GetComponent<PlayerStats>();
                     if (stats != null)
                     {
                         stat1 = stats.currentHealth;
