@@ -133,9 +133,7 @@ public partial class SpectateCam : NetworkBehaviour {
             }
             if (clamp == true)
             {
-                Vector3 trans;
-
-                trans = transform.position;
+                Vector3 trans = transform.position;
                 // Keeps the free camera inside ±1300 on X and Z and between 5 and 1300 on Y;
                 // pressing L toggles this limit.
                 trans.x = Mathf.Clamp(trans.x, -1300f, 1300);
@@ -243,12 +241,9 @@ public partial class SpectateCam : NetworkBehaviour {
                         currentdistance += (Input.GetAxis("Vertical")/10);
                     }
 
-                    Vector3 newpos;
                     // Covers 6·deltaTime of the remaining gap each frame, so the follow speed does
                     // not depend on frame rate.
-                    newpos = Vector3.Lerp(transform.position, target.position, 6 * Time.deltaTime);
-
-                    transform.position = newpos;
+                    transform.position = Vector3.Lerp(transform.position, target.position, 6 * Time.deltaTime);
                     specCam.transform.localPosition = new Vector3(0,0,currentdistance);
 
                     // The orbit uses X and Y scaled by 1/500, so at default speed full input turns
