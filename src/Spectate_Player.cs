@@ -36,10 +36,10 @@ public class Spectate_Player : MonoBehaviour {
             {
                 // GameObject.Find matches by object name, so players only show up if each object
                 // is named exactly as its score key.
-                GameObject now = GameObject.Find(name);
-                if (now != null)
+                GameObject found = GameObject.Find(name);
+                if (found != null)
                 {
-                    player.Add(now);
+                    player.Add(found);
                 }
             }
             spectating = false;
