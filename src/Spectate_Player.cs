@@ -59,9 +59,7 @@ public class Spectate_Player : MonoBehaviour {
         // picked in that same frame.
         if (player.Count > 0 && !spectating)
         {
-            int ran = Random.Range(0, player.Count);
-            GameObject go = player[ran];
-            spectateplayer(go);
+            spectateplayer(player[Random.Range(0, player.Count)]);
 
 
         }
