@@ -355,9 +355,9 @@ public partial class Player_Controller : NetworkBehaviour {
         currentposition = transform.position;
         // Horizontal speed is measured from actual displacement since the last frame and then
         // averaged with the previous value, which smooths out spikes between frames.
-        float yourX = (currentposition.x - myLastPosition.x) / Time.deltaTime;
-        float yourY = (currentposition.z - myLastPosition.z) / Time.deltaTime;
-        momentum = new Vector3(yourX, 0, yourY);
+        float velocityX = (currentposition.x - myLastPosition.x) / Time.deltaTime;
+        float velocityZ = (currentposition.z - myLastPosition.z) / Time.deltaTime;
+        momentum = new Vector3(velocityX, 0, velocityZ);
         momentum = (avgmomentum + momentum) / 2;
         storedmomentum = momentum;
         avgmomentum = momentum;
