@@ -213,7 +213,7 @@ namespace Assets.Scripts.Networking.Hub
 		{
 			if (success)
 			{
-				MatchInfo firstInfo = matchInfo as MatchInfo;
+				MatchInfo firstInfo = matchInfo;
 				print(firstInfo);
 				NetworkManager.singleton.StartClient(firstInfo); //Start client
 				Finding = false;
