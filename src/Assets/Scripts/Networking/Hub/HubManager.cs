@@ -213,9 +213,8 @@ namespace Assets.Scripts.Networking.Hub
 		{
 			if (success)
 			{
-				MatchInfo firstInfo = matchInfo;
-				print(firstInfo);
-				NetworkManager.singleton.StartClient(firstInfo); //Start client
+				print(matchInfo);
+				NetworkManager.singleton.StartClient(matchInfo); //Start client
 				Finding = false;
 			}
 			else
