@@ -95,7 +95,7 @@ public class Lava : MonoBehaviour
 
     public void spawnballs(Vector3 firearea, float dronespeed, int randomrotate)
     {
-        var ball = Instantiate(fireball, firearea, new Quaternion(0, 0, 0, 0));
+        var ball = Instantiate(fireball, firearea, Quaternion.identity);
 
         Round_Hunter hunter = ball.GetComponent<Round_Hunter>();
 
